@@ -1,0 +1,9 @@
+namespace Gartelix.Client.Facade
+{
+	public sealed class BackupItem
+	{
+		public BackupItem()
+		{
+		}
+	}
+}

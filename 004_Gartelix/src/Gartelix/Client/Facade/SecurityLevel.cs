@@ -1,0 +1,10 @@
+namespace Gartelix.Client.Facade
+{
+    public enum SecurityLevel : int
+    {
+        Error = 0,
+        Low               ,
+        Medium            ,
+        High              ,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DrariFen.Client.UI
+{
+    /// <summary>
+    /// Raised when an activity item control becomes selected.
+    /// </summary>
+    public delegate void ActivityItemCtrlSelected(Object sender);
+}

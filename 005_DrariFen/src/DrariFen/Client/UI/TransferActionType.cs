@@ -1,0 +1,11 @@
+namespace DrariFen.Client.UI
+{
+	/// <summary>
+	/// Direction of a file transfer relative to the online service.
+	/// </summary>
+	public enum TransferActionType
+	{
+		Download,
+		Upload
+	};
+}

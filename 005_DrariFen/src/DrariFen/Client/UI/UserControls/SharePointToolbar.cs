@@ -1,0 +1,3 @@
+namespace DrariFen.Client.UI.UserControls
+{
+}

@@ -1,0 +1,3 @@
+namespace Gartelix.Client.UI.CustomControls
+{
+}

@@ -1,0 +1,13 @@
+namespace DrariFen.Utility
+{
+    /// <summary>
+    /// Members have implicit values 0 to 2, so reordering them changes any stored or compared
+    /// numeric value.
+    /// </summary>
+    public enum AutoShareTask
+    {
+        PUBLISH,
+        SUBSCRIBE,
+        SEND
+    }
+}
