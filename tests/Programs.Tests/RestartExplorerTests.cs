@@ -1,0 +1,61 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Programs.Tests
+{
+    public class RestartExplorerTests
+    {
+        /// <summary>Ids of the processes whose command line names this shell.</summary>
+        private static int[] ShellProcesses(string shellPath)
+        {
+            return Directory.GetDirectories("/proc")
+                .Select(d => Path.GetFileName(d))
+                .Where(n => n.All(char.IsDigit))
+                .Where(n => { try { return File.ReadAllText("/proc/" + n + "/cmdline").Contains(shellPath); } catch (IOException) { return false; } })
+                .Select(int.Parse).ToArray();
+        }
+
+        [Fact]
+        public void RestartStartsTheShellFromWindir()
+        {
+            using (ProgramRunner runner = new ProgramRunner())
+            {
+                string windir = Path.Combine(runner.Home, "windir");
+                Directory.CreateDirectory(windir);
+                File.Copy(Path.Combine(ProgramRunner.InstallDir, "windir", "explorer.exe"), Path.Combine(windir, "explorer.exe"));
+                string shell = Path.Combine(windir, "explorer.exe");
+                runner.Environment["windir"] = windir;
+                try
+                {
+                    // No argument means restart: nothing passes the checks for the genuine shell
+                    // here, so nothing is stopped, and the shell is started.
+                    Assert.Equal(string.Empty, runner.Run("RestartExplorer.exe"));
+                    Assert.Single(ShellProcesses(shell));
+
+                    Assert.Equal(string.Empty, runner.Run("RestartExplorer.exe", "stop"));
+                    Assert.Equal(string.Empty, runner.Run("RestartExplorer.exe", "unknown"));
+                    Assert.Single(ShellProcesses(shell));
+                }
+                finally
+                {
+                    foreach (int id in ShellProcesses(shell)) Process.GetProcessById(id).Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void AFailedStartPrintsTheErrorAndItsCause()
+        {
+            using (ProgramRunner runner = new ProgramRunner())
+            {
+                runner.Environment["windir"] = null;
+                string output = runner.Run("RestartExplorer.exe", "START");
+                Assert.StartsWith("RestartExplorer.ExplorerStartupException:\n"
+                    + "An error occured starting the explorer process, try running with higher privileges.\n"
+                    + "Inner Exception: System.ArgumentNullException:\n", output);
+            }
+        }
+    }
+}
