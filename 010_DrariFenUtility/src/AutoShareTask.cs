@@ -1,13 +1,15 @@
 namespace DrariFen.Utility
 {
     /// <summary>
-    /// Members have implicit values 0 to 2, so reordering them changes any stored or compared
+    /// Members have implicit values 0 to 4, so reordering them changes any stored or compared
     /// numeric value.
     /// </summary>
     public enum AutoShareTask
     {
         PUBLISH,
         SUBSCRIBE,
-        SEND
+        SEND,
+        Backup,
+        None
     }
 }

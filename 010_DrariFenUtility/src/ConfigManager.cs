@@ -4,14 +4,18 @@ using System.Security.Cryptography;
 using System.Security.Permissions;
 using System.Configuration;
 using Microsoft.Win32;
-using DrariFen.Utility.ToolKit;
 
 namespace DrariFen.Utility
 {
     [PermissionSet(SecurityAction.LinkDemand, Name = "FullTrust")]
     public sealed class ConfigManager
     {
-        public enum ConfigFile { ConfigManagerXML, BackMeUpXML, RegisteredProvidersXML, UserPrefsXML, RssUserPrefsXML}
+        public enum ConfigFile { ConfigManagerXML, BackMeUpXML, RegisteredProvidersXML, UserPrefsXML, RssUserPrefsXML,
+            // Other names callers use: the product's settings (BackMeUp.xml) and the user's (UserPrefs.xml).
+            Behavior = BackMeUpXML, AutoShareSettings = BackMeUpXML, AutoshareSettings = BackMeUpXML, Agent = BackMeUpXML,
+            Machine = BackMeUpXML, ProductInfo = BackMeUpXML, ConnectConfig = BackMeUpXML,
+            User = UserPrefsXML, Settings = UserPrefsXML, UserPreference = UserPrefsXML, Gartelix_Settings = UserPrefsXML,
+            USER_CONFIG = UserPrefsXML, CONNECT = UserPrefsXML, ClientSetting = UserPrefsXML }
         public enum ServerStatus
         {
             Connected = 1,
@@ -19,12 +23,18 @@ namespace DrariFen.Utility
             Delayed = 3,
             Connecting = 4,
             Resuming = 5,
-            Maintenance = 6
+            Maintenance = 6,
+            CONNECTED = Connected, Online = Connected, OK = Connected,
+            DISCONNECTED = Disconnected, Offline = Disconnected, EchoFailed = Disconnected, Login_failed = Disconnected,
+            BUSY = Delayed, CONNECTING = Connecting, LogingIn = Connecting, EchoPassed = Connecting,
+            RESUME = Resuming, MAINTENANCE = Maintenance
         }
         public enum AuthTypes
         {
             Default,
-            OAuth
+            OAuth,
+            NONE = Default, GoogleDocs = Default, Username = Default, GartelixCloud = Default,
+            OAUTH = OAuth, OAuth3Legged = OAuth, OAUTH2_LEGGED = OAuth, OpenCloud = OAuth
         }
 
         public const int SPECIAL_HANDLING_DISABLE_PHONE_HOME = 0x00000001;
@@ -891,6 +901,14 @@ namespace DrariFen.Utility
                     break;
             }
             return result;
+        }
+
+        /// <summary>
+        /// An absent key reads as an empty string.
+        /// </summary>
+        public string GetSettingStr(ConfigFile settingsFile, string section, string key)
+        {
+            return GetSettingStr(settingsFile, section, key, string.Empty);
         }
 
         public AuthTypes AuthType

@@ -13,6 +13,11 @@ namespace DrariFen.Utility
 			TRIAL,
 			EXPIRED,
 			OUTOFDATE,
+			InvalidKey,
+			revokedUser,
+			Licensed = PREMIUM, LICENSED = PREMIUM, Configured = PREMIUM, Trial = TRIAL,
+			Unlicensed = EXPIRED, NotLicensed = EXPIRED, expiredUserPeriodOver = EXPIRED,
+			OutOfDate = OUTOFDATE, outOfDateVersion = OUTOFDATE,
 		} //License Status
 		static public readonly ConnectLicenseManager Instance = new ConnectLicenseManager();
 

@@ -9,5 +9,7 @@ namespace DrariFen.Utility
         Restore = 2,
         Sync = 3,
         Download = 4,
+        FileAdded = Backup,
+        FileOpened = Download,
     }
 }

@@ -8,6 +8,7 @@ using System.Collections;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Configuration;
 
 namespace DrariFen.Utility
 {

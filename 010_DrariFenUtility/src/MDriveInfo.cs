@@ -89,6 +89,7 @@ namespace DrariFen.Utility
             DRIVE_FIXED = 3,
             DRIVE_REMOTE = 4,
             DRIVE_CDROM = 5,
+            Removable = DRIVE_REMOVABLE, FixedDrive = DRIVE_FIXED, Network = DRIVE_REMOTE,
         }
         //-------------------------------------------------		
         public String GetDriveTypeLabel(DeviceType type)
@@ -115,7 +116,7 @@ namespace DrariFen.Utility
 
             string szRootDir = rootDir;
             // Native volume calls expect a root ending in a backslash, e.g. "C:" becomes "C:\".
-            if (!szRootDir.EndsWith(@"\"))
+            if (!szRootDir.EndsWith(@"\") && !szRootDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 szRootDir += Path.DirectorySeparatorChar;
 
             DirectoryInfo d = new DirectoryInfo(szRootDir);

@@ -4,6 +4,7 @@
 // (default /etc/mono/registry) and HKCU under $HOME/.mono/registry.
 using System;
 using System.Configuration;
+using System.IO;
 using Microsoft.Win32;
 
 namespace InstallStandIn
@@ -18,6 +19,7 @@ namespace InstallStandIn
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(registryBase))
             {
                 key.SetValue("InstallDir", installDir);
+                key.SetValue("ConfigManagerPath", Path.Combine(Path.Combine(installDir, "config"), "ConfigManager.xml"));
                 key.SetValue("ProductVersion", ConfigurationManager.AppSettings["ProductVersion"]);
             }
             using (RegistryKey key = Registry.Users.CreateSubKey(@".DEFAULT\" + registryBase))

@@ -4,7 +4,7 @@ using System.Threading;
 using System.IO;
 using System.Diagnostics;
 
-namespace DraveDor {    
+namespace DrariFen.Utility {    
     /// <summary>
     /// Writes trace output through whichever Trace listeners are registered. Every public method
     /// routes through Emit and never throws.
@@ -83,6 +83,31 @@ namespace DraveDor {
 
         public static void ERROR(string error) {
             Emit(TraceLevel.Error, error);
+        }
+
+
+        public static void WARNING(string warning) {
+            Emit(TraceLevel.Warning, warning);
+        }
+
+
+        public static void VERBOSE(string verbose) {
+            Emit(TraceLevel.Verbose, verbose);
+        }
+
+
+        public static void DEBUG_INFO(string info) {
+            Emit(TraceLevel.Verbose, info);
+        }
+
+
+        /// <summary>
+        /// Logs the message as an error only when the condition does not hold.
+        /// </summary>
+        public static void ASSERT_ERROR(bool condition, string error) {
+            if (!condition) {
+                Emit(TraceLevel.Error, error);
+            }
         }
     }
 }

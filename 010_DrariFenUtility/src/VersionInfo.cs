@@ -2,7 +2,7 @@ using System;
 using System.Configuration;
 using Microsoft.Win32;
 
-namespace DraveDor {
+namespace DrariFen.Utility {
     /// <summary>
     /// Reads the installed product version from HKLM for the log header.
     /// </summary>

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using DrariFen.Utility;
+using Xunit;
+
+namespace Utility.Tests
+{
+    [Collection("Utility")]
+    public class SettingsTests
+    {
+        private readonly UtilityFixture mFixture;
+
+        public SettingsTests(UtilityFixture fixture)
+        {
+            mFixture = fixture;
+        }
+
+        [Fact]
+        public void SavesReachTheFileAtOnceAndDeletesAndListsWork()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "plan.xml");
+            Settings writer = new Settings(string.Empty, file);
+            writer.SaveSettingStr("Instance", "Name", "Daily");
+            writer.SaveSettingInt("Instance", "PauseIndex", 3);
+            writer.SaveSettingStr("Filter", "Type", "All");
+
+            Settings reader = new Settings("Controller", file);
+            Assert.Equal("Daily", reader.GetSettingStr("Instance", "Name", "none"));
+            Assert.Equal(3, reader.GetSettingInt("Instance", "PauseIndex", 0));
+            Assert.Equal(new string[,] { { "Name", "Daily" }, { "PauseIndex", "3" } }, reader.GetSettingAll("Instance"));
+            Assert.Null(reader.GetSettingAll("ProviderSettings"));
+
+            writer.DeleteKey("Instance", "Name");
+            Assert.Equal("none", reader.GetSettingStr("Instance", "Name", "none"));
+            Assert.Equal("All", reader.GetSettingStr("Filter", "Type", "none"));
+        }
+
+        [Fact]
+        public void ConfigManagerReadsTheFilesTheRegistryNames()
+        {
+            ConfigManager config = ConfigManager.Instance;
+
+            Assert.Equal(mFixture.InstallDir, config.InstallDir);
+            Assert.Equal("Connect", config.ProductType);
+            Assert.Equal(@"Gartelix\MiviTec", config.GetAppDataSubDir());
+            Assert.Equal("http://127.0.0.1:1/update", config.GetSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "UpdateURL"));
+            Assert.Equal(string.Empty, config.GetSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "Parameter"));
+            Assert.Equal("True", config.GetSettingStr(ConfigManager.ConfigFile.Behavior, "Behavior", "EnableBackOff", "False"));
+        }
+
+        [Fact]
+        public void UserSettingsAreSavedInTheUsersUserPrefs()
+        {
+            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.User, "Update", "EnableCheckUpdates", "False");
+
+            Settings userPrefs = new Settings(string.Empty, ConfigManager.Instance.PathToUserData("UserPrefs.xml"));
+            Assert.Equal("False", userPrefs.GetSettingStr("Update", "EnableCheckUpdates", "True"));
+            Assert.Equal("True", ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "EnableCheckUpdates", "True"));
+        }
+    }
+}

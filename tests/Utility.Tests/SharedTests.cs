@@ -1,0 +1,35 @@
+using System;
+using DrariFen.Shared;
+using Xunit;
+
+namespace Utility.Tests
+{
+    public class Greeter : MarshalByRefObject
+    {
+        public string Hello(string name)
+        {
+            return "Hello, " + name;
+        }
+    }
+
+    [Collection("Utility")]
+    public class SharedTests
+    {
+        [Fact]
+        public void RegisteredObjectAnswersOverTheIpcChannel()
+        {
+            PipeChannelRemotingRegistrar.Instance.RegisterChannel("Tests");
+            try
+            {
+                PipeChannelRemotingRegistrar.Instance.RegisterObject(new Greeter(), "Greeter");
+
+                Greeter remote = (Greeter)Activator.GetObject(typeof(Greeter), "ipc://Gartelix_Service/Greeter");
+                Assert.Equal("Hello, world", remote.Hello("world"));
+            }
+            finally
+            {
+                PipeChannelRemotingRegistrar.Instance.UnregisterChannel();
+            }
+        }
+    }
+}
