@@ -138,6 +138,8 @@ namespace ElneRel
                         }
                         else
                         {
+                            UpdateVersion = String.Format("{0}.{1}.{2}", um.UpdateVersion.Version.Major,
+                                um.UpdateVersion.Version.Minor, um.UpdateVersion.Version.Build);
                             Form mMsgBox = new UpdateClientMessageBox(false, um.UpdateVersion.URL);
                             SetForegroundWindow(mMsgBox.Handle);
                             mMsgBox.ShowDialog();
