@@ -3,7 +3,6 @@ using Google;
 using Google.GData.Documents;
 using Google.GData.Extensions;
 using Google.GData.Client;
-using MiviTec.Utility;
 
 using System.Web;
 
