@@ -1,4 +1,3 @@
-using DrariFen.EvriMex.Controller;
 
 namespace DrariFen.EvriMex
 {

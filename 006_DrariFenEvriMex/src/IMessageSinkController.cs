@@ -32,7 +32,7 @@ namespace DrariFen.EvriMex
 		= 8, UnknownError = 9, RulePathMissing = 11, 
 		DestNotAvail = 12 };
 
-    public enum ProviderDestinationStatus { Available, Unavailable };
+    public enum ProviderDestinationStatus { Available, Unavailable, Ready = Available };
 
     [CLSCompliant(false)]
 	public interface IMessageSinkController

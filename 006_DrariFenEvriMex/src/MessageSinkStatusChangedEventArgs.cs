@@ -1,5 +1,4 @@
 using System;
-using GartelixCommon.RemoteObject;
 using System.Security.Permissions;
 
 namespace DrariFen.EvriMex

@@ -18,7 +18,6 @@ using DrariFen.Utility;
 using DrariFen.EvriMex.Utility;
 using DrariFen.EvriMex.DataAccess;
 
-using SQLite.NET;
 
 namespace DrariFen.EvriMex
 {

@@ -10,7 +10,7 @@ namespace DrariFen.EvriMex
 	using System.Configuration;
 
 	using DrariFen.Utility;
-	using DrariFen.EvriMex.Action;
+	using DrariFen.EvriMex.DataAccess;
 
 	/// <summary>
 	/// ProcessingRulesManager manages the ProcessingRules instance, emits
@@ -462,7 +462,7 @@ namespace DrariFen.EvriMex
 			// GetDirectoryName returns null for a root such as "C:\", so the whole path is then
 			// treated as the directory.
 			if ( dirPath == null ) { dirPath = path; fileName = string.Empty; }
-			if ( !dirPath.EndsWith("\\") ) dirPath = dirPath + "\\";
+			if ( !dirPath.EndsWith(Path.DirectorySeparatorChar.ToString()) ) dirPath = dirPath + Path.DirectorySeparatorChar;
 
 			// Rules on the root element (paths of "*" or empty) apply to every path.
 			RuleMatch[] matches = GetRulesForNode(rootElement, jobId);
@@ -472,7 +472,8 @@ namespace DrariFen.EvriMex
 
 			// Leading backslashes are trimmed so that a UNC path such as \\srv\share\a splits into
 			// srv, share, a, which matches how AddDirectory nests machine names.
-			dirPath = dirPath.TrimStart(new char[]{'\\'});
+			// A Unix path's leading '/' goes too: AddDirectory files the Unix root as the root element.
+			dirPath = dirPath.TrimStart(new char[]{'\\', '/'});
 			string[] pathBits = DrariFen.Utility.FileUtilities.SplitPath(dirPath);
 
 			foreach ( string pathBit in pathBits )
@@ -610,7 +611,8 @@ namespace DrariFen.EvriMex
 		/// </summary>
 		private XmlNode AddDirectory(XmlDocument doc, string dirPath)
 		{
-			if ( dirPath == null || dirPath.Length == 0 || dirPath == "*" )
+			// The Unix root "/" is the root element, as a Windows path's parent above its drive is.
+			if ( dirPath == null || dirPath.Length == 0 || dirPath == "*" || dirPath == "/" )
 			{
 				return doc.FirstChild;
 			}

@@ -17,7 +17,6 @@ using Google.GData.Client;
 using Google.GData.Documents;
 using DrariFen.EvriMex.GoogleDocs;
 using System.Data;
-using DrariFen.Third_party.Security.Cryptography;
 using System.Globalization;
 
 

@@ -21,5 +21,18 @@ namespace DrariFen.EvriMex
 		Warning = 0x0100,
 		UserInterventionRequired = 0x0200,
 		ExtendedStatus = 0x0380,
+		Error = 0x0400,
+		EngineStatusMask = 0x07ff,
+		// The client's names: the engine is in service while Idle, paused while Suspended.
+		InService = Idle,
+		NotInService = Stopped,
+		Paused = Suspended,
+		// The security level a client folds into the bits above the engine status.
+		SecurityLevelMask = 0x7000,
+		SecurityLow = 0x1000,
+		SecurityMedium = 0x2000,
+		SecurityHigh = 0x3000,
+		SecurityStopped = 0x4000,
+		SecurityError = 0x5000,
 	};
 }

@@ -497,9 +497,10 @@ namespace DrariFen.Utility
 			for (int i = 0; i < outerParts.Length; i++)
 			{
 				// An empty segment in the outer path, such as the one after a trailing backslash,
-				// ends the compare early with a match. Only the outer path's segments have to line
-				// up with the start of the inner one.
-				if (outerParts[i] == "") return true;
+				// ends the compare early with a match; the first one (before the root "/") is a part
+				// like any other. Only the outer path's segments have to line up with the start of
+				// the inner one.
+				if (outerParts[i] == "" && i > 0) return true;
 				// An inner path with fewer segments than the outer one sits above it, so it is not
 				// contained.
 				if (i >= innerParts.Length) return false;

@@ -63,6 +63,11 @@ namespace DrariFen.EvriMex.GoogleDocs
             RestoreFromTrash,   //23
             RestoreFromRevision, //24
             RetrieveSearchResult,//25
+            NoFilesFound,       //26
+            // The names the client uses for the same calls.
+            Echo = IsOnline,
+            Search = RetrieveSearchResult,
+            MoveToFolder = MoveFileToDirectory,
         }
         #endregion
 

@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using Google.Documents;
 using DrariFen.EvriMex.MessageQueue;
 using DrariFen.Interop;
-using DrariFen.Third_party.Security.Principal;
 using DrariFen.Utility;
 namespace DrariFen.EvriMex.MessageQueue
 {
@@ -42,7 +41,15 @@ namespace DrariFen.EvriMex.MessageQueue
             DownloadFile = 128,
             DownloadPDF = 256,
             MoveFile = 512,
-            MoveFolder = 1024
+            MoveFolder = 1024,
+            Viewed = 2048,
+            // The names the provider and the verify commands use.
+            Create = Created,
+            Change = Changed,
+            Rename = Renamed,
+            Move = MoveFile,
+            Sync = SyncFull,
+            File = Created
         }
 
         protected Guid mMessageID;

@@ -58,12 +58,12 @@ namespace DrariFen.EvriMex.Providers
 		protected ResultCode mResult;
 		protected string mMessage;
 		protected string mFile;
-		protected Utility.FileNotifyParam mFnp;
+		protected DrariFen.Utility.FileNotifyParam mFnp;
 
 		/// <summary>
 		/// Full file notifier extended parameters.
 		/// </summary>
-		public Utility.FileNotifyParam Fnp
+		public DrariFen.Utility.FileNotifyParam Fnp
 		{
 			get { return mFnp; }
 		}
@@ -87,7 +87,7 @@ namespace DrariFen.EvriMex.Providers
 		/// <param name="result">Download Result.</param>
 		/// <param name="message">Additional message</param>
 		/// <param name="fnp">Notification extended parameter</param>
-		public DownloadProviderEventArgs(string file, ResultCode result, string message, Utility.FileNotifyParam fnp)
+		public DownloadProviderEventArgs(string file, ResultCode result, string message, DrariFen.Utility.FileNotifyParam fnp)
 		{
 			mFile = file;
 			mResult = result;

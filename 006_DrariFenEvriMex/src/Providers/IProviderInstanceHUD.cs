@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using MiviTec.EvriMex.DataAccess.Gdrive;
 
-using DrariFen.EvriMex.Configuration;
 using DrariFen.EvriMex.Utility;
 using DrariFen.EvriMex.DataAccess;
 using DrariFen.EvriMex.MessageQueue;

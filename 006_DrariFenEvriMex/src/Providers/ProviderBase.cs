@@ -12,6 +12,7 @@ using Google.GData.Extensions;
 using DrariFen.EvriMex.DataAccess;
 using DrariFen.EvriMex.MessageQueue;
 using DrariFen.Utility;
+using Message = DrariFen.EvriMex.MessageQueue.Message;
 
 
 namespace DrariFen.EvriMex.Providers

@@ -20,6 +20,11 @@ namespace DrariFen.EvriMex.Providers
         Incomplete,
         OutOfTempSpaceError,
         InvalidPasswordError,
-        Info
+        Info,
+        RetryMe,
+        IgnoredNonFatal,
+        Timeout,
+        NotSupported,
+        AuthorizationFailure
     }
 }

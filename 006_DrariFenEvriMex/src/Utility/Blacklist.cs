@@ -208,7 +208,9 @@ namespace DrariFen.EvriMex.Utility
                     DBG.VERBOSE(path + " contains " + mRestoredItemsFolder);
                     isBlacklisted = true;
                 }
-                else if (pathToCompare.StartsWith(mTempInternetFolder))
+                // Where the system has no internet cache folder (Mono gives an empty path), every
+                // path would start with it, so the check is skipped.
+                else if (mTempInternetFolder.Length > 0 && pathToCompare.StartsWith(mTempInternetFolder))
                 {
                     DBG.VERBOSE(path + " is blacklisted because it contains the temporary internet files folder.");
                     isBlacklisted = true;

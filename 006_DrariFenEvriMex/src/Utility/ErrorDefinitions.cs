@@ -18,6 +18,15 @@ namespace DrariFen.EvriMex.Utility
             UnknownError = 9
         };
 
+        /// <summary>
+        /// The level column of ErrorDescriptions.xml: errors, and warnings for the rest.
+        /// </summary>
+        public enum ErrorLevel
+        {
+            ERROR = 1,
+            WARNING = 2
+        };
+
 		private const string FILENAME = "ErrorDescriptions.xml";
 
 		private static DataSet ds;

@@ -2,10 +2,7 @@ using System;
 using DrariFen.Utility;
 using System.Resources;
 using System.Reflection;
-using Gartelix.EventLogWrapper;
 using System.Windows.Forms;
-using MiviTec.Utility;
-using GartelixCommon.RemoteObject;
 
 namespace DrariFen.EvriMex.Utility
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Resources;
 using System.Text;
 using System.Windows.Forms;
-using Microsoft.Samples.DPAPI;
+using System.Security.Cryptography;
 using DrariFen.EvriMex;
 using DrariFen.EvriMex.Providers;
 using DrariFen.Utility;
@@ -25,6 +25,19 @@ namespace DrariFen.EvriMex.Utility
 
         private ResourceManager resourcesFormStrings =
             new ResourceManager("DrariFen.EvriMex.FormStrings", Assembly.GetExecutingAssembly());
+
+        /// <summary>
+        /// DPAPI through ProtectedData: flag 4 (CRYPTPROTECT_LOCAL_MACHINE) picks the machine's key,
+        /// otherwise the user's. Returns the protected bytes as Base64.
+        /// </summary>
+        private static class DataProtection
+        {
+            public static string ProtectData(string data, string entropy, int flags)
+            {
+                DataProtectionScope scope = (flags & 4) != 0 ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser;
+                return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(data), Encoding.UTF8.GetBytes(entropy), scope));
+            }
+        }
 
         public StorePasswordUserInterventionTask() { }
         
