@@ -536,6 +536,33 @@ unsigned int RegisterWindowMessage(const char *name)
     return 0xC000 + id;
 }
 
+/* 010 Win32Util.cs: bool ReleaseCapture(). Mono's windows hold no native capture; nothing to free. */
+int ReleaseCapture(void)
+{
+    return 1;
+}
+
+/* 010 Win32Util.cs: IntPtr GetDesktopWindow(): there is no desktop window handle here; 0 stands
+   for "no owner". */
+intptr_t GetDesktopWindow(void)
+{
+    return 0;
+}
+
+/* 010 Win32Util.cs: bool TrackMouseEvent(ref TRACKMOUSEEVENT). Mono raises its own hover events;
+   the request succeeds. */
+int TrackMouseEvent(void *track)
+{
+    return 1;
+}
+
+/* 010 Win32Util.cs: bool FlashWindowEx(ref FLASHWINFO). There is no taskbar to flash; the answer
+   is "was not active before" (0). */
+int FlashWindowEx(void *info)
+{
+    return 0;
+}
+
 /* shell32 */
 
 /* 010 Interop/Shell32.cs: int ShellExecuteA(int hwnd, string lpOperation, string lpFile,

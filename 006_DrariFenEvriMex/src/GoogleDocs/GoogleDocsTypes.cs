@@ -18,7 +18,12 @@ namespace DrariFen.EvriMex.GoogleDocs
         NotDownloaded = 6,
         UploadError = 7,
         DownloadError = 8,
-        Synced = 9
+        Synced = 9,
+        DownloadCancelled = 10,
+        // The names the dashboard's cells use for the same states.
+        None = Uninitialized,
+        QueuedForDownload = Queued,
+        Downloaded = Synced
     }
 
     /// <summary>
@@ -29,7 +34,11 @@ namespace DrariFen.EvriMex.GoogleDocs
     {
         OK = 0,
         FILE_TOO_LARGE = 1,
-        FILE_NOT_SUPPORTED = 2
+        FILE_NOT_SUPPORTED = 2,
+        FILENAME_RULE = 3,
+        // The names the dashboard uses: a file the rules let pass, and one over the size limit.
+        BY_PASS = OK,
+        MAXSIZE_EXCEED = FILE_TOO_LARGE
     }
 
     public enum GoogleDocsRuleTypes

@@ -83,7 +83,49 @@ namespace DrariFen.Client.UI
         OpenLocalFileAsOfficeDoc,
         OpenLocalFileAsPDF,
         OpenAsFileType,
-        AddToContactList
+        AddToContactList,
+
+        // Actions the host (MainFormEx) raises or handles that the screens have no name for.
+        DownloadFileTxt,
+        BusySpinnerStarted,
+        OpenFile,
+        IncreaseSourceClickMetric,
+        IncreaseOnlineActionMetric,
+        ConflictedItemResolved,
+
+        // The host's names for the actions above: each stands for the action the screens raise,
+        // so a raised action reaches the host's case of the same meaning (and the same data).
+        LoginComplete = PerformLoginProcess,
+        LogInShowLoginCtrl = SkipLoginProcess,
+        ShowSplash = UpdateSplashScreen,
+        AccountInformation = ShowAccountInformation,
+        ActivationCode = ShowRegistration,
+        SendFeedBack = ShowSendFeedback,
+        Logoff = LogOutProcess,
+        SyncNow = RefreshRssFeed,
+        CreateFolder = FilesDragged,
+        DragDrop = ImportAsGoogleDocs,
+        DragDropWithJson = ImportDocument,
+        DragDropWithJsonSheet = ImportSpreadSheet,
+        DragDropWithJsonDraw = ImportPresentation,
+        DownloadFileDocx = RequestManualDownloadAsDocument,
+        DownloadFileXlsx = RequestManualDownloadAsSpreadsheet,
+        DownloadFilePdf = RequestManualDownloadAsPdf,
+        DownloadFilePpt = RequestManualDownloadAsPresentation,
+        StarFile = SetFileStarred,
+        HideFile = SetFileHidden,
+        PushToLocalFolder = RestoreRevisionFile,
+        MoveFilePath = MoveFileToFolder,
+        MoveFolderPath = MoveFolderToFolder,
+        EmptyTrash = EmptyTrashedItems,
+        TrashItemCleanup = EmptyTrashedItem,
+        ClearOutBoxItem = RemoveFromUploadQueue,
+        CancelOutBoxItem = CancelFileUpload,
+        RetryOutBoxItem = RetryFromUploadQueue,
+        OutBoxItemResolved = NotifyFilesDragged,
+        TrialUserNotify = CheckTrialStatus,
+        DoServerMoveLockFileOpen = ServerFileMoveLocalLock,
+        DoServerMoveLockDirOpen = ServerFolderMoveLocalLock
     };
 
     /// <summary>

@@ -196,7 +196,7 @@ namespace DrariFen.Client.UI.CustomForms
             // Set document size
             if (GoogleDocsMetadataManager.Instance.MaxUploadSize.ContainsKey("document"))
             {
-                setFileSizeLimitDocuments(ConstructFileSize(GoogleDocsMetadataManager.Instance.MaxUploadSize["document"], "unsupported"));
+                setFileSizeLimitDocuments(ConstructFileSize((long)GoogleDocsMetadataManager.Instance.MaxUploadSize["document"], "unsupported"));
             }
             else
             {
@@ -208,7 +208,7 @@ namespace DrariFen.Client.UI.CustomForms
             // Set spreadsheet size
             if (GoogleDocsMetadataManager.Instance.MaxUploadSize.ContainsKey("spreadsheet"))
             {
-                setFileSizeLimitSpreadsheets(ConstructFileSize(GoogleDocsMetadataManager.Instance.MaxUploadSize["spreadsheet"], "unsupported"));
+                setFileSizeLimitSpreadsheets(ConstructFileSize((long)GoogleDocsMetadataManager.Instance.MaxUploadSize["spreadsheet"], "unsupported"));
             }
             else
             {
@@ -218,7 +218,7 @@ namespace DrariFen.Client.UI.CustomForms
             //Set presentation size
             if (GoogleDocsMetadataManager.Instance.MaxUploadSize.ContainsKey("presentation"))
             {
-                setFileSizeLimitPresentations(ConstructFileSize(GoogleDocsMetadataManager.Instance.MaxUploadSize["presentation"], "unsupported"));
+                setFileSizeLimitPresentations(ConstructFileSize((long)GoogleDocsMetadataManager.Instance.MaxUploadSize["presentation"], "unsupported"));
             }
             else
             {
@@ -228,7 +228,7 @@ namespace DrariFen.Client.UI.CustomForms
             // Set PDF size
             if (GoogleDocsMetadataManager.Instance.MaxUploadSize.ContainsKey("pdf"))
             {
-                setFileSizeLimitPDFFiles(ConstructFileSize(GoogleDocsMetadataManager.Instance.MaxUploadSize["pdf"], "unsupported"));
+                setFileSizeLimitPDFFiles(ConstructFileSize((long)GoogleDocsMetadataManager.Instance.MaxUploadSize["pdf"], "unsupported"));
             }
             else
             {
@@ -238,7 +238,7 @@ namespace DrariFen.Client.UI.CustomForms
             // Set Generic Files
             if (enabledToUploadAnyFile && GoogleDocsMetadataManager.Instance.MaxUploadSize.ContainsKey("file"))
             {
-                setFileSizeLimitGenericFiles(ConstructFileSize(GoogleDocsMetadataManager.Instance.MaxUploadSize["file"], "unsupported"));
+                setFileSizeLimitGenericFiles(ConstructFileSize((long)GoogleDocsMetadataManager.Instance.MaxUploadSize["file"], "unsupported"));
             }
             else
             {
@@ -249,7 +249,7 @@ namespace DrariFen.Client.UI.CustomForms
             if (GoogleDocsMetadataManager.Instance.MaxUploadSize.ContainsKey("audio"))
             {
                 labelAudio.Visible = true;
-                setFileSizeLimitAudioFiles(ConstructFileSize(GoogleDocsMetadataManager.Instance.MaxUploadSize["audio"], "unsupported"));
+                setFileSizeLimitAudioFiles(ConstructFileSize((long)GoogleDocsMetadataManager.Instance.MaxUploadSize["audio"], "unsupported"));
             }
             else
             {

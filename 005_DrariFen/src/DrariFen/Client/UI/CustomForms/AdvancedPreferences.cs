@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using DrariFen.Client.UI.Properties;
 
 namespace DrariFen.Client.UI.CustomForms
 {

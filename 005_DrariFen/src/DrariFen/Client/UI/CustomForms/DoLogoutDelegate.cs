@@ -1,4 +1,4 @@
-using DrariFen.Utility.Landing;
+using static DrariFen.Utility.Landing;
 
 namespace DrariFen.Client.UI.CustomForms
 {

@@ -8,7 +8,7 @@ namespace DrariFen.Client.UI.UserControls
     partial class FileInfoCtrl : UserControl
     {
          private System.ComponentModel.IContainer components;
-         private DrariFen.Client.UI.EmbosedLabel embosedLabel1;
+         private DrariFen.Client.UI.UserControls.EmbosedLabel embosedLabel1;
 
          protected override void Dispose(bool disposing)
          {
@@ -27,16 +27,16 @@ namespace DrariFen.Client.UI.UserControls
          /// </summary>
          private void InitializeComponent()
          {
-             this.embosedLabel1 = new DrariFen.Client.UI.EmbosedLabel();
+             this.embosedLabel1 = new DrariFen.Client.UI.UserControls.EmbosedLabel();
              this.SuspendLayout();
              // 
              // embosedLabel1
              //
-             DrariFen.Client.UI.LableTextEx lableTextEx1 = new DrariFen.Client.UI.LableTextEx();
-             DrariFen.Client.UI.LableTextEx lableTextEx2 = new DrariFen.Client.UI.LableTextEx();
-             DrariFen.Client.UI.LableTextEx lableTextEx3 = new DrariFen.Client.UI.LableTextEx();
+             DrariFen.Client.UI.UserControls.LableTextEx lableTextEx1 = new DrariFen.Client.UI.UserControls.LableTextEx();
+             DrariFen.Client.UI.UserControls.LableTextEx lableTextEx2 = new DrariFen.Client.UI.UserControls.LableTextEx();
+             DrariFen.Client.UI.UserControls.LableTextEx lableTextEx3 = new DrariFen.Client.UI.UserControls.LableTextEx();
              this.embosedLabel1.AlignmentHorizantal = System.Drawing.StringAlignment.Near;
-             this.embosedLabel1.AlignmentMode = DrariFen.Client.UI.TextAlignMode.Rectangle;
+             this.embosedLabel1.AlignmentMode = DrariFen.Client.UI.UserControls.TextAlignMode.Rectangle;
              this.embosedLabel1.AlignmentVertical = System.Drawing.StringAlignment.Center;
              this.embosedLabel1.AutoHeight = 14;
              this.embosedLabel1.AutoScrollParent = false;
@@ -78,7 +78,7 @@ namespace DrariFen.Client.UI.UserControls
              lableTextEx3.TextFont = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0)));
              lableTextEx3.TextTop = 0;
              lableTextEx3.TopPadding = 0;
-             this.embosedLabel1.LabelTextList.AddRange(new DrariFen.Client.UI.LableTextEx[] {
+             this.embosedLabel1.LabelTextList.AddRange(new DrariFen.Client.UI.UserControls.LableTextEx[] {
             lableTextEx1,
             lableTextEx2,
             lableTextEx3});

@@ -10,7 +10,7 @@ namespace DrariFen.Client.UI.UserControls
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.ToolTip toolTip1;
-        private DrariFen.Client.UI.EmbosedLabel embosedLabel1;
+        private DrariFen.Client.UI.UserControls.EmbosedLabel embosedLabel1;
 
         protected override void Dispose(bool disposing)
         {
@@ -32,7 +32,7 @@ namespace DrariFen.Client.UI.UserControls
             this.components = new System.ComponentModel.Container();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            this.embosedLabel1 = new DrariFen.Client.UI.EmbosedLabel();
+            this.embosedLabel1 = new DrariFen.Client.UI.UserControls.EmbosedLabel();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
             // 
@@ -56,10 +56,10 @@ namespace DrariFen.Client.UI.UserControls
             // 
             // embosedLabel1
             //
-            DrariFen.Client.UI.LableTextEx lableTextEx1 = new DrariFen.Client.UI.LableTextEx();
-            DrariFen.Client.UI.LableTextEx lableTextEx2 = new DrariFen.Client.UI.LableTextEx();
+            DrariFen.Client.UI.UserControls.LableTextEx lableTextEx1 = new DrariFen.Client.UI.UserControls.LableTextEx();
+            DrariFen.Client.UI.UserControls.LableTextEx lableTextEx2 = new DrariFen.Client.UI.UserControls.LableTextEx();
             this.embosedLabel1.AlignmentHorizantal = System.Drawing.StringAlignment.Near;
-            this.embosedLabel1.AlignmentMode = DrariFen.Client.UI.TextAlignMode.Rectangle;
+            this.embosedLabel1.AlignmentMode = DrariFen.Client.UI.UserControls.TextAlignMode.Rectangle;
             this.embosedLabel1.AlignmentVertical = System.Drawing.StringAlignment.Center;
             this.embosedLabel1.AutoHeight = 16;
             this.embosedLabel1.AutoScrollParent = false;
@@ -91,7 +91,7 @@ namespace DrariFen.Client.UI.UserControls
             lableTextEx2.TextFont = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0)));
             lableTextEx2.TextTop = 0;
             lableTextEx2.TopPadding = 0;
-            this.embosedLabel1.LabelTextList.AddRange(new DrariFen.Client.UI.LableTextEx[] {
+            this.embosedLabel1.LabelTextList.AddRange(new DrariFen.Client.UI.UserControls.LableTextEx[] {
             lableTextEx1,
             lableTextEx2});
             this.embosedLabel1.LineColor1 = System.Drawing.Color.White;

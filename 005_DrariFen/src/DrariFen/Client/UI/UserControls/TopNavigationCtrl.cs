@@ -1,0 +1,90 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DrariFen.Utility;
+
+namespace DrariFen.Client.UI.UserControls
+{
+    /// <summary>
+    /// The band at the top of the dashboard: the product logo at the left and, at the right, the
+    /// licence state (a trial or an expiring licence shows its message as a link to its page).
+    /// </summary>
+    public class TopNavigationCtrl : UserControl
+    {
+        public enum StatusImage
+        {
+            Production,
+            ProductionWithExpiration,
+            BootedLicensed,
+            BootedTrial
+        }
+
+        private PictureBox mLogo;
+        private LinkLabel mStatusLink;
+        private ToolTip mToolTip;
+        private StatusImage mStatus = StatusImage.Production;
+        private string mUrl = string.Empty;
+
+        public TopNavigationCtrl()
+        {
+            mLogo = new PictureBox();
+            mLogo.Image = Resource.Logo;
+            mLogo.SizeMode = PictureBoxSizeMode.AutoSize;
+            mLogo.BackColor = Color.Transparent;
+            mLogo.Location = new Point(10, 6);
+
+            mStatusLink = new LinkLabel();
+            mStatusLink.AutoSize = false;
+            mStatusLink.Dock = DockStyle.Right;
+            mStatusLink.Width = 320;
+            mStatusLink.TextAlign = ContentAlignment.MiddleRight;
+            mStatusLink.BackColor = Color.Transparent;
+            mStatusLink.LinkColor = Color.SteelBlue;
+            mStatusLink.Font = new Font("Arial", 12F, FontStyle.Regular, GraphicsUnit.Pixel);
+            mStatusLink.LinkClicked += new LinkLabelLinkClickedEventHandler(mStatusLink_LinkClicked);
+
+            mToolTip = new ToolTip();
+            Controls.Add(mStatusLink);
+            Controls.Add(mLogo);
+            Name = "TopNavigationCtrl";
+            Size = new Size(1000, 52);
+        }
+
+        public StatusImage Status
+        {
+            get { return mStatus; }
+        }
+
+        public string StatusText
+        {
+            get { return mStatusLink.Text; }
+        }
+
+        /// <summary>
+        /// Shows the licence state. A trial or an expiring licence shows the message, a link when
+        /// url is given; a full licence or the plain product shows none.
+        /// </summary>
+        public void SetStatusImage(StatusImage image, string message, string url)
+        {
+            mStatus = image;
+            mUrl = url ?? string.Empty;
+            bool showMessage = (image == StatusImage.BootedTrial || image == StatusImage.ProductionWithExpiration);
+            mStatusLink.Text = showMessage ? (message ?? string.Empty) : string.Empty;
+            mStatusLink.LinkArea = new LinkArea(0, mUrl.Length > 0 ? mStatusLink.Text.Length : 0);
+            mToolTip.SetToolTip(mStatusLink, message ?? string.Empty);
+        }
+
+        private void mStatusLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            if (mUrl.Length > 0)
+                Landing.DoRedirectLanding(mUrl);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                mToolTip.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}
