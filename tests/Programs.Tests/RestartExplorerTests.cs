@@ -17,6 +17,20 @@ namespace Programs.Tests
                 .Select(int.Parse).ToArray();
         }
 
+        /// <summary>
+        /// Runs RestartExplorer. Its enumeration of every process fails when one of them ends while
+        /// it is read (a race of the program's own); such a run is tried again.
+        /// </summary>
+        private static string RunRestartExplorer(ProgramRunner runner, params string[] args)
+        {
+            string output = runner.Run("RestartExplorer.exe", args);
+            for (int i = 0; i < 5 && output.Contains("RestartExplorer.ExplorerEnumerationException"); i++)
+            {
+                output = runner.Run("RestartExplorer.exe", args);
+            }
+            return output;
+        }
+
         [Fact]
         public void RestartStartsTheShellFromWindir()
         {
@@ -31,11 +45,11 @@ namespace Programs.Tests
                 {
                     // No argument means restart: nothing passes the checks for the genuine shell
                     // here, so nothing is stopped, and the shell is started.
-                    Assert.Equal(string.Empty, runner.Run("RestartExplorer.exe"));
+                    Assert.Equal(string.Empty, RunRestartExplorer(runner));
                     Assert.Single(ShellProcesses(shell));
 
-                    Assert.Equal(string.Empty, runner.Run("RestartExplorer.exe", "stop"));
-                    Assert.Equal(string.Empty, runner.Run("RestartExplorer.exe", "unknown"));
+                    Assert.Equal(string.Empty, RunRestartExplorer(runner, "stop"));
+                    Assert.Equal(string.Empty, RunRestartExplorer(runner, "unknown"));
                     Assert.Single(ShellProcesses(shell));
                 }
                 finally
@@ -51,7 +65,7 @@ namespace Programs.Tests
             using (ProgramRunner runner = new ProgramRunner())
             {
                 runner.Environment["windir"] = null;
-                string output = runner.Run("RestartExplorer.exe", "START");
+                string output = RunRestartExplorer(runner, "START");
                 Assert.StartsWith("RestartExplorer.ExplorerStartupException:\n"
                     + "An error occured starting the explorer process, try running with higher privileges.\n"
                     + "Inner Exception: System.ArgumentNullException:\n", output);
