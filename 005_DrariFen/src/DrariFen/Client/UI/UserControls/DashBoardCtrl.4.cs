@@ -32,8 +32,8 @@ namespace DrariFen.Client.UI.UserControls {
                 panel3.MaximumSize = new Size(panel3.Width, panel3.Height);
             }
 
-            // Subscribes to the shared helper singleton; the handler stays registered for the life
-            // of the helper, so every menu action raised through it reaches this control.
+            // Subscribes to the shared helper singleton; the handler stays registered until this
+            // control is disposed, so every menu action raised through it reaches this control.
             ActivityItemHelpers.Instance.OnActionRaised += new RaiseAction(item_OnActionRaised);
             itemsGrid.Selection.SelectionChanged += new SourceGrid.RangeRegionChangedEventHandler(item_OnActivityItemCtrlSelected);
 

@@ -12,7 +12,6 @@ using System.IO;
 using DrariFen.Client.UI.CustomForms;
 using DrariFen.EvriMex.DataAccess;
 using DrariFen.Client.UI.Classes;
-using DrariFen.Client.UI.Ctl;
 using DrariFen.Interop;
 using DrariFen.Utility;
 

@@ -8,9 +8,6 @@ using DrariFen.EvriMex;
 using DrariFen.EvriMex.DataAccess;
 using DrariFen.EvriMex.Utility;
 using DrariFen.Client.UI.Classes;
-using DrariFen.Client.UI.Forms;
-using DrariFen.Client.UI.Properties;
-using DrariFen.Client.UI.Utility.ListView;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -782,13 +779,6 @@ namespace DrariFen.Client.UI.UserControls
         private delegate void DeleteGDirectoryDelegate(string parentFolder, string folderPath, string gDocFolderId);
 
         private delegate void PerformFolderRenameDelegate(string newPath, GDocsFolder folder);
-
-        public enum SearchOptions
-        {
-            All = 0,
-            FileName = 1,
-            FullText = 2,
-        }
 
         private delegate void SetFileStarredDelegate(string gDocId, string errorMsg, bool bStarred);
 

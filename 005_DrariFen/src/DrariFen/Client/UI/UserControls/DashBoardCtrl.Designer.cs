@@ -1165,7 +1165,7 @@ namespace DrariFen.Client.UI.UserControls {
             // embosedLabel2
             // 
             this.embosedLabel2.AlignmentHorizantal = System.Drawing.StringAlignment.Near;
-            this.embosedLabel2.AlignmentMode = EmbosedLabel.TextAlignMode.Rectangle;
+            this.embosedLabel2.AlignmentMode = TextAlignMode.Rectangle;
             this.embosedLabel2.AlignmentVertical = System.Drawing.StringAlignment.Center;
             this.embosedLabel2.AutoHeight = 14;
             this.embosedLabel2.AutoScrollParent = false;
@@ -1205,7 +1205,7 @@ namespace DrariFen.Client.UI.UserControls {
             // embosedLabel5
             // 
             this.embosedLabel5.AlignmentHorizantal = System.Drawing.StringAlignment.Near;
-            this.embosedLabel5.AlignmentMode = EmbosedLabel.TextAlignMode.Rectangle;
+            this.embosedLabel5.AlignmentMode = TextAlignMode.Rectangle;
             this.embosedLabel5.AlignmentVertical = System.Drawing.StringAlignment.Center;
             this.embosedLabel5.AutoHeight = 14;
             this.embosedLabel5.AutoScrollParent = false;
@@ -1261,7 +1261,7 @@ namespace DrariFen.Client.UI.UserControls {
             // mCountLabel
             // 
             this.mCountLabel.AlignmentHorizantal = System.Drawing.StringAlignment.Near;
-            this.mCountLabel.AlignmentMode = EmbosedLabel.TextAlignMode.Rectangle;
+            this.mCountLabel.AlignmentMode = TextAlignMode.Rectangle;
             this.mCountLabel.AlignmentVertical = System.Drawing.StringAlignment.Center;
             this.mCountLabel.AutoHeight = 14;
             this.mCountLabel.AutoScrollParent = false;

@@ -10,20 +10,12 @@ using Google.GData.Contacts;
 using Google.GData.Extensions;
 using Google.GData.Documents;
 
-using MiviTec.Utility;
 using DrariFen.EvriMex;
 using DrariFen.EvriMex.DataAccess;
 using DrariFen.Client.UI;
 using DrariFen.Client.UI.Classes;
-using DrariFen.Outlook;
-using SGDataGridView = SourceGrid.Pro.DataGridView;
-using SGPro = SourceGrid.Pro;
 using SGLib = SourceGrid;
-using DrariFen.Client.EvriMex.WebInterface;
-using DrariFen.Client.EvriMex.WebAPI.WindowsLive;
-using DrariFen.Client.EvriMex.Properties;
 using System.Diagnostics.CodeAnalysis;
-using SourceGrid.DataGridExtensions;
 using DataGridColumn = SourceGrid.DataGridColumn;
 
 namespace DrariFen.Client.UI.UserControls
@@ -267,6 +259,8 @@ namespace DrariFen.Client.UI.UserControls
                 // This is null when the designer created no components that need disposing.
                 if (components != null)
                     components.Dispose();
+                // The helper outlives the dashboard: it must not raise actions to a disposed one.
+                ActivityItemHelpers.Instance.OnActionRaised -= new RaiseAction(item_OnActionRaised);
             }
             // This must run on both paths, so the base control can release its window handle and
             // unmanaged resources.
@@ -282,20 +276,10 @@ namespace DrariFen.Client.UI.UserControls
         private int splitter4PreviousPosition = 0;
 
         /// <summary>
-        /// The explicit values keep each option's number the same even if members are added or
-        /// reordered.
-        /// </summary>
-        public enum SearchOptions
-        {
-            ACTIVITY_ALL = 0,
-            ACTIVITY_VERSION_NAME = 1,
-            ACTIVITY_FULL_TEXT = 2
-        };
-        /// <summary>
-        /// ACTIVITY_ALL is 0, the default value of the enum, so this matches what the field would
+        /// All is 0, the default value of the enum, so this matches what the field would
         /// hold without an initializer.
         /// </summary>
-        public SearchOptions LastSearchOption = SearchOptions.ACTIVITY_ALL;
+        public SearchOptions LastSearchOption = SearchOptions.All;
 
         /// <summary>
         /// Indicates that the right panel needs to be resized once visible again

@@ -201,8 +201,33 @@ namespace DrariFen.Client.UI.UserControls
         }
     }
 
+    /// <summary>
+    /// A file dropped on a folder node: the document, the folder it goes to (with IsRootFolder, the
+    /// folder it leaves, or empty) and whether it goes to the root.
+    /// </summary>
+    public class MoveFileInfo
+    {
+        public String GDocId { get; set; }
+        public String GDocFolderID { get; set; }
+        public bool IsRootFolder { get; set; }
+    }
+
+    /// <summary>
+    /// A folder node dropped on another: the folder, its new parent (with IsRootFolder, its old
+    /// one) and whether it goes to the root.
+    /// </summary>
+    public class MoveFolderInfo
+    {
+        public String FolderID { get; set; }
+        public String ParentFolderID { get; set; }
+        public bool IsRootFolder { get; set; }
+    }
+
     public class DeleteFileSettings {
-        public enum FileType { FileNotDownloaded, FileOnline, SharedFile, TrashedFile, NormalFile };
+        /// <summary>
+        /// VisibleFile is the host's name for a file shown in the Trash view (TrashedFile).
+        /// </summary>
+        public enum FileType { FileNotDownloaded, FileOnline, SharedFile, TrashedFile, NormalFile, VisibleFile = TrashedFile };
 
         System.Collections.Generic.Dictionary<FileType, Boolean> settings = new System.Collections.Generic.Dictionary<FileType, bool>();
         Boolean refreshRequired = false;

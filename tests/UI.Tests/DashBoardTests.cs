@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using DrariFen.Client.UI;
+using DrariFen.Client.UI.Classes;
+using DrariFen.Client.UI.CustomForms;
+using DrariFen.Client.UI.UserControls;
+using DrariFen.EvriMex.DataAccess;
+using DrariFen.EvriMex.Utility;
+using DrariFen.Utility;
+using Google.GData.Client;
+using Google.GData.Documents;
+using Xunit;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The dashboard as the main window holds it: documents pushed to it, the tree's categories
+    /// and folders, the search box, and the actions its menus raise to the window.
+    /// </summary>
+    [Collection("UI")]
+    public class DashBoardTests : IDisposable
+    {
+        private const string Me = "alex.doe@mail.example";
+
+        private readonly Form mForm = new Form();
+        private readonly DashBoardCtrl mDashBoard;
+        private readonly List<KeyValuePair<ActionTypes, object>> mRaised = new List<KeyValuePair<ActionTypes, object>>();
+
+        public DashBoardTests()
+        {
+            ConfigManager.Instance.PrimaryEmail = Me;
+            // As MainFormEx makes it: a field initializer, then docked, named and listened to.
+            mDashBoard = new DashBoardCtrl();
+            mDashBoard.Dock = DockStyle.Fill;
+            mDashBoard.Name = "mDashBoardCtrl";
+            mDashBoard.OnActionRaised += delegate(object sender, ActionTypes action, object data)
+            {
+                mRaised.Add(new KeyValuePair<ActionTypes, object>(action, data));
+            };
+            mDashBoard.OnStatusControlDoubleClicked += delegate { };
+            mForm.Size = new System.Drawing.Size(1000, 700);
+            mForm.Controls.Add(mDashBoard);
+            mForm.Show();
+            // Offline: the search is by name and asks the store nothing.
+            mDashBoard.SetServerStatus(ConfigManager.ServerStatus.DISCONNECTED);
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        /// <summary>An entry as the store lists it (a folder when kind is "folder").</summary>
+        private void Push(string id, string kind, string title, string parentId, bool starred)
+        {
+            string xml =
+                "<entry xmlns='http://www.w3.org/2005/Atom' xmlns:gd='http://schemas.google.com/g/2005' xmlns:local='urn:docstore:local'>" +
+                "<id>https://docs.google.com/feeds/id/" + kind + "%3A" + id + "</id>" +
+                "<updated>2024-03-04T15:05:00Z</updated>" +
+                "<category scheme='http://schemas.google.com/g/2005#kind' term='http://schemas.google.com/docs/2007#" + kind + "' label='" + kind + "'/>" +
+                (starred ? "<category scheme='http://schemas.google.com/g/2005/labels' term='http://schemas.google.com/g/2005/labels#starred' label='starred'/>" : "") +
+                "<title>" + title + "</title>" +
+                (parentId == null ? "" : "<link rel='http://schemas.google.com/docs/2007#parent' href='https://docs.google.com/feeds/default/private/full/folder%3A" + parentId + "'/>") +
+                "<author><name>Alex</name><email>" + Me + "</email></author>" +
+                "<gd:resourceId>" + kind + ":" + id + "</gd:resourceId>" +
+                "<local:localPath>" + Path.Combine(Path.GetTempPath(), "docs", title) + "</local:localPath>" +
+                "</entry>";
+            AtomFeedParser parser = new AtomFeedParser();
+            DocumentEntry entry = null;
+            parser.NewAtomEntry += delegate(object sender, FeedParserEventArgs e)
+            {
+                if (e.CreatingEntry)
+                    e.Entry = new DocumentEntry();
+                else
+                    entry = (DocumentEntry)e.Entry;
+            };
+            parser.ParseEntry(XmlReader.Create(new StringReader(xml)));
+            mDashBoard.PushToDashBoard(new DictionaryChangedEventArgs<DocumentEntry>(ListChangedType.ItemAdded, entry));
+        }
+
+        private SourceGrid.DataGrid Grid
+        {
+            get { return UIFixture.Find<SourceGrid.DataGrid>(mDashBoard, "itemsGrid"); }
+        }
+
+        private List<string> Shown()
+        {
+            List<string> names = new List<string>();
+            SourceGrid.DataGrid grid = Grid;
+            for (int row = grid.FixedRows; row < grid.Rows.Count; row++)
+                names.Add(((ActivityItem)grid.Rows.IndexToDataSourceRow(row)).FileName);
+            names.Sort();
+            return names;
+        }
+
+        private void Select(string nodeName)
+        {
+            TreeView tree = UIFixture.Find<TreeView>(mDashBoard, "mFolderView");
+            tree.SelectedNode = tree.Nodes.Find(nodeName, true)[0];
+            Application.DoEvents();
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(DashBoardCtrl).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mDashBoard);
+        }
+
+        /// <summary>A right click on the grid's first row, as the mouse gives it.</summary>
+        private void RightClickFirstRow()
+        {
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, 300, 24 + 19, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grid, new object[] { click });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void PushedDocumentsShowInTheGridByCategoryFolderAndSearch()
+        {
+            Push("f1", "folder", "Work", null, false);
+            Push("d1", "document", "Plan", null, true);
+            Push("d2", "file", "Budget.xlsx", "f1", false);
+            Push("d3", "pdf", "Scan.pdf", "f1", false);
+
+            Assert.Equal(new[] { "Budget.xlsx", "Plan", "Scan.pdf" }, Shown());
+            Assert.Equal("3 items", UIFixture.Find<EmbosedLabel>(mDashBoard, "mCountLabel").LabelText);
+            Assert.Equal("Work", ((ActivityItem)mDashBoard.ActivityItemList["d2"]).FolderName);
+
+            Select("<ItemNode>Starred");
+            Assert.Equal(new[] { "Plan" }, Shown());
+            Select("<ItemNode>AllSpreadsheets");
+            Assert.Equal(new[] { "Budget.xlsx" }, Shown());
+            // The folder pushed first is in the tree under My Folders and holds its two files.
+            TreeView tree = UIFixture.Find<TreeView>(mDashBoard, "mFolderView");
+            Assert.Equal("MY FOLDERS\\Work", tree.Nodes.Find("f1", true)[0].FullPath);
+            Select("f1");
+            Assert.Equal(new[] { "Budget.xlsx", "Scan.pdf" }, Shown());
+
+            // The search narrows the view shown, and a document pushed later joins it if it fits.
+            UIFixture.Find<TextBox>(mDashBoard, "txtSearch").Text = "SCA";
+            mDashBoard.TriggerLocalSearch();
+            Assert.Equal(new[] { "Scan.pdf" }, Shown());
+            Push("d4", "file", "Scanned.png", "f1", false);
+            Push("d5", "file", "Notes.txt", "f1", false);
+            Assert.Equal(new[] { "Scan.pdf", "Scanned.png" }, Shown());
+            Select("<ItemNode>AllFiles");
+            Assert.Equal(new[] { "Scan.pdf", "Scanned.png" }, Shown());
+
+            // A search is counted by the window.
+            Application.DoEvents();
+            Assert.Contains(mRaised, a => a.Key == ActionTypes.IncreaseSourceClickMetric);
+        }
+
+        [Fact]
+        public void HeaderClicksSortByTheirColumnEachWayInTurn()
+        {
+            Push("d1", "file", "b.txt", null, false);
+            Push("d2", "file", "c.txt", null, false);
+            Push("d3", "file", "a.txt", null, false);
+            SourceGrid.DataGrid grid = Grid;
+            int nameColumn = 3;
+            int x = 5;
+            for (int column = 0; column < nameColumn; column++)
+                x += grid.Columns[column].Width;
+            MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            click.Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 10, 0) });
+            Assert.Equal("a.txt", ((ActivityItem)grid.Rows.IndexToDataSourceRow(1)).FileName);
+            click.Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 10, 0) });
+            Assert.Equal("c.txt", ((ActivityItem)grid.Rows.IndexToDataSourceRow(1)).FileName);
+        }
+
+        [Fact]
+        public void ContextMenuItemsRaiseTheirActions()
+        {
+            Push("d1", "document", "Plan", null, false);
+            Grid.SelectedDataRows = new object[] { mDashBoard.ActivityItemList["d1"] };
+            RightClickFirstRow();
+            ContextMenuStrip menu = Field<ContextMenuStrip>("normalContextMenu");
+            Assert.True(menu.Visible);
+            Assert.Equal("Star", Field<ToolStripMenuItem>("mStarFile").Text);
+
+            Field<ToolStripMenuItem>("mStarFile").PerformClick();
+            menu.Close();
+            Assert.Equal(ActionTypes.StarFile, mRaised[mRaised.Count - 1].Key);
+            Assert.Same(mDashBoard.ActivityItemList["d1"], mRaised[mRaised.Count - 1].Value);
+
+            // Delete is the dashboard's own: it asks, then has the window delete the file.
+            UIFixture.WithDialog<MessageBoxEx, bool>(() =>
+            {
+                Field<ToolStripMenuItem>("mDeleteFile").PerformClick();
+                return true;
+            }, f => UIFixture.Find<Button>(f, "Button2").PerformClick());
+            Assert.Equal(ActionTypes.DeleteFile, mRaised[mRaised.Count - 1].Key);
+        }
+
+        [Fact]
+        public void ClearingAConflictTakesItOffTheActionItems()
+        {
+            ActivityItem conflict = new ActivityItem();
+            conflict.GDocId = "c1";
+            conflict.FileName = "Huge.iso";
+            conflict.FilePath = "/tmp/Huge.iso";
+            conflict.IsActionItem = true;
+            conflict.ConflictType = SyncConflictType.LocalFileTooLargeToUpload;
+            mDashBoard.AddConflictedActivityItem(conflict);
+            TreeView tree = UIFixture.Find<TreeView>(mDashBoard, "mFolderView");
+            Assert.Equal("Action Items (1)", tree.Nodes.Find("<ItemNode>ActionItems", true)[0].Text);
+
+            mDashBoard.ShowConflictedItems();
+            Assert.Equal(new[] { "Huge.iso" }, Shown());
+            Grid.SelectedDataRows = new object[] { conflict };
+            RightClickFirstRow();
+            ContextMenuStrip menu = Field<ContextMenuStrip>("conflictContextMenu");
+            ToolStripItem first = menu.Items[0];
+            Assert.Equal("Resolve Conflict (Unable to upload because file is too large)", first.Text);
+            first.PerformClick();
+            menu.Close();
+
+            Assert.Empty(Shown());
+            Assert.Equal("Action Items", tree.Nodes.Find("<ItemNode>ActionItems", true)[0].Text);
+            Assert.DoesNotContain(mRaised, a => a.Key == ActionTypes.ClearThisItem);
+        }
+    }
+}
