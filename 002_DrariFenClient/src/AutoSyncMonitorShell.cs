@@ -2777,7 +2777,7 @@ namespace DrariFen.Client
 					// the end.
 					string argString = bStart ? "Begin@" + msg.Name : "End";
 
-					GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.GDriveUpload, argString);
+					GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.Upload, argString);
 				}
 			}
 			catch (Exception e)
@@ -3070,8 +3070,8 @@ namespace DrariFen.Client
 			{
 				MethodInvoker del = delegate
 				{
-					DragDropCongratsForm f = new DragDropCongratsForm();
-					f.ShowDialog(mGartelixMain);
+					DragDropCongratsForm congrats = new DragDropCongratsForm();
+					congrats.ShowDialog(mGartelixMain);
 				};
 				this.BeginInvoke(del);
 				return;
@@ -3175,10 +3175,10 @@ namespace DrariFen.Client
 		{
 			switch (activity)
 			{
-				case GDriveActivities.NewCreateFolder:
+				case GDriveActivities.OpenLocalFile:
 					UpdateMetricInfoDB("golf", 1, true);
 					break;
-				case GDriveActivities.NewCreateFile:
+				case GDriveActivities.OpenRemoteFile:
 					UpdateMetricInfoDB("gorf", 1, true);
 					break;
 			}
@@ -3240,7 +3240,7 @@ namespace DrariFen.Client
 				else if (args != null && args.ActionType == ProcessingEventArgs.ActionTypes.Download)
 				{
 					mGartelixMain.UpdateStatusMessage("DOWNLOAD-BEGIN", args);
-					GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.Downloads, "Begin");
+					GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.Download, "Begin");
 				}
 			}
 		}
@@ -3375,7 +3375,7 @@ namespace DrariFen.Client
 
 				if (action == "DOWNLOAD-FINISH")
 				{
-					GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.Downloads, "End");
+					GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.Download, "End");
 				}
 			}
 			catch(Exception e)

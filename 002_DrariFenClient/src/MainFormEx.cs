@@ -478,7 +478,7 @@ namespace DrariFen.Client
                     {
                         mPrevPos = info.Percentage;
                         // The percentage is sent as decimal text, for example "30".
-                        GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.UpdateUploadProgress, info.Percentage.ToString());
+                        GoogleDocsGDriveMailSlotManager.Namespace_SendMessage(Namespace_Commands.UploadPos, info.Percentage.ToString());
                     }
                 }
             }
@@ -494,7 +494,7 @@ namespace DrariFen.Client
 
             mDashBoardCtrl.UpdateUploadDownloadStatus(false,
                 "Rename Completed:",
-                DashBoardItemStatus.fileListRenameCompleted,
+                DashBoardItemStatus.Synced,
                 null,
                 null,
                 100,
@@ -933,7 +933,7 @@ namespace DrariFen.Client
                 }
                 case ActionTypes.AccountInformation:
                 {
-                    AccountInfoForm form = new AccountInfoForm();
+                    AccountDetailsForm form = new AccountDetailsForm(ConfigManager.Instance.IsOnline());
                     form.ShowDialog(this);
                 }
                     break;

@@ -8,6 +8,7 @@ using System.Security.Permissions ;
 using DrariFen.EvriMex;
 using DrariFen.EvriMex.MessageQueue;
 using DrariFen.EvriMex.Providers;
+using DrariFen.EvriMex.DataAccess;
 using DrariFen.Utility;
 
 using DrariFen.BMU.BusinessLogic;

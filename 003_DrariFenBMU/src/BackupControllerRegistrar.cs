@@ -54,8 +54,11 @@ namespace DrariFen.BMU
             chanProps["exclusiveAddressUse"] = false;
             DBG.INFO("BackupControllerRegistar::BackupControllerRegistar() - Remoting channel/port name = " 
                 + chanProps["name"].ToString() + ", Account name = " + objUserName);
+            // A channel of this name already open in this process (an engine host started before,
+            // as after a log off and on) is used again: a second one cannot take the same port.
+            mChannel = ChannelServices.GetChannel(sRemotingChannel);
             // try opening channel a few times
-            for (int count = 0; count < 5; count++)
+            for (int count = 0; mChannel == null && count < 5; count++)
             {
                 try
                 {

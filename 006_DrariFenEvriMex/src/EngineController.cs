@@ -1108,7 +1108,8 @@ namespace DrariFen.EvriMex
         public void UpdateIgnoreList(bool bAdd, string file)
         {
             DBG.DEBUG_INFO(String.Format("Engine_UpdateIgnoreList - {0} - {1}", bAdd ? "Add" : "Remove", file));
-            file = file.ToLower();
+            // Kept in the host's form, as the change manager reports paths.
+            file = file.Replace('\\', Path.DirectorySeparatorChar).ToLower();
             if (bAdd)
             {
                 if (!this.mIgnoreChangeActivityList.Contains(file))
@@ -2580,14 +2581,15 @@ namespace DrariFen.EvriMex
 
         /// <summary>
         /// Handler for ChangeManager notifications. Created .message files are parsed and then
-        /// either run at once or queued. Changed and renamed files are queued. Created files of
-        /// other types and deletions are not queued here.
+        /// either run at once or queued. Other created files (the change manager reports a new
+        /// file written to as created), changed and renamed files are queued. Deletions are not
+        /// queued here.
         /// </summary>
         private void mChangeManager_Notify(object sender, ChangeManagerEventArgs e)
         {
             string filePath = e.ChangeMessage.Path;
 
-            if (e.ChangeMessage.ChangeType == ChangeType.Created)
+            if (e.ChangeMessage.ChangeType == ChangeType.Created && Path.GetExtension(filePath) == ".message")
             {
                 // Handle *.message
                 string fileExt = Path.GetExtension(filePath);
@@ -2666,7 +2668,8 @@ namespace DrariFen.EvriMex
                 }
             }
             else if (e.ChangeMessage.ChangeType == ChangeType.Changed ||
-                e.ChangeMessage.ChangeType == ChangeType.Renamed)
+                e.ChangeMessage.ChangeType == ChangeType.Renamed ||
+                e.ChangeMessage.ChangeType == ChangeType.Created)
             {
                 // Change and rename events for directories are never queued.
                 if (!Directory.Exists(filePath))

@@ -457,6 +457,7 @@ namespace DrariFen.EvriMex
 			Compile();
 
 			XmlElement rootElement = (XmlElement)mCompiledRules.FirstChild;
+			path = path.Replace('\\', Path.DirectorySeparatorChar);
 			string dirPath = Path.GetDirectoryName(path);
 			string fileName = Path.GetFileName(path);
 			// GetDirectoryName returns null for a root such as "C:\", so the whole path is then
@@ -575,7 +576,8 @@ namespace DrariFen.EvriMex
 						XmlNode node;
 						// Paths are lower-cased, so lookups are case-insensitive. Each rule
 						// becomes a JobRule child of its deepest Dir node.
-						node = AddDirectory(doc, pathRow.Path_text.ToLower());
+						// Stored paths use '\\'; the tree is built with the host's separator.
+						node = AddDirectory(doc, pathRow.Path_text.Replace('\\', Path.DirectorySeparatorChar).ToLower());
 						XmlElement rule = doc.CreateElement("JobRule");
 						rule.SetAttribute("jobId", jobId);
 						rule.SetAttribute("ruleId", ruleRow.ID.ToString());

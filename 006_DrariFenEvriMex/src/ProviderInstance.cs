@@ -496,7 +496,7 @@ namespace DrariFen.EvriMex
 
 				// Each queue file is named from this prefix. For ID X it is
 				// "<AppData>\instances\X\X" followed by a suffix such as "-inq-upload.db3".
-				string prefix = ConfigManager.Instance.AppDataPath("") + "\\instances\\" + instance.ID.ToString() + "\\" + instance.ID.ToString();
+				string prefix = ConfigManager.Instance.AppDataPath("") + "\\instances\\" + instance.ID.ToString().ToUpper() + "\\" + instance.ID.ToString().ToUpper();
 
 				if ( instance.mInQ_Upload == null)
 				{
@@ -1401,7 +1401,7 @@ namespace DrariFen.EvriMex
 				{
 					// Only the upload out-queue is written back here. It goes to the same
 					// "-outq-upload.bin" path that CreateProviderInstance reads.
-					string prefix = ConfigManager.Instance.AppDataPath("") + "\\instances\\" + mID.ToString( ) + "\\" + mID.ToString();
+					string prefix = ConfigManager.Instance.AppDataPath("") + "\\instances\\" + mID.ToString().ToUpper() + "\\" + mID.ToString().ToUpper();
 					MessageQueueServer.SerializeMessageQueue(  mOutQ_Upload, prefix + "-outq-upload.bin" );
 				}
 				if (mRSSPollingThread != null)

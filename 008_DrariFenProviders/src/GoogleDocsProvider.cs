@@ -1334,11 +1334,11 @@ namespace DrariFen.Providers {
 					}
 
 					// Each document is queued once per poll. Paths that are too long are skipped,
-					// and so are documents with a ForceToDownload rule, which is reset when a
+					// and so are documents with a PreventAutoDownload rule, which is reset when a
 					// manual download is asked for.
 					if (isMsgNeeded && !messagesAddedToList.ContainsKey(gdoc.DocID) &&
 						!gdoc.IsPathTooLong &&
-						!GoogleDocsRulesManager.Instance.IsRuleExist(gdoc.DocID, GoogleDocsRuleTypes.ForceToDownload)) {
+						!GoogleDocsRulesManager.Instance.IsRuleExist(gdoc.DocID, GoogleDocsRuleTypes.PreventAutoDownload)) {
 
 						// Under a threshold, only the first files in enumeration order are queued
 						// on first launch. The rest come on later polls.
@@ -1483,8 +1483,8 @@ namespace DrariFen.Providers {
 								msg.LocalPath = newFilePath;
 							}
 
-							if (GoogleDocsRulesManager.Instance.IsRuleExist(msg.GDocID, GoogleDocsRuleTypes.ForceToDownload)) {
-								GoogleDocsRulesManager.Instance.ResetDownloadRule(msg.GDocID, GoogleDocsRuleTypes.ForceToDownload);
+							if (GoogleDocsRulesManager.Instance.IsRuleExist(msg.GDocID, GoogleDocsRuleTypes.PreventAutoDownload)) {
+								GoogleDocsRulesManager.Instance.ResetDownloadRule(msg.GDocID, GoogleDocsRuleTypes.PreventAutoDownload);
 							}
 
 							GoogleDocsServiceManager.Instance.UpdateDocumentQueuedStatus(msg.GDocID);
@@ -1585,8 +1585,8 @@ namespace DrariFen.Providers {
 				DBG.INFO (string.Format("GoogleDocsProvider::Backup - Downloading {0}", msg.Path));
 
 				#region file to be download
-				// Documents with a ForceToDownload rule are left out of automatic downloads.
-				if (GoogleDocsRulesManager.Instance.IsRuleExist(msg.GDocID, GoogleDocsRuleTypes.ForceToDownload)) {
+				// Documents with a PreventAutoDownload rule are left out of automatic downloads.
+				if (GoogleDocsRulesManager.Instance.IsRuleExist(msg.GDocID, GoogleDocsRuleTypes.PreventAutoDownload)) {
 					return ResultCode.IgnoredNonFatal;
 				}
 

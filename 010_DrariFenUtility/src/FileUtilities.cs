@@ -443,11 +443,12 @@ namespace DrariFen.Utility
 			if (path.StartsWith(@"\\"))
 			{
 				ret.Add(@"\\");
-				ret.AddRange(path.Substring(2).Split(Path.DirectorySeparatorChar));
+				ret.AddRange(path.Substring(2).Split(Path.DirectorySeparatorChar, '\\'));
 			}
 			else
 			{
-				ret.AddRange(path.Split(Path.DirectorySeparatorChar));
+				// The stored paths use '\\'; where the host's separator differs, both count.
+				ret.AddRange(path.Split(Path.DirectorySeparatorChar, '\\'));
 			}
 
 			return (string[])ret.ToArray(typeof(string));

@@ -3,13 +3,16 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace DrariFen.Utility
 {
     /// <summary>
     /// Keeps one instance of an application per user: the first holds a named mutex for the
     /// application id (and a lock on a file of that name in the temp folder, which Mono needs,
-    /// since its named mutexes do not span processes). Later instances raise the first one.
+    /// since its named mutexes do not span processes). Later instances raise the first one: through
+    /// its main window where the system gives one, else by touching a signal file beside the lock,
+    /// which the first instance watches.
     /// </summary>
     public class SingleInstance : IDisposable
     {
@@ -17,6 +20,8 @@ namespace DrariFen.Utility
         private FileStream mLockFile;
         private bool mOwnsMutex;
         private bool mIsSingleInstance;
+        private string mSignalPath;
+        private FileSystemWatcher mSignalWatcher;
 
         /// <summary>
         /// Throws ApplicationException when the mutex belongs to another session or user and
@@ -38,9 +43,13 @@ namespace DrariFen.Utility
             {
                 try
                 {
-                    string lockPath = Path.Combine(Path.GetTempPath(), applicationId.Replace('\\', '_').Replace('/', '_') + ".lock");
+                    string lockPath = mSignalPath = Path.Combine(Path.GetTempPath(), applicationId.Replace('\\', '_').Replace('/', '_') + ".lock");
                     mLockFile = new FileStream(lockPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
                     mLockFile.Lock(0, 1);
+                    mSignalWatcher = new FileSystemWatcher(Path.GetDirectoryName(lockPath), Path.GetFileName(lockPath) + ".raise");
+                    mSignalWatcher.Created += delegate { RaiseOwnWindow(); };
+                    mSignalWatcher.Changed += delegate { RaiseOwnWindow(); };
+                    mSignalWatcher.EnableRaisingEvents = true;
                 }
                 catch (IOException)
                 {
@@ -60,6 +69,8 @@ namespace DrariFen.Utility
         /// </summary>
         public void RaiseOtherProcess()
         {
+            if (mSignalPath != null)
+                File.WriteAllText(mSignalPath + ".raise", DateTime.Now.Ticks.ToString());
             Process current = Process.GetCurrentProcess();
             foreach (Process other in Process.GetProcessesByName(current.ProcessName))
             {
@@ -72,8 +83,32 @@ namespace DrariFen.Utility
             }
         }
 
+        /// <summary>
+        /// Shows and brings to the front the first visible window of this process.
+        /// </summary>
+        private static void RaiseOwnWindow()
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                if (!form.Visible)
+                    continue;
+                form.BeginInvoke((MethodInvoker)delegate
+                {
+                    if (form.WindowState == FormWindowState.Minimized)
+                        form.WindowState = FormWindowState.Normal;
+                    form.Activate();
+                });
+                break;
+            }
+        }
+
         public void Dispose()
         {
+            if (mSignalWatcher != null)
+            {
+                mSignalWatcher.Dispose();
+                mSignalWatcher = null;
+            }
             if (mLockFile != null)
             {
                 mLockFile.Close();

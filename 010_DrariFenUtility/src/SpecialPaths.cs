@@ -72,7 +72,7 @@ namespace DrariFen.Utility
                 case "DrariFen_DataFiles": value = userData + @"\Files"; break;
                 case "DrariFen_DataFiles_Closet": value = userData + @"\Files\{1}"; break;
                 case "DrariFen_DataFiles_Acl": value = userData + @"\Files\{1}\Acl"; break;
-                case "DrariFen_DataFiles_Revision": value = userData + @"\Files\{1}\Revisions"; break;
+                case "DrariFen_DataFiles_Revision": value = userData + @"\Files\{1}\revision"; break;
                 case "DrariFen_DataFolders": value = userData + @"\Folders"; break;
                 case "DrariFen_DataFolders_Acl": value = userData + @"\Folders\{1}\Acl"; break;
                 case "DrariFen_DataTrash": value = userData + @"\Trash"; break;

@@ -49,18 +49,26 @@ namespace Google.GData.Client
         public string Token { get; private set; }
     }
 
-    public class ClientQueryException : Exception
+    /// <summary>The base of the library's request and feed errors.</summary>
+    public class LoggedException : Exception
+    {
+        internal LoggedException(string message) : base(message) { }
+
+        internal LoggedException(string message, Exception inner) : base(message, inner) { }
+    }
+
+    public class ClientQueryException : LoggedException
     {
         internal ClientQueryException(string message) : base(message) { }
     }
 
-    public class ClientFeedException : Exception
+    public class ClientFeedException : LoggedException
     {
         internal ClientFeedException(string message) : base(message) { }
     }
 
     /// <summary>A request the store refused or could not answer; ResponseString is its reply.</summary>
-    public class GDataRequestException : Exception
+    public class GDataRequestException : LoggedException
     {
         internal GDataRequestException(string message, WebException inner, string response) : base(message, inner) { ResponseString = response; }
 

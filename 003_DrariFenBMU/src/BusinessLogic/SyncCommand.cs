@@ -3,8 +3,6 @@ using DrariFen.EvriMex.DataAccess;
 using DrariFen.Utility;
 using System.Windows.Forms;
 using System.Threading;
-using System.Data.SqlServerCe;
-using System.Data.SqlClient;
 using System.Security.Policy;
 using System.Security.Principal;
 using System.Runtime.InteropServices;

@@ -3,7 +3,6 @@ using DrariFen.Utility;
 using System.Threading;
 using DrariFen.EvriMex;
 using DrariFen.EvriMex.Providers;
-using ProvidersManager = DrariFen.EvriMex.Providers.ProvidersManager;
 using System.Security.Permissions;
 using System.Resources;
 using System.Reflection;

@@ -13,12 +13,6 @@ using System.Security.AccessControl;
 using System.Security.Policy;
 using System.Security.Permissions;
 
-using ProviderRow = DrariFen.EvriMex.Providers.ProviderRow;
-using ProviderRowChangeEvent = DrariFen.EvriMex.Providers.ProviderRowChangeEvent;
-using ProviderKEY = DrariFen.EvriMex.Providers.ProviderKEY;
-using InstanceRow = DrariFen.EvriMex.Providers.InstanceRow;
-using InstanceRowChangeEvent = DrariFen.EvriMex.Providers.InstanceRowChangeEvent;
-using FileExtensionFiltersRow = DrariFen.EvriMex.Providers.FileExtensionFiltersRow;
 using Providers = DrariFen.EvriMex.Providers;
 
 namespace DrariFen.BMU.Configuration

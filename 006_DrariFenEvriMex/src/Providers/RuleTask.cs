@@ -11,6 +11,9 @@ namespace DrariFen.EvriMex.Providers
         REATTACH,
         REATTACH_AND_RESTORE,
         CHANGEWHAT,
-        CHANGESETTINGS
+        CHANGESETTINGS,
+        Backup,
+        EditOnsite,
+        EditOffsite
     }
 }

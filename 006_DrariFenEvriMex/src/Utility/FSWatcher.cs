@@ -101,6 +101,8 @@ namespace DrariFen.EvriMex.Utility {
                          int bufferSize)
         {
             DBG.INFO("FSWatcher() - Directory is " + path);
+            // The watcher takes the path in the host's form; the settings give it with '\\'.
+            path = path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
             // Only an empty string takes this branch and watches all files; a null filter goes to
             // the two-argument constructor.
             if( files == string.Empty)

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Xml.Linq;
+
+namespace Sync.Tests
+{
+    /// <summary>
+    /// Another client of the document store: signs in and puts or looks up documents over the
+    /// store's HTTP feeds.
+    /// </summary>
+    public class StoreClient
+    {
+        private static readonly XNamespace A = "http://www.w3.org/2005/Atom";
+        private static readonly XNamespace Gd = "http://schemas.google.com/g/2005";
+        private readonly string mUrl;
+        private readonly string mAuth;
+
+        public class Item
+        {
+            public string Id;
+            public string Title;
+            public bool Trashed;
+        }
+
+        public StoreClient(string url, string email, string password)
+        {
+            mUrl = url;
+            string form = "accountType=HOSTED_OR_GOOGLE&service=writely&Email=" + Uri.EscapeDataString(email) + "&Passwd=" + Uri.EscapeDataString(password);
+            string reply = Send("POST", "accounts/ClientLogin", "application/x-www-form-urlencoded", Encoding.UTF8.GetBytes(form), null, false);
+            mAuth = reply.Split('\n').First(l => l.StartsWith("Auth=")).Substring(5).Trim();
+        }
+
+        /// <summary>
+        /// A file kept as it is (not converted); returns its id.
+        /// </summary>
+        public string Put(string title, string content)
+        {
+            string reply = Send("POST", "feeds/default/private/full?convert=false", "text/plain", Encoding.UTF8.GetBytes(content), title, true);
+            return Parse(XElement.Parse(reply)).Id;
+        }
+
+        /// <summary>
+        /// The documents not in the trash.
+        /// </summary>
+        public List<Item> List()
+        {
+            XElement feed = XElement.Parse(Send("GET", "feeds/default/private/full", null, null, null, true));
+            return feed.Elements(A + "entry").Select(Parse).ToList();
+        }
+
+        public Item Get(string id)
+        {
+            return Parse(XElement.Parse(Send("GET", "feeds/default/private/full/file%3A" + id, null, null, null, true)));
+        }
+
+        public Item Find(string title)
+        {
+            return List().FirstOrDefault(i => i.Title == title);
+        }
+
+        private static Item Parse(XElement entry)
+        {
+            string resourceId = Uri.UnescapeDataString((string)entry.Element(Gd + "resourceId"));
+            return new Item
+            {
+                Id = resourceId.Substring(resourceId.IndexOf(':') + 1),
+                Title = (string)entry.Element(A + "title"),
+                Trashed = entry.Elements(A + "category").Any(c => (string)c.Attribute("label") == "trashed"),
+            };
+        }
+
+        private string Send(string method, string path, string contentType, byte[] body, string slug, bool signedIn)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(mUrl + path);
+            request.Method = method;
+            if (signedIn)
+                request.Headers["Authorization"] = "GoogleLogin auth=" + mAuth;
+            if (slug != null)
+                request.Headers["Slug"] = Uri.EscapeDataString(slug);
+            if (body != null)
+            {
+                request.ContentType = contentType;
+                using (Stream s = request.GetRequestStream())
+                    s.Write(body, 0, body.Length);
+            }
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                return reader.ReadToEnd();
+        }
+    }
+}
