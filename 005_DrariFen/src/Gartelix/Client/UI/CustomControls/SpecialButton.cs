@@ -105,7 +105,8 @@ namespace Gartelix.Client.UI.CustomControls
             get { return _mDisabledImage; }
             set
             {
-                _mDisabledImage = value;
+                // The designers set null here; the button then paints the default disabled image.
+                _mDisabledImage = value ?? Resource.btn_disabled;
                 Invalidate();
             }
         }

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Programs.Tests;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// One client runs in this process for all the tests, in the order of their names.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCaseOrderer("Client.Tests.ByName", "Client.Tests")]
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// The client as the README starts it: the install stand-in, the document store stand-in on a free
+    /// port with a data folder of its own, then MiviTec's Main, here in this process on an STA thread.
+    /// </summary>
+    public sealed class ClientFixture : IDisposable
+    {
+        private readonly Process mStore;
+        private readonly Thread mClient;
+
+        public ClientFixture()
+        {
+            Mono("InstallStandIn.exe").WaitForExit();
+
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string data = Path.Combine(Path.GetTempPath(), "docstore");
+            Directory.CreateDirectory(data);
+            Environment.SetEnvironmentVariable("DOCSTORE_URL", "http://127.0.0.1:" + port + "/");
+            mStore = Mono("DocumentStore.exe", "DOCSTORE_PORT=" + port, "DOCSTORE_DATA=" + data);
+            Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
+
+            MethodInfo main = typeof(DrariFen.Client.AutoShareShell).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            mClient = new Thread(() => main.Invoke(null, new object[] { new string[0] }));
+            mClient.SetApartmentState(ApartmentState.STA);
+            mClient.Start();
+        }
+
+        public bool Ended(int milliseconds)
+        {
+            return mClient.Join(milliseconds);
+        }
+
+        /// <summary>Starts a program of the install folder with this process's environment and the given values.</summary>
+        public static Process Mono(string program, params string[] environment)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(ProgramRunner.InstallDir, program) + "\"");
+            info.UseShellExecute = false;
+            info.WorkingDirectory = ProgramRunner.InstallDir;
+            foreach (string pair in environment)
+                info.EnvironmentVariables[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
+            return Process.Start(info);
+        }
+
+        /// <summary>Waits until the condition holds (checked on the test thread); fails after 60 s.</summary>
+        public static void Until(Func<bool> condition, string what = "condition")
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > 60000)
+                    throw new TimeoutException(what);
+                Thread.Sleep(200);
+            }
+        }
+
+        /// <summary>The first visible open form of the type, or null.</summary>
+        public static T Form<T>() where T : Form
+        {
+            return Application.OpenForms.Cast<Form>().ToList().OfType<T>().FirstOrDefault(f => f.Visible);
+        }
+
+        /// <summary>Runs the action on the form's thread and waits for it.</summary>
+        public static void On(Control control, Action action)
+        {
+            control.Invoke((MethodInvoker)delegate { action(); });
+        }
+
+        /// <summary>Runs the action on the form's thread without waiting (it may open a modal dialog).</summary>
+        public static void Post(Control control, Action action)
+        {
+            control.BeginInvoke((MethodInvoker)delegate { action(); });
+        }
+
+        public static IEnumerable<Control> All(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in All(child))
+                    yield return grandChild;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (!mClient.Join(0))
+                mClient.Abort();
+            try { mStore.Kill(); } catch (InvalidOperationException) { }
+            mStore.WaitForExit(5000);
+            mStore.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Client")]
+    public class ClientCollection : ICollectionFixture<ClientFixture>
+    {
+    }
+
+    /// <summary>Runs the tests in the order of their method names.</summary>
+    public class ByName : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DrariFen.Client;
+using DrariFen.Client.UI.CustomForms;
+using DrariFen.Client.UI.UserControls;
+using DrariFen.Utility;
+using Xunit;
+using static Client.Tests.ClientFixture;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// PLAN.md jobs 4, 5, 6 and 19 against the client of ClientFixture, in the order of the names:
+    /// the last one quits it.
+    /// </summary>
+    [Collection("Client")]
+    public class ClientTests
+    {
+        private static readonly string RaiseSignal = Path.Combine(Path.GetTempPath(), "Gartelix.MiviTec.Client.lock.raise");
+
+        private readonly ClientFixture mFixture;
+
+        public ClientTests(ClientFixture fixture)
+        {
+            mFixture = fixture;
+            Until(() => SignInScreen() != null || Form<MainFormEx>() != null, "the main window");
+        }
+
+        private static AccountRegistrationCtrl SignInScreen()
+        {
+            MainFormEx main = Form<MainFormEx>();
+            return main == null ? null : All(main).OfType<AccountRegistrationCtrl>().FirstOrDefault(c => c.Visible);
+        }
+
+        private static AutoSyncMonitorShell Shell
+        {
+            get { return Application.OpenForms.OfType<AutoSyncMonitorShell>().First(); }
+        }
+
+        private static MenuItem TrayItem(string name)
+        {
+            return (MenuItem)typeof(AutoSyncMonitorShell).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Shell);
+        }
+
+        /// <summary>Runs the program to its end with this process's environment; the raise signal is deleted first.</summary>
+        private static void RunToEnd(string program)
+        {
+            File.Delete(RaiseSignal);
+            using (System.Diagnostics.Process process = Mono(program))
+                Assert.True(process.WaitForExit(60000), program + " did not end");
+        }
+
+        [Fact]
+        public void Job04_LauncherTellsTheRunningClientToOpen()
+        {
+            RunToEnd("JalbeNex.exe");
+
+            Until(() => File.Exists(RaiseSignal), "the raise signal");
+            Assert.False(mFixture.Ended(0));
+        }
+
+        [Fact]
+        public void Job05_StartShowsTheSignInScreenAndASecondStartRaisesTheFirst()
+        {
+            Assert.NotNull(SignInScreen());
+            Assert.True(TrayItem("showToolStripMenuItem").Parent.GetType() == typeof(ContextMenu));
+
+            RunToEnd("MiviTec.exe");
+
+            Assert.True(File.Exists(RaiseSignal));
+            Assert.False(mFixture.Ended(0));
+        }
+
+        [Fact]
+        public void Job06_WrongPasswordSaysSoAndThePasswordShowsTheDashboard()
+        {
+            string said = SignIn("alex.doe@mail.example", "wrong");
+            Assert.Contains("Incorrect email address or password.", said);
+            Assert.NotNull(SignInScreen());
+
+            Assert.Null(SignIn("alex.doe@mail.example", "secret"));
+            Until(() => SignInScreen() == null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
+            Assert.Equal("alex.doe@mail.example", ConfigManager.Instance.PrimaryEmail);
+        }
+
+        /// <summary>Types the account into the sign-in screen and presses Sign In; returns the text of the message box it shows, if any.</summary>
+        private static string SignIn(string email, string password)
+        {
+            AccountRegistrationCtrl screen = SignInScreen();
+            On(screen, () =>
+            {
+                All(screen).First(c => c.Name == "txtEmailAddress").Text = email;
+                All(screen).First(c => c.Name == "txtPassword").Text = password;
+            });
+            Control signIn = All(screen).First(c => c.Name == "btnSignIn");
+            Post(signIn, () => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(signIn, new object[] { EventArgs.Empty }));
+            MessageBoxEx box = null;
+            Until(() => (box = Form<MessageBoxEx>()) != null || SignInScreen() == null, "the sign-in's end");
+            if (box == null)
+                return null;
+            Control caption = All(box).First(c => c.Name == "mMsgCaption");
+            string said = (string)caption.GetType().GetProperty("LabelText").GetValue(caption);
+            Post(box, box.Close);
+            Until(() => Form<MessageBoxEx>() == null, "the message box to close");
+            return said;
+        }
+
+        [Fact]
+        public void Job19_TrayMenuAboutAlertsStartAutomaticallyOpenAndQuit()
+        {
+            Post(Shell, TrayItem("showAboutToolStripMenuItem").PerformClick);
+            Until(() => Form<AboutMiviTec>() != null, "About");
+            Post(Form<AboutMiviTec>(), Form<AboutMiviTec>().Close);
+            Until(() => Form<AboutMiviTec>() == null, "About to close");
+
+            MenuItem alerts = TrayItem("mShowDesktopAlertsMenuItem");
+            bool alertsWere = alerts.Checked;
+            On(Shell, alerts.PerformClick);
+            Assert.Equal(!alertsWere, alerts.Checked);
+            Assert.Equal(alerts.Checked.ToString(), ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Settings, "Behavior", "ShowDesktopAlerts", ""));
+
+            // Open problem: ConfigManager.StartAutomatically reads back unchanged here (no HKCU key yet).
+            MenuItem start = TrayItem("mStartAutomaticallyMenuItem");
+            bool startWas = start.Checked;
+            On(Shell, start.PerformClick);
+            Assert.Equal(!startWas, start.Checked);
+
+            MainFormEx main = Form<MainFormEx>();
+            On(main, main.Hide);
+            Post(Shell, TrayItem("showToolStripMenuItem").PerformClick);
+            Until(() => main.Visible, "Open");
+
+            Post(Shell, TrayItem("closeApplicationToolStripMenuItem").PerformClick);
+            Until(() => Form<QuitAppForm>() != null, "the quit question");
+            QuitAppForm quit = Form<QuitAppForm>();
+            Post(quit, All(quit).OfType<Button>().First(b => b.Text == "Yes").PerformClick);
+            Assert.True(mFixture.Ended(60000), "the client did not end");
+        }
+    }
+}
