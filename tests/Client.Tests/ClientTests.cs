@@ -122,11 +122,11 @@ namespace Client.Tests
             Assert.Equal(!alertsWere, alerts.Checked);
             Assert.Equal(alerts.Checked.ToString(), ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Settings, "Behavior", "ShowDesktopAlerts", ""));
 
-            // Open problem: ConfigManager.StartAutomatically reads back unchanged here (no HKCU key yet).
             MenuItem start = TrayItem("mStartAutomaticallyMenuItem");
             bool startWas = start.Checked;
             On(Shell, start.PerformClick);
             Assert.Equal(!startWas, start.Checked);
+            Assert.Equal(start.Checked, ConfigManager.Instance.StartAutomatically);
 
             MainFormEx main = Form<MainFormEx>();
             On(main, main.Hide);
