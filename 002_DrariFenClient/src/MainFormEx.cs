@@ -111,16 +111,17 @@ namespace DrariFen.Client
             mDashBoardCtrl.OnActionRaised += new RaiseAction(MainFormEx_OnActionRaised);
             mDashBoardCtrl.OnStatusControlDoubleClicked += new UI.UserControls.StatusControlDoubleClickHandler(mDashBoardCtrl_OnStatusControlDoubleClicked);
 
-            // enforce different type of credential control
+            // enforce different type of credential control. Both report here: log off shows the
+            // one that the AuthType setting names at that time.
+            defaultAccountRegistrationCtrl.OnActionRaised += new RaiseAction(MainFormEx_OnActionRaised);
+            oAuthAccountRegistrationCtrl.OnActionRaised += new RaiseAction(MainFormEx_OnActionRaised);
             if (ConfigManager.Instance.AuthType == ConfigManager.AuthTypes.NONE)
             {
                 this.Controls.Add(defaultAccountRegistrationCtrl);
-                defaultAccountRegistrationCtrl.OnActionRaised += new RaiseAction(MainFormEx_OnActionRaised);
             }
             else
             {
                 this.Controls.Add(oAuthAccountRegistrationCtrl);
-                oAuthAccountRegistrationCtrl.OnActionRaised += new RaiseAction(MainFormEx_OnActionRaised);
             }
 
             // enforce control visibility is synced with user settings in configuration file

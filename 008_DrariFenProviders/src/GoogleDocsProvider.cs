@@ -1277,11 +1277,11 @@ namespace DrariFen.Providers {
 				int[] thresholds = new int[5] { 0, 5, 10, 25, -1 };
 
 				bool usingDownloadThreshold = false;
-				int downloadindex = ConfigManager.Instance.GetSettingInt(ConfigManager.ConfigFile.AutoshareSettings,
+				int downloadindex = ConfigManager.Instance.GetSettingInt(ConfigManager.ConfigFile.Settings,
 							   "Setting", "InitialDownloadIndex", 1);
 				int downloadThreshold = thresholds[downloadindex];
 
-				bool updatedDownloadIndex = bool.Parse(ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.AutoshareSettings,
+				bool updatedDownloadIndex = bool.Parse(ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Settings,
 									  "Setting", "DownloadIndexUpdated", false.ToString()));
 
 
@@ -1290,7 +1290,7 @@ namespace DrariFen.Providers {
 				if (updatedDownloadIndex) {
 
 					firstLaunch = true;
-					ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.AutoshareSettings,
+					ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Settings,
 							  "Setting", "DownloadIndexUpdated", false.ToString());
 
 				}

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Windows.Forms;
 using DrariFen.Client;
@@ -84,6 +86,63 @@ namespace Client.Tests
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
             Until(() => SignInScreen() == null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
             Assert.Equal("alex.doe@mail.example", ConfigManager.Instance.PrimaryEmail);
+        }
+
+        [Fact(Skip = "Log off in the running client: after it, signing in again starts no provider and the tray's start-automatically loses Gartelix.RegistryBase (job 20), which breaks Job07 and Job19")]
+        public void Job06b_OAuthStepsFromTheSignInScreenShowTheDashboard()
+        {
+            // The OAuth sign-in is chosen in the settings; log off returns to its screen.
+            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "OAuth");
+            try
+            {
+                SignInWithOAuth();
+            }
+            finally
+            {
+                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "Default");
+            }
+            Assert.Equal("alex.doe@mail.example", ConfigManager.Instance.PrimaryEmail);
+            Assert.NotEmpty(ConfigManager.Instance.AccessToken);
+        }
+
+        /// <summary>Logs off, then takes the OAuth screen's steps as the user does, the browser's part included.</summary>
+        private static void SignInWithOAuth()
+        {
+            MainFormEx main = Form<MainFormEx>();
+            DashBoardCtrl dashboard = All(main).OfType<DashBoardCtrl>().First(c => c.Visible);
+            Post(dashboard, () => typeof(DashBoardCtrl).GetMethod("logoutToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dashboard, new object[] { null, EventArgs.Empty }));
+            AccountRegistrationCtrl2 screen = null;
+            Until(() => (screen = All(main).OfType<AccountRegistrationCtrl2>().FirstOrDefault(c => c.Visible)) != null, "the OAuth sign-in screen");
+
+            Control email = All(screen).First(c => c.Name == "txtEmailAddress");
+            On(screen, () =>
+            {
+                email.Text = "alex.doe@mail.example";
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(email, new object[] { new KeyEventArgs(Keys.E) });
+            });
+            Control signIn = All(screen).First(c => c.Name == "btnSignIn");
+            Post(signIn, () => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(signIn, new object[] { EventArgs.Empty }));
+            Until(() => Form<OAuthAuthrorizeForm>() != null, "the authorize form");
+            OAuthAuthrorizeForm authorize = Form<OAuthAuthrorizeForm>();
+            string url = (string)typeof(OAuthAuthrorizeForm).GetField("mAuthorizeUrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(authorize);
+            Until(() => File.Exists(Environment.GetEnvironmentVariable("BROWSER_STANDIN_LOG")) && File.ReadAllText(Environment.GetEnvironmentVariable("BROWSER_STANDIN_LOG")).Contains(url), "the browser to open " + url);
+
+            // The user's part in the browser: the store's page takes the account and shows the code.
+            HttpWebRequest approve = (HttpWebRequest)WebRequest.Create(url);
+            approve.Method = "POST";
+            approve.ContentType = "application/x-www-form-urlencoded";
+            using (StreamWriter w = new StreamWriter(approve.GetRequestStream()))
+                w.Write("Email=alex.doe%40mail.example&Passwd=secret");
+            string page;
+            using (WebResponse response = approve.GetResponse())
+            using (StreamReader r = new StreamReader(response.GetResponseStream()))
+                page = r.ReadToEnd();
+            string verifier = Regex.Match(page, "id=\"verifier\">([^<]+)<").Groups[1].Value;
+            Assert.NotEmpty(verifier);
+
+            On(authorize, () => All(authorize).First(c => c.Name == "txtVerifier").Text = verifier);
+            Post(authorize, All(authorize).OfType<Button>().First(b => b.Text == "OK").PerformClick);
+            Until(() => All(main).OfType<DashBoardCtrl>().Any(c => c.Visible) && screen.Parent == null, "the dashboard");
         }
 
         /// <summary>Types the account into the sign-in screen and presses Sign In; returns the text of the message box it shows, if any.</summary>
