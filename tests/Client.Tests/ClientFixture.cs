@@ -42,6 +42,10 @@ namespace Client.Tests
             mStore = Mono("DocumentStore.exe", "DOCSTORE_PORT=" + port, "DOCSTORE_DATA=" + data);
             Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
 
+            // xunit runs this in a second AppDomain, where Mono's System.Web, looking up its encoder from
+            // the web configuration (HttpUtility, on the OAuth sign-in), puts that in place of this
+            // domain's configuration and appSettings read empty; the default encoder needs no lookup.
+            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
             MethodInfo main = typeof(DrariFen.Client.AutoShareShell).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             mClient = new Thread(() => main.Invoke(null, new object[] { new string[0] }));
             mClient.SetApartmentState(ApartmentState.STA);

@@ -15,7 +15,8 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 4, 5, 6 and 19 against the client of ClientFixture, in the order of the names:
+    /// PLAN.md jobs 4, 5, 6 (password, then the OAuth steps after a log off) and 19 against the client of
+    /// ClientFixture, in the order of the names:
     /// the last one quits it.
     /// </summary>
     [Collection("Client")]
@@ -88,7 +89,7 @@ namespace Client.Tests
             Assert.Equal("alex.doe@mail.example", ConfigManager.Instance.PrimaryEmail);
         }
 
-        [Fact(Skip = "Log off in the running client: after it, signing in again starts no provider and the tray's start-automatically loses Gartelix.RegistryBase (job 20), which breaks Job07 and Job19")]
+        [Fact]
         public void Job06b_OAuthStepsFromTheSignInScreenShowTheDashboard()
         {
             // The OAuth sign-in is chosen in the settings; log off returns to its screen.
