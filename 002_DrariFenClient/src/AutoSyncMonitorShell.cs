@@ -1534,22 +1534,23 @@ namespace DrariFen.Client
 				mGoogleDocsFeedPoll.DoNotifyDocumentEntryReceived += new EventHandler<DictionaryChangedEventArgs<DocumentEntry>>(mGoogleDocsFeedPoll3_DoNotifyDocumentEntryReceived);
 			}
 
-			// and actually watch the files directory
-			mFilesWatcher = new FileSystemWatcher(personalPathFiles);
+			// and actually watch the files directory (the watchers take the host's form of the paths)
+			mFilesWatcher = new FileSystemWatcher(personalPathFiles.Replace('\\', Path.DirectorySeparatorChar));
 			mFilesWatcher.IncludeSubdirectories = true;
 
-			mTrashWatcher = new FileSystemWatcher(personalPathDeletedFiles, "*.memeodel");
+			mTrashWatcher = new FileSystemWatcher(personalPathDeletedFiles.Replace('\\', Path.DirectorySeparatorChar), "*.memeodel");
 			mTrashWatcher.IncludeSubdirectories = false; //should be flat
 
-			mExtUploadsWatcher = new FileSystemWatcher(personalPathExtUploads, "*.*");
+			mExtUploadsWatcher = new FileSystemWatcher(personalPathExtUploads.Replace('\\', Path.DirectorySeparatorChar), "*.*");
 			mExtUploadsWatcher.IncludeSubdirectories = false; //only 1 level deep
 
 			//and the folders directory
-			mFoldersWatcher = new FileSystemWatcher(personalPathFolders);
+			mFoldersWatcher = new FileSystemWatcher(personalPathFolders.Replace('\\', Path.DirectorySeparatorChar));
 			mFoldersWatcher.IncludeSubdirectories = true;
 
 			// Event handlers
 			mFilesWatcher.Changed += new FileSystemEventHandler(mFilesWatcher_Changed);
+			mFilesWatcher.Created += new FileSystemEventHandler(mFilesWatcher_Created);
 			mFilesWatcher.Renamed += new RenamedEventHandler(mFilesWatcher_Renamed);
 			mFilesWatcher.Deleted += new FileSystemEventHandler(mFilesWatcher_Deleted);
 
@@ -2164,6 +2165,16 @@ namespace DrariFen.Client
 						mGartelixMain.UpdateFolderPermission(docID);
 					return;
 				}
+			}
+		}
+
+		private void mFilesWatcher_Created(object sender, FileSystemEventArgs e)
+		{
+			if (Path.GetExtension(e.FullPath) == ".gartelix")
+			{
+				FileSystemEventArgsEx ex = new FileSystemEventArgsEx(e, FileSystemEventArgsEx.EventTypes.FileCreated);
+				if (!mFileWatcherQueue.Contains(ex))
+					mFileWatcherQueue.Enqueue(ex);
 			}
 		}
 

@@ -899,6 +899,9 @@ namespace DrariFen.Client
                         mShell.PerformApplicationInitialize(true);
 
                         mShell.InitStuff();
+
+                        // Posted so that the sign-in's click returns and the dashboard shows first.
+                        this.BeginInvoke(new MethodInvoker(mShell.DisplayInitialDownloadDialog));
                     }
                 }
                     break;

@@ -25,6 +25,8 @@ namespace Client.Tests
     /// </summary>
     public sealed class ClientFixture : IDisposable
     {
+        public const string StoreDocument = "Minutes.txt";
+
         private readonly Process mStore;
         private readonly Thread mClient;
 
@@ -41,6 +43,8 @@ namespace Client.Tests
             Environment.SetEnvironmentVariable("DOCSTORE_URL", "http://127.0.0.1:" + port + "/");
             mStore = Mono("DocumentStore.exe", "DOCSTORE_PORT=" + port, "DOCSTORE_DATA=" + data);
             Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
+            // The account's document in the store before the first sign-in (ClientTests.Job06a).
+            new Sync.Tests.StoreClient("http://127.0.0.1:" + port + "/", "alex.doe@mail.example", "secret").Put(StoreDocument, StoreDocument + " from the store");
 
             // xunit runs this in a second AppDomain, where Mono's System.Web, looking up its encoder from
             // the web configuration (HttpUtility, on the OAuth sign-in), puts that in place of this

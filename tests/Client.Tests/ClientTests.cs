@@ -15,7 +15,7 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 4, 5, 6 (password, then the OAuth steps after a log off) and 19 against the client of
+    /// PLAN.md jobs 4, 5, 6 (password, then the OAuth steps after a log off; 7, first sync, between them) and 19 against the client of
     /// ClientFixture, in the order of the names:
     /// the last one quits it.
     /// </summary>
@@ -87,6 +87,12 @@ namespace Client.Tests
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
             Until(() => SignInScreen() == null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
             Assert.Equal("alex.doe@mail.example", ConfigManager.Instance.PrimaryEmail);
+
+            // The first sign-in offers the initial download choices over the dashboard.
+            Until(() => Form<InitialDownloadForm>() != null, "the initial download dialog");
+            InitialDownloadForm choices = Form<InitialDownloadForm>();
+            Post(choices, All(choices).OfType<Button>().First(b => b.Name == "mButtonOk").PerformClick);
+            Until(() => Form<InitialDownloadForm>() == null, "the initial download dialog to close");
         }
 
         [Fact]
@@ -166,6 +172,15 @@ namespace Client.Tests
             Post(box, box.Close);
             Until(() => Form<MessageBoxEx>() == null, "the message box to close");
             return said;
+        }
+
+        [Fact]
+        public void Job06a_FirstSyncBringsTheStoresDocumentToTheLocalFolder()
+        {
+            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
+            string[] found = null;
+            Until(() => Directory.Exists(files) && (found = Directory.GetFiles(files, StoreDocument, SearchOption.AllDirectories)).Length > 0, "the store's document in the local folder");
+            Until(() => File.ReadAllText(found[0]) == StoreDocument + " from the store", "the document's content");
         }
 
         [Fact]
