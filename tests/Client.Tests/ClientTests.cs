@@ -16,11 +16,11 @@ namespace Client.Tests
 {
     /// <summary>
     /// PLAN.md jobs 4, 5, 6 (password, then the OAuth steps after a log off; 7, first sync, between them) and 19 against the client of
-    /// ClientFixture, in the order of the names:
+    /// ClientFixture, in the order of the names (the other jobs' files hold more of this class):
     /// the last one quits it.
     /// </summary>
     [Collection("Client")]
-    public class ClientTests
+    public partial class ClientTests
     {
         private static readonly string RaiseSignal = Path.Combine(Path.GetTempPath(), "Gartelix.MiviTec.Client.lock.raise");
 
@@ -184,7 +184,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void Job19_TrayMenuAboutAlertsStartAutomaticallyOpenAndQuit()
+        public void Last_Job19_TrayMenuAboutAlertsStartAutomaticallyOpenAndQuit()
         {
             Post(Shell, TrayItem("showAboutToolStripMenuItem").PerformClick);
             Until(() => Form<AboutMiviTec>() != null, "About");
