@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Programs.Tests;
 using Xunit;
 using Xunit.Abstractions;
@@ -21,23 +22,22 @@ namespace Client.Tests
 {
     /// <summary>
     /// The client as the README starts it: the install stand-in, the document store stand-in on a free
-    /// port with a data folder of its own, then MiviTec's Main, here in this process on an STA thread.
+    /// port with a data folder of its own, the licence server stand-in on another (BackMeUp.xml's
+    /// LicenseServerUrl names it), then MiviTec's Main, here in this process on an STA thread.
     /// </summary>
     public sealed class ClientFixture : IDisposable
     {
         public const string StoreDocument = "Minutes.txt";
 
         private readonly Process mStore;
+        private readonly Process mLicenseServer;
         private readonly Thread mClient;
 
         public ClientFixture()
         {
             Mono("InstallStandIn.exe").WaitForExit();
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             string data = Path.Combine(Path.GetTempPath(), "docstore");
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("DOCSTORE_URL", "http://127.0.0.1:" + port + "/");
@@ -45,6 +45,13 @@ namespace Client.Tests
             Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
             // The account's document in the store before the first sign-in (ClientTests.Job06a).
             new Sync.Tests.StoreClient("http://127.0.0.1:" + port + "/", "alex.doe@mail.example", "secret").Put(StoreDocument, StoreDocument + " from the store");
+
+            int licensePort = FreePort();
+            mLicenseServer = Mono("LicenseServer.exe", "LICENSESERVER_PORT=" + licensePort);
+            string settings = Path.Combine(ProgramRunner.InstallDir, "config", "BackMeUp.xml");
+            XDocument xml = XDocument.Load(settings);
+            xml.Descendants("key").First(k => (string)k.Attribute("name") == "LicenseServerUrl").SetAttributeValue("value", "http://127.0.0.1:" + licensePort + "/license");
+            xml.Save(settings);
 
             // xunit runs this in a second AppDomain, where Mono's System.Web, looking up its encoder from
             // the web configuration (HttpUtility, on the OAuth sign-in), puts that in place of this
@@ -54,6 +61,15 @@ namespace Client.Tests
             mClient = new Thread(() => main.Invoke(null, new object[] { new string[0] }));
             mClient.SetApartmentState(ApartmentState.STA);
             mClient.Start();
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public bool Ended(int milliseconds)
@@ -116,9 +132,12 @@ namespace Client.Tests
         {
             if (!mClient.Join(0))
                 mClient.Abort();
-            try { mStore.Kill(); } catch (InvalidOperationException) { }
-            mStore.WaitForExit(5000);
-            mStore.Dispose();
+            foreach (Process server in new[] { mStore, mLicenseServer })
+            {
+                try { server.Kill(); } catch (InvalidOperationException) { }
+                server.WaitForExit(5000);
+                server.Dispose();
+            }
         }
     }
 
