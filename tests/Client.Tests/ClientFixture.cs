@@ -63,7 +63,7 @@ namespace Client.Tests
             mClient.Start();
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

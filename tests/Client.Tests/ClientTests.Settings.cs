@@ -128,5 +128,66 @@ namespace Client.Tests
             Assert.Equal(string.Empty, ConfigManager.Instance.ProductKey);
             Assert.Equal(TopNavigationCtrl.StatusImage.BootedTrial, top.Status);
         }
+
+        [Fact]
+        public void Job20_HelpChecksForUpdatesSendsFeedbackAndOpensTheLogsAndHelpPages()
+        {
+            string browserLog = Environment.GetEnvironmentVariable("BROWSER_STANDIN_LOG");
+            Func<string> opened = () => File.Exists(browserLog) ? File.ReadAllText(browserLog) : string.Empty;
+
+            // Check for Updates asks the update server stand-in, which offers a newer version.
+            int port = FreePort();
+            using (System.Diagnostics.Process server = Mono("UpdateServer.exe", "UPDATESERVER_PORT=" + port, "UPDATESERVER_VERSION=99.0.0.0"))
+            {
+                try
+                {
+                    Until(() => { try { using (new System.Net.Sockets.TcpClient("127.0.0.1", port)) return true; } catch (System.Net.Sockets.SocketException) { return false; } }, "the update server");
+                    ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "UpdateURL", "http://127.0.0.1:" + port + "/update");
+                    ClickMenu("toolStripMenuItem2_Click");
+                    UpdateClientMessageBox offer = Opened<UpdateClientMessageBox>();
+                    Assert.Contains("99.0", offer.MessageText);
+                    Press(offer, "Download");
+                    Until(() => opened().Contains("http://127.0.0.1:" + port + "/download/SetupStandIn.exe"), "the download page");
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+
+            ClickMenu("yourFeedbackToolStripMenuItem_Click");
+            FeedbackForm feedback = Opened<FeedbackForm>();
+            Press(feedback, "Cancel");
+
+            // The logs folder opens in the file manager (the shell's opener, here a script that records it).
+            string shellLog = Path.Combine(Path.GetTempPath(), "shell-open.log");
+            string opener = Path.Combine(Path.GetTempPath(), "shell-open.sh");
+            File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> " + shellLog + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);
+            ClickMenu("showLogToolStripMenuItem_Click");
+            Until(() => File.Exists(shellLog) && Directory.GetFiles(File.ReadAllText(shellLog).Trim(), "MiviTec.exe.log*").Length > 0, "the logs folder");
+
+            ClickMenu("helpContentsToolStripMenuItem_Click");
+            Until(() => opened().Contains(Landing.LandingURL(Landing.PageType.HELP)), "the help page");
+            ClickMenu("releaseNotesToolStripMenuItem_Click");
+            Until(() => opened().Contains(Landing.LandingURL(Landing.PageType.UPGRADE)), "the support page");
+        }
+
+        [Fact]
+        public void Job20a_LogOffStopsTheSyncAndSigningInAgainResumesIt()
+        {
+            string document = "Job20a log off.txt";
+            ClickMenu("logoutToolStripMenuItem_Click");
+            Until(() => SignInScreen() != null, "the sign-in screen");
+            Assert.Null(Field<object>(Shell, "mBMUService"));
+
+            new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret").Put(document, "while logged off");
+            Assert.Null(SignIn("alex.doe@mail.example", "secret"));
+            Until(() => Form<MainFormEx>() != null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
+            Assert.NotNull(Field<object>(Shell, "mBMUService"));
+            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
+            Until(() => Directory.GetFiles(files, document, SearchOption.AllDirectories).Length > 0, "the store's new document in the local folder");
+        }
     }
 }

@@ -249,8 +249,8 @@ namespace DrariFen.Client.UI.UserControls
 
         private void showLogToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            // The logs folder sits under the app-data subfolder. It is opened only if it exists.
-            string logPath = Path.Combine(SpecialPaths.GetAppDataFolder(), ConfigManager.Instance.GetAppDataSubDir()) + @"\logs";
+            // The logs folder is where DBG writes the trace logs. It is opened only if it exists.
+            string logPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\temp\logs";
 
             if (Directory.Exists(logPath))
             {
