@@ -155,9 +155,15 @@ namespace Client.Tests
                 }
             }
 
+            // With no feedback server set, a sent report is kept, compressed, beside the account's data, and the user is told.
             ClickMenu("yourFeedbackToolStripMenuItem_Click");
             FeedbackForm feedback = Opened<FeedbackForm>();
-            Press(feedback, "Cancel");
+            On(feedback, () => All(feedback).OfType<TextBox>().First().Text = "Job20 feedback");
+            Press(feedback, "Send");
+            Form notice = null;
+            Until(() => (notice = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Feedback Not Sent")) != null, "the feedback notice");
+            Post(notice, notice.Close);
+            Assert.NotEmpty(Directory.GetFiles(ConfigManager.Instance.AppDataPath(null), "logs-*.log.bzip"));
 
             // The logs folder opens in the file manager (the shell's opener, here a script that records it).
             string shellLog = Path.Combine(Path.GetTempPath(), "shell-open.log");
