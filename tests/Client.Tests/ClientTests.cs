@@ -171,6 +171,8 @@ namespace Client.Tests
             string said = (string)caption.GetType().GetProperty("LabelText").GetValue(caption);
             Post(box, box.Close);
             Until(() => Form<MessageBoxEx>() == null, "the message box to close");
+            // The refused sign-in empties the password once its message box has closed.
+            Until(() => All(screen).First(c => c.Name == "txtPassword").Text.Length == 0, "the password to be emptied");
             return said;
         }
 
