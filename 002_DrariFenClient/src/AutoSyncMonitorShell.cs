@@ -180,6 +180,9 @@ namespace DrariFen.Client
 		private Dictionary<string, DocumentEntry> mDashboardTrashIDList;
 
 		private Queue mFileWatcherQueue;
+		/// <summary>The update kind ParseExistingEntry2 chose for its (reused) pool thread, read in place of the thread's name.</summary>
+		[ThreadStatic]
+		private static string sParseThreadName;
 		private BackgroundWorker mBackgroundWorker_ProcessWatchedFiles;
 		private GoogleDocsFeedPoll mGoogleDocsFeedPoll;
 
@@ -2323,8 +2326,8 @@ namespace DrariFen.Client
 					string threadName = (string) p[3];
 
 					// PushToDashBoard reads this name later on the same thread, so it must match
-					// one of its case labels.
-					Thread.CurrentThread.Name = threadName;
+					// one of its case labels. A pool thread's own name can be set only once.
+					sParseThreadName = threadName;
 
 					String data = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
 					XmlReader xReader = XmlReader.Create(new StringReader(data));
@@ -2412,7 +2415,7 @@ namespace DrariFen.Client
 						mDashboardFolderIDList[documentEntry.DocID] = documentEntry;
 
 						// Add - New, Exisiting(stored), or Changed
-						switch (Thread.CurrentThread.Name)
+						switch (sParseThreadName ?? Thread.CurrentThread.Name)
 						{
 							case "ProcessChangedFolderDocumentEntry":
 								mGartelixMain.PushToDashBoard(new DictionaryChangedEventArgs<DocumentEntry>(ListChangedType.ItemChanged, documentEntry));
@@ -2429,7 +2432,7 @@ namespace DrariFen.Client
 						mDashboardTrashIDList[documentEntry.DocID] = documentEntry;
 
 						// Add - New, Exisiting(stored), or Changed
-						switch (Thread.CurrentThread.Name)
+						switch (sParseThreadName ?? Thread.CurrentThread.Name)
 						{
 							case "ProcessExistingFileDocumentEntry":
 								mGartelixMain.PushToDashBoard(new DictionaryChangedEventArgs<DocumentEntry>(ListChangedType.ItemChanged, documentEntry));
@@ -2445,7 +2448,7 @@ namespace DrariFen.Client
 						mDashboardFileIDList[documentEntry.DocID] = documentEntry;
 
 						// Add - New, Exisiting(stored), or Changed
-						switch (Thread.CurrentThread.Name)
+						switch (sParseThreadName ?? Thread.CurrentThread.Name)
 						{
 							case "ProcessExistingFileDocumentEntry":
 								mGartelixMain.PushToDashBoard(new DictionaryChangedEventArgs<DocumentEntry>(ListChangedType.ItemChanged, documentEntry));

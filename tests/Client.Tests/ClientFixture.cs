@@ -44,7 +44,9 @@ namespace Client.Tests
             mStore = Mono("DocumentStore.exe", "DOCSTORE_PORT=" + port, "DOCSTORE_DATA=" + data);
             Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
             // The account's document in the store before the first sign-in (ClientTests.Job06a).
-            new Sync.Tests.StoreClient("http://127.0.0.1:" + port + "/", "alex.doe@mail.example", "secret").Put(StoreDocument, StoreDocument + " from the store");
+            Sync.Tests.StoreClient store = new Sync.Tests.StoreClient("http://127.0.0.1:" + port + "/", "alex.doe@mail.example", "secret");
+            store.Put(StoreDocument, StoreDocument + " from the store");
+            ClientTests.SeedFilesJobs(store);
 
             // xunit runs this in a second AppDomain, where Mono's System.Web, looking up its encoder from
             // the web configuration (HttpUtility, on the OAuth sign-in), puts that in place of this

@@ -44,6 +44,50 @@ namespace Sync.Tests
         }
 
         /// <summary>
+        /// A file of the given type in the folder given (or at the top), converted to the store's own kind when asked; returns its id.
+        /// </summary>
+        public string Put(string title, string content, string contentType, bool convert, string folderId)
+        {
+            string reply = Send("POST", Contents(folderId) + (convert ? string.Empty : "?convert=false"), contentType, Encoding.UTF8.GetBytes(content), title, true);
+            return Parse(XElement.Parse(reply)).Id;
+        }
+
+        /// <summary>
+        /// A folder in the folder given (or at the top); returns its id.
+        /// </summary>
+        public string Folder(string title, string folderId)
+        {
+            XElement entry = new XElement(A + "entry", new XElement(A + "category", new XAttribute("scheme", Gd.NamespaceName + "#kind"), new XAttribute("label", "folder")), new XElement(A + "title", title));
+            return Parse(XElement.Parse(Send("POST", Contents(folderId), "application/atom+xml", Encoding.UTF8.GetBytes(entry.ToString()), null, true))).Id;
+        }
+
+        public void Rename(string id, string title)
+        {
+            Send("PUT", "feeds/default/private/full/file%3A" + id, "application/atom+xml", Encoding.UTF8.GetBytes(new XElement(A + "entry", new XElement(A + "title", title)).ToString()), null, true);
+        }
+
+        /// <summary>
+        /// New content for the document (a new revision).
+        /// </summary>
+        public void Change(string id, string content)
+        {
+            Send("PUT", "feeds/default/media/file%3A" + id, "text/plain", Encoding.UTF8.GetBytes(content), null, true);
+        }
+
+        /// <summary>
+        /// Moves the document to the trash.
+        /// </summary>
+        public void Delete(string id)
+        {
+            Send("DELETE", "feeds/default/private/full/file%3A" + id, null, null, null, true);
+        }
+
+        private static string Contents(string folderId)
+        {
+            return folderId == null ? "feeds/default/private/full" : "feeds/default/private/full/folder%3A" + folderId + "/contents";
+        }
+
+        /// <summary>
         /// The documents not in the trash.
         /// </summary>
         public List<Item> List()

@@ -794,6 +794,8 @@ namespace DrariFen.EvriMex.GoogleDocs
                 }
                 else
                 {
+                    // Other marks a file fetched as it is (GoogleDocsProvider.DoDownloadFile).
+                    message.ManualDocType = Google.Documents.Document.DocumentType.Other;
                     message.DownloadType = docItem.DocumentEntry.DownloadType;
                 }
             }

@@ -860,6 +860,8 @@ namespace DrariFen.EvriMex.GoogleDocs
                         // exactly as the server sent them, without URL-encoding.
                         accessToken = parameters["oauth_token"];
                         accessTokenSecret = parameters["oauth_token_secret"];
+                        // The session's requests are signed with these from now on (OAuth3LeggedLogin).
+                        GoogleDocsAuthManager.Instance.UpdateAccessTokens(accessToken, accessTokenSecret);
                     }
                 }
             }

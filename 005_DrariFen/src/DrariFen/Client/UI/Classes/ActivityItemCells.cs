@@ -274,7 +274,7 @@ namespace DrariFen.Client.UI.Classes
                 string appDataFolder = SpecialPaths.GetAppDataFolder();
                 // Icons are cached per extension as PNG files under the application data folder,
                 // so the shell is asked for an icon only once per extension.
-                string iconPath = Path.Combine(appDataFolder, string.Format("Gartelix\\MiviTec\\Icons\\{0}.png", extension));
+                string iconPath = Path.Combine(appDataFolder, string.Format("Gartelix\\MiviTec\\Icons\\{0}.png", extension)).Replace('\\', Path.DirectorySeparatorChar);
                 // This placeholder file exists only so the file path carries the extension; it is
                 // written whether or not extracting the shell icon succeeded.
                 string placeholderPath = Path.Combine(appDataFolder, string.Format("Gartelix\\MiviTec\\Icons\\file.{0}", extension));

@@ -323,7 +323,7 @@ namespace DrariFen.Client.UI.UserControls
                                             ConfigManager.Instance.AccessTokenSecret = accessTokenSecret;
                                             // Tokens and settings are stored before the host is
                                             // told to continue.
-                                            GoogleDocsServiceManager.Instance.LoggedIn = true;
+                                            GoogleDocsServiceManager.Instance.OAuth3LeggedLogin(string.Empty, string.Empty);
                                             SendSplashMessage("Log in Successful", 15, 100);
 
                                             if (RaiseActionRef != null)

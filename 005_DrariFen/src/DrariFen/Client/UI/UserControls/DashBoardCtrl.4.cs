@@ -70,7 +70,7 @@ namespace DrariFen.Client.UI.UserControls {
 
             Icon folderIcon = null;
             string appDataFolder = SpecialPaths.GetAppDataFolder();
-            string fileIconName = Path.Combine(appDataFolder, string.Format(@"Gartelix\MiviTec\Icons\{0}.png", FOLDER_CLOSED_IMGKEY));
+            string fileIconName = Path.Combine(appDataFolder, string.Format(@"Gartelix\MiviTec\Icons\{0}.png", FOLDER_CLOSED_IMGKEY)).Replace('\\', Path.DirectorySeparatorChar);
             if (File.Exists(fileIconName)) {
                 imageList1.Images.Add(FOLDER_CLOSED_IMGKEY, Image.FromFile(fileIconName));
             } else {
@@ -83,6 +83,7 @@ namespace DrariFen.Client.UI.UserControls {
                     imglistPicture.Images.Add(folderIcon);
                     // The folder icon is cached as a PNG in the app data folder, so later loads
                     // take the file branch above and skip the shell icon lookup.
+                    Directory.CreateDirectory(Path.GetDirectoryName(fileIconName));
                     imglistPicture.Images[0].Save(fileIconName, System.Drawing.Imaging.ImageFormat.Png);
                     imglistPicture.Images.Clear();
                     imglistPicture.Dispose();
