@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DrariFen.Client;
+using DrariFen.Client.UI.Classes;
+using DrariFen.Client.UI.UserControls;
+using DrariFen.Utility;
+using Sync.Tests;
+using Xunit;
+using static Client.Tests.ClientFixture;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// PLAN.md jobs 7 (first sync), 8 (dashboard), 10 (remote changes) and 12 (download or export),
+    /// on the store's folders and documents of several kinds seeded before the client starts.
+    /// </summary>
+    public partial class ClientTests
+    {
+        private static StoreClient Store
+        {
+            get { return new StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
+        }
+
+        /// <summary>The folders and documents of these jobs, in the store before the first sign-in.</summary>
+        public static void SeedFilesJobs(StoreClient store)
+        {
+            string quarterly = store.Folder("Quarterly", null);
+            string archive = store.Folder("Archive", quarterly);
+            store.Put("Agenda", "Agenda of the harbour meeting", "text/plain", true, null);
+            store.Put("Budget", "item,cost\nboat,12\n", "text/csv", true, quarterly);
+            store.Put("Scan.pdf", "%PDF-1.4 scanned receipt", "application/pdf", false, null);
+            store.Put("Ledger.txt", "ledger of the lighthouse", "text/plain", false, archive);
+        }
+
+        private static DashBoardCtrl Dashboard()
+        {
+            DashBoardCtrl dashboard = null;
+            Until(() => (dashboard = All(Form<MainFormEx>()).OfType<DashBoardCtrl>().FirstOrDefault(c => c.Visible)) != null, "the dashboard");
+            return dashboard;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>The names of the grid's rows, in their order.</summary>
+        private static List<string> Rows(DashBoardCtrl dashboard)
+        {
+            List<string> names = null;
+            On(dashboard, () =>
+            {
+                SourceGrid.DataGrid grid = Field<SourceGrid.DataGrid>(dashboard, "itemsGrid");
+                names = Enumerable.Range(0, grid.DataSource == null ? 0 : grid.DataSource.Count).Select(i => ((ActivityItem)grid.DataSource[i]).FileName).ToList();
+            });
+            return names;
+        }
+
+        private static TreeNode FolderNode(DashBoardCtrl dashboard, string text)
+        {
+            TreeNode found = null;
+            On(dashboard, () => found = Nodes(Field<TreeView>(dashboard, "mFolderView").Nodes).FirstOrDefault(n => n.Text == text));
+            return found;
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                yield return node;
+                foreach (TreeNode child in Nodes(node.Nodes))
+                    yield return child;
+            }
+        }
+
+        [Fact]
+        public void Job07_FirstSyncBringsTheStoresFoldersAndDocumentsToTheLocalFolderAndTheDashboard()
+        {
+            DashBoardCtrl dashboard = Dashboard();
+            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
+            Until(() => Directory.GetFiles(files, "Ledger.txt", SearchOption.AllDirectories).Length > 0, "Ledger.txt in the local folder");
+            Until(() => Rows(dashboard).Contains(StoreDocument) && Rows(dashboard).Contains("Ledger.txt"), "the documents on the dashboard");
+            Until(() => FolderNode(dashboard, "Archive") != null, "the store's folders in the tree");
+            On(dashboard, () => Assert.Equal("Quarterly", FolderNode(dashboard, "Archive").Parent.Text));
+        }
+
+        private static void SelectNode(DashBoardCtrl dashboard, TreeNode node)
+        {
+            On(dashboard, () => Field<TreeView>(dashboard, "mFolderView").SelectedNode = node);
+        }
+
+        private static TreeNode NamedNode(DashBoardCtrl dashboard, string name)
+        {
+            TreeNode found = null;
+            On(dashboard, () => found = Field<TreeView>(dashboard, "mFolderView").Nodes.Find(name, true)[0]);
+            return found;
+        }
+
+        /// <summary>Types the term into the search box and presses Enter, with the search mode chosen from the box's menu.</summary>
+        private static void Search(DashBoardCtrl dashboard, string mode, string term)
+        {
+            On(dashboard, () =>
+            {
+                Field<ToolStripMenuItem>(dashboard, mode).PerformClick();
+                TextBox box = Field<TextBox>(dashboard, "txtSearch");
+                box.Text = term;
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+            });
+        }
+
+        /// <summary>Clicks the column's header; returns the column's values down the grid.</summary>
+        private static List<object> ClickHeader(DashBoardCtrl dashboard, int column)
+        {
+            List<object> values = null;
+            On(dashboard, () =>
+            {
+                SourceGrid.DataGrid grid = Field<SourceGrid.DataGrid>(dashboard, "itemsGrid");
+                Rectangle cell = (Rectangle)typeof(SourceGrid.GridVirtual).GetMethod("GetCellRectangle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new SourceGrid.Position(0, column) });
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+                PropertyDescriptor property = grid.Columns[column].PropertyColumn;
+                values = Enumerable.Range(0, grid.DataSource.Count).Select(i => property.GetValue(grid.DataSource[i])).ToList();
+            });
+            return values;
+        }
+
+        [Fact]
+        public void Job08_DashboardShowsFoldersCategoriesSearchesAndSorts()
+        {
+            DashBoardCtrl dashboard = Dashboard();
+            Until(() => new[] { "Agenda", "Budget", "Scan.pdf", "Ledger.txt", StoreDocument }.All(Rows(dashboard).Contains), "the documents on the dashboard");
+
+            SelectNode(dashboard, FolderNode(dashboard, "Archive"));
+            Assert.Equal(new[] { "Ledger.txt" }, Rows(dashboard));
+            SelectNode(dashboard, NamedNode(dashboard, "<ItemNode>GOOGLESpreadsheets"));
+            Assert.Equal(new[] { "Budget" }, Rows(dashboard));
+            SelectNode(dashboard, NamedNode(dashboard, "<ItemNode>OtherFiles"));
+            Assert.Contains("Scan.pdf", Rows(dashboard));
+            Assert.DoesNotContain("Agenda", Rows(dashboard));
+
+            SelectNode(dashboard, NamedNode(dashboard, "<ItemNode>AllFiles"));
+            Search(dashboard, "toolStripSearchName", "LEDG");
+            Assert.Equal(new[] { "Ledger.txt" }, Rows(dashboard));
+            Search(dashboard, "toolStripSearchFullText", "harbour");
+            Assert.Equal(new[] { "Agenda" }, Rows(dashboard));
+            Search(dashboard, "toolStripSearchAll", string.Empty);
+            Assert.Contains("Ledger.txt", Rows(dashboard));
+
+            int columns = 0;
+            On(dashboard, () => columns = Field<SourceGrid.DataGrid>(dashboard, "itemsGrid").Columns.Count);
+            for (int column = 0; column < columns; column++)
+            {
+                List<object> values = ClickHeader(dashboard, column);
+                Assert.Equal(values.OrderBy(v => v, Comparer<object>.Default), values);
+                values = ClickHeader(dashboard, column);
+                Assert.Equal(values.OrderByDescending(v => v, Comparer<object>.Default), values);
+            }
+        }
+
+        /// <summary>The document's local copies (Files\&lt;id&gt;\name), outside its revisions.</summary>
+        private static string[] LocalCopies(string id)
+        {
+            string folder = Path.Combine(string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail), id);
+            return Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+        }
+
+        [Fact]
+        public void Job10_RemoteAddChangeRenameAndRemoveReachTheLocalFolderAndTheDashboard()
+        {
+            DashBoardCtrl dashboard = Dashboard();
+            // The store is asked every 2 s instead of every minute.
+            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, BackMeUpConfigInfo.AutoShareSettingsSection, BackMeUpConfigInfo.RssFeedPollingInterval, "2");
+            try
+            {
+                StoreClient store = Store;
+                string id = store.Put("Tide.txt", "high tide at six", "text/plain", false, null);
+                Until(() => LocalCopies(id).Any(f => Path.GetFileName(f) == "Tide.txt" && File.ReadAllText(f) == "high tide at six"), "the added document in the local folder");
+                Until(() => Rows(dashboard).Contains("Tide.txt"), "the added document on the dashboard");
+
+                store.Change(id, "high tide at seven");
+                Until(() => LocalCopies(id).Any(f => File.ReadAllText(f) == "high tide at seven"), "the changed content in the local folder");
+
+                store.Rename(id, "Tides.txt");
+                Until(() => LocalCopies(id).Select(Path.GetFileName).SequenceEqual(new[] { "Tides.txt" }), "the renamed document in the local folder");
+                Until(() => Rows(dashboard).Contains("Tides.txt") && !Rows(dashboard).Contains("Tide.txt"), "the renamed document on the dashboard");
+
+                store.Delete(id);
+                Until(() => LocalCopies(id).Length == 0, "the removed document gone from the local folder");
+                Until(() => !Rows(dashboard).Contains("Tides.txt"), "the removed document gone from the dashboard");
+            }
+            finally
+            {
+                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, BackMeUpConfigInfo.AutoShareSettingsSection, BackMeUpConfigInfo.RssFeedPollingInterval, "60");
+            }
+        }
+    }
+}
+
