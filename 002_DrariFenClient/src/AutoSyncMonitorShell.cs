@@ -2173,6 +2173,10 @@ namespace DrariFen.Client
 
 		private void mFilesWatcher_Created(object sender, FileSystemEventArgs e)
 		{
+			// Where the watcher reports a rename as a delete and a create, the '.deleted' record
+			// comes as created.
+			if (Path.GetExtension(e.FullPath) == ".deleted")
+				mFilesWatcher_Renamed(sender, new RenamedEventArgs(WatcherChangeTypes.Renamed, Path.GetDirectoryName(e.FullPath), e.Name, e.Name));
 			if (Path.GetExtension(e.FullPath) == ".gartelix")
 			{
 				FileSystemEventArgsEx ex = new FileSystemEventArgsEx(e, FileSystemEventArgsEx.EventTypes.FileCreated);

@@ -930,6 +930,11 @@ namespace DrariFen.Providers {
 				Directory.CreateDirectory(downloadFolderPath);
 			}
 
+			// A document renamed in the store takes its local copy (the old path) to the new name.
+			if (msg.Type == Message.MessageTypes.Rename && File.Exists(msg.AdditionalInfo) && !File.Exists(msg.LocalPath)) {
+				MoveLocalFile(msg.AdditionalInfo, msg.LocalPath);
+			}
+
 			DocumentEntry matchedDocumentEntry = null;
 			try {
 				if (mGoogleDocsFeedPoll.mExistingFileEntries.ContainsKey(msg.GDocID)) {
@@ -1226,8 +1231,9 @@ namespace DrariFen.Providers {
 					string gDocID = (new List<string>(mGoogleDocsFeedPoll.mExistingFileEntries.Keys))[i];
 
 					if (tempGDocItems.ContainsKey(gDocID) == false) {
-						// remote file does not exist any more
+						// remote file does not exist any more; its local copy goes as a local delete's does
 						DoDeleteLocalFile(gDocID);
+						DeleteLocalFile(mGoogleDocsFeedPoll.mExistingFileEntries[gDocID].LocalPath);
 					}
 				}
 			}
@@ -1330,6 +1336,7 @@ namespace DrariFen.Providers {
 
 					if (gdoc.IsRenamed) {
 						msg.Type = Message.MessageTypes.Rename;
+						msg.AdditionalInfo = gdoc.RenamedPath;
 						isMsgNeeded = true;
 					}
 

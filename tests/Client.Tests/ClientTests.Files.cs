@@ -173,8 +173,10 @@ namespace Client.Tests
         public void Job10_RemoteAddChangeRenameAndRemoveReachTheLocalFolderAndTheDashboard()
         {
             DashBoardCtrl dashboard = Dashboard();
-            // The store is asked every 2 s instead of every minute.
+            // The store is asked every 2 s instead of every minute; the session is the OAuth one of
+            // Job06b, which puts the sign-in setting back to the password after signing in.
             ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, BackMeUpConfigInfo.AutoShareSettingsSection, BackMeUpConfigInfo.RssFeedPollingInterval, "2");
+            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "OAuth");
             try
             {
                 StoreClient store = Store;
@@ -182,6 +184,8 @@ namespace Client.Tests
                 Until(() => LocalCopies(id).Any(f => Path.GetFileName(f) == "Tide.txt" && File.ReadAllText(f) == "high tide at six"), "the added document in the local folder");
                 Until(() => Rows(dashboard).Contains("Tide.txt"), "the added document on the dashboard");
 
+                // The poll takes an update within 2 s of the last one for the client's own.
+                System.Threading.Thread.Sleep(2500);
                 store.Change(id, "high tide at seven");
                 Until(() => LocalCopies(id).Any(f => File.ReadAllText(f) == "high tide at seven"), "the changed content in the local folder");
 
@@ -196,6 +200,7 @@ namespace Client.Tests
             finally
             {
                 ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, BackMeUpConfigInfo.AutoShareSettingsSection, BackMeUpConfigInfo.RssFeedPollingInterval, "60");
+                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "Default");
             }
         }
     }

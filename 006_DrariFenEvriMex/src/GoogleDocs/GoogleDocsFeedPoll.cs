@@ -417,6 +417,7 @@ namespace DrariFen.EvriMex.GoogleDocs
                         if (localEntry.Title.Text.ToLower().CompareTo(remoteDocument.Title.ToLower()) != 0)
                         {
                             gFile.IsRenamed = true;
+                            gFile.RenamedPath = localEntry.LocalPath;
                         }
                         if (remoteDocument.ReadOnly != localEntry.ReadOnly) // Compare true readonly vs old readonly flag
                         {
