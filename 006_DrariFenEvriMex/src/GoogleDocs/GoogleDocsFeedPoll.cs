@@ -417,6 +417,7 @@ namespace DrariFen.EvriMex.GoogleDocs
                         if (localEntry.Title.Text.ToLower().CompareTo(remoteDocument.Title.ToLower()) != 0)
                         {
                             gFile.IsRenamed = true;
+                            gFile.RenamedPath = localEntry.LocalPath;
                         }
                         if (remoteDocument.ReadOnly != localEntry.ReadOnly) // Compare true readonly vs old readonly flag
                         {
@@ -794,6 +795,8 @@ namespace DrariFen.EvriMex.GoogleDocs
                 }
                 else
                 {
+                    // Other marks a file fetched as it is (GoogleDocsProvider.DoDownloadFile).
+                    message.ManualDocType = Google.Documents.Document.DocumentType.Other;
                     message.DownloadType = docItem.DocumentEntry.DownloadType;
                 }
             }
