@@ -76,7 +76,7 @@ namespace DrariFen.Utility
                 case "DrariFen_DataFolders": value = userData + @"\Folders"; break;
                 case "DrariFen_DataFolders_Acl": value = userData + @"\Folders\{1}\Acl"; break;
                 case "DrariFen_DataTrash": value = userData + @"\Trash"; break;
-                case "DrariFen_DataUploads": value = userData + @"\Uploads"; break;
+                case "DrariFen_DataUploads": value = userData + @"\uploads"; break;
                 case "DrariFen_DataExtUploads": value = userData + @"\ExtUploads"; break;
                 case "DrariFen_DataRules": value = userData + @"\Rules"; break;
                 case "DrariFen_DataGDrive": value = userData + @"\GDrive"; break;

@@ -23,7 +23,9 @@ namespace Sync.Tests
         {
             public string Id;
             public string Title;
-            public bool Trashed;
+            public bool Trashed, Starred, Hidden;
+            public string Kind;
+            public List<string> Parents;
         }
 
         public StoreClient(string url, string email, string password)
@@ -70,6 +72,10 @@ namespace Sync.Tests
                 Id = resourceId.Substring(resourceId.IndexOf(':') + 1),
                 Title = (string)entry.Element(A + "title"),
                 Trashed = entry.Elements(A + "category").Any(c => (string)c.Attribute("label") == "trashed"),
+                Starred = entry.Elements(A + "category").Any(c => (string)c.Attribute("label") == "starred"),
+                Hidden = entry.Elements(A + "category").Any(c => (string)c.Attribute("label") == "hidden"),
+                Kind = entry.Elements(A + "category").Select(c => (string)c.Attribute("label")).FirstOrDefault(),
+                Parents = entry.Elements(A + "link").Where(l => (string)l.Attribute("rel") == "http://schemas.google.com/docs/2007#parent").Select(l => (string)l.Attribute("title")).ToList(),
             };
         }
 

@@ -14,7 +14,7 @@ namespace Utility.Tests
         [Fact]
         public void TokensGiveTheUsersFolders()
         {
-            Assert.Equal(sRoot + @"\a@b.example\Data\Uploads", string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataUploads]"), "a@b.example"));
+            Assert.Equal(sRoot + @"\a@b.example\Data\uploads", string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataUploads]"), "a@b.example"));
             Assert.Equal(sRoot + @"\a@b.example\Data\Files\doc1\Acl", string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles_Acl]"), "a@b.example", "doc1"));
             Assert.Equal(sRoot + @"\a@b.example\Trash", string.Format(SpecialPaths.GetSpecialPath("[DrariFen_Trash]"), "a@b.example"));
             Assert.Equal(sRoot + @"\Icons", SpecialPaths.GetSpecialPath("[DrariFen_Icons]"));

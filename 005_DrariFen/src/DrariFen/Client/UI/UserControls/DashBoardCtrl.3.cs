@@ -761,8 +761,8 @@ namespace DrariFen.Client.UI.UserControls
             string uploadFolder = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataUploads]"), ConfigManager.Instance.PrimaryEmail);
             // The trailing separator makes the Replace calls below produce relative paths that
             // start with the root folder's name, not with a backslash.
-            if (basePath.EndsWith("\\") == false)
-                basePath += "\\";
+            if (basePath.EndsWith(Path.DirectorySeparatorChar.ToString()) == false)
+                basePath += Path.DirectorySeparatorChar;
             
             // In order to reconstruct folder structure on server, we must include basepath,foldername and subfoldername
             pending.Push(Path.Combine(basePath, rootFolderName));
