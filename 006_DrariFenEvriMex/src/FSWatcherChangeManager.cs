@@ -239,12 +239,13 @@ namespace DrariFen.EvriMex
                 DateTime now = DateTime.Now;
                 ChangeMessage waiting = mPending.Find(delegate(ChangeMessage m) { return string.Compare(m.Path, change.Path, true) == 0; });
                 ChangeMessage partner = null;
-                if (waiting == null && (change.ChangeType == ChangeType.Created || change.ChangeType == ChangeType.Deleted))
+                // The engine's command files (.message) come and go whole: never one half of a rename.
+                if (waiting == null && (change.ChangeType == ChangeType.Created || change.ChangeType == ChangeType.Deleted) && Path.GetExtension(change.Path) != ".message")
                 {
                     ChangeType other = change.ChangeType == ChangeType.Created ? ChangeType.Deleted : ChangeType.Created;
                     partner = mPending.Find(delegate(ChangeMessage m)
                     {
-                        return m.ChangeType == other && (now - mLastSeen[m]).TotalMilliseconds <= RenamePairWindow
+                        return m.ChangeType == other && (now - mLastSeen[m]).TotalMilliseconds <= RenamePairWindow && Path.GetExtension(m.Path) != ".message"
                             && string.Compare(Path.GetDirectoryName(m.Path), Path.GetDirectoryName(change.Path), true) == 0;
                     });
                 }

@@ -41,14 +41,14 @@ namespace Client.Tests
             get { return new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
         }
 
-        /// <summary>The names in the dashboard's grid once All Files is shown.</summary>
-        private static string[] GridNames()
+        /// <summary>The names in the dashboard's grid once the node (All Files) is shown.</summary>
+        private static string[] GridNames(string node = "<ItemNode>AllFiles")
         {
             DashBoardCtrl dashboard = Dashboard;
             string[] names = null;
             On(dashboard, () =>
             {
-                dashboard.SetSelectedAllItems();
+                Click(dashboard, "SelectTreeNode", ((TreeView)Member(dashboard, "mFolderView")).Nodes.Find(node, true)[0]);
                 DevAge.ComponentModel.IBoundList rows = (DevAge.ComponentModel.IBoundList)((SourceGrid.DataGrid)Member(dashboard, "itemsGrid")).DataSource;
                 names = rows == null ? new string[0] : Enumerable.Range(0, rows.Count).Select(i => ((ActivityItem)rows[i]).FileName).ToArray();
             });
@@ -139,6 +139,116 @@ namespace Client.Tests
             });
             Until(() => Store.Find("Upload-Table") != null || Store.Find("Upload-Table.csv") != null, "the imported document in the store");
             Assert.Equal("spreadsheet", (Store.Find("Upload-Table") ?? Store.Find("Upload-Table.csv")).Kind);
+        }
+
+        [Fact]
+        public void Job11a_CreateFolderRenameAndMoveFromTheDashboard()
+        {
+            DropAndWait("Ops-File.txt");
+            string id = Store.Find("Ops-File.txt").Id;
+            string[] before = Store.List().Select(i => i.Id).ToArray();
+
+            // New Folder under My Folders.
+            DashBoardCtrl dashboard = Dashboard;
+            TreeView tree = (TreeView)Member(dashboard, "mFolderView");
+            On(dashboard, () => Click(dashboard, "SelectTreeNode", tree.Nodes.Find("<RootNode>MyFolders", true)[0]));
+            On(dashboard, () => Click(dashboard, "newFolderToolStripMenuItem_Click"));
+            Sync.Tests.StoreClient.Item folder = null;
+            Until(() => (folder = Store.List().FirstOrDefault(i => i.Kind == "folder" && !before.Contains(i.Id))) != null, "the new folder in the store");
+            Assert.StartsWith("New Folder", folder.Title);
+            Until(() => Directory.Exists(Path.Combine(DataFolder("[DrariFen_DataFolders]"), folder.Id)), "the new folder on disk");
+            TreeNode node = null;
+            Until(() => { On(tree, () => node = tree.Nodes.Find(folder.Id, true).FirstOrDefault()); return node != null; }, "the new folder in the tree");
+
+            // Rename the file.
+            Post(dashboard, () => { SelectRow("Ops-File.txt"); Click(dashboard, "mRenameFile_Click"); });
+            Until(() => Form<GenericRenameForm>() != null, "the rename dialog");
+            GenericRenameForm rename = Form<GenericRenameForm>();
+            On(rename, () => Member(rename, "mNameBox").GetType().GetProperty("Text").SetValue(Member(rename, "mNameBox"), "Ops-Renamed.txt"));
+            Post(rename, ((Button)Member(rename, "mOkButton")).PerformClick);
+            Until(() => Store.Get(id).Title == "Ops-Renamed.txt", "the new name in the store");
+            Until(() => File.Exists(Path.Combine(DataFolder("[DrariFen_DataFiles]"), id, "Ops-Renamed.txt")), "the new name on disk");
+            Until(() => GridNames().Contains("Ops-Renamed.txt"), "the new name in the grid");
+
+            // Drag the file's row onto the folder.
+            On(tree, () =>
+            {
+                node.EnsureVisible();
+                Drop(tree, new DataObject("MiviTec.ActivityItem", SelectRow("Ops-Renamed.txt")), tree.PointToScreen(new Point(node.Bounds.X + 2, node.Bounds.Y + node.Bounds.Height / 2)));
+            });
+            Until(() => Store.Get(id).Parents.Contains(folder.Title), "the file in the folder in the store");
+        }
+
+        private static void DropAndWait(string name)
+        {
+            string file = NewFile(name, name + " content");
+            Control grid = (Control)Member(Dashboard, "itemsGrid");
+            Post(grid, () => Drop(grid, new DataObject(DataFormats.FileDrop, new[] { file }), Point.Empty));
+            InStoreAndGrid(name);
+        }
+
+        private static string DataFolder(string token)
+        {
+            return string.Format(SpecialPaths.GetSpecialPath(token), ConfigManager.Instance.PrimaryEmail);
+        }
+
+        /// <summary>Selects the named row of the shown view (All Files) and returns its item; on the dashboard's thread.</summary>
+        private static ActivityItem SelectRow(string name, string node = "<ItemNode>AllFiles")
+        {
+            DashBoardCtrl dashboard = Dashboard;
+            TreeView tree = (TreeView)Member(dashboard, "mFolderView");
+            Click(dashboard, "SelectTreeNode", tree.Nodes.Find(node, true)[0]);
+            SourceGrid.DataGrid grid = (SourceGrid.DataGrid)Member(dashboard, "itemsGrid");
+            DevAge.ComponentModel.IBoundList rows = (DevAge.ComponentModel.IBoundList)grid.DataSource;
+            ActivityItem item = Enumerable.Range(0, rows.Count).Select(i => (ActivityItem)rows[i]).First(i => i.FileName == name);
+            grid.SelectedDataRows = new object[] { item };
+            return item;
+        }
+
+        /// <summary>Presses the button of the message box the client shows.</summary>
+        private static void Answer(string button)
+        {
+            Until(() => Form<MessageBoxEx>() != null, "the question");
+            MessageBoxEx box = Form<MessageBoxEx>();
+            Post(box, All(box).OfType<Button>().First(b => b.Text == button).PerformClick);
+            Until(() => Form<MessageBoxEx>() == null, "the question to close");
+        }
+
+        [Fact]
+        public void Job11b_StarHideDeleteRestoreAndEmptyTrashFromTheDashboard()
+        {
+            DropAndWait("Ops-Other.txt");
+            string id = Store.Find("Ops-Other.txt").Id;
+            DashBoardCtrl dashboard = Dashboard;
+
+            On(dashboard, () => { SelectRow("Ops-Other.txt"); Click(dashboard, "mStarFile_Click"); });
+            Until(() => Store.Get(id).Starred, "the star in the store");
+            On(dashboard, () => { SelectRow("Ops-Other.txt"); Click(dashboard, "mHideFile_Click"); });
+            Until(() => Store.Get(id).Hidden, "hidden in the store");
+
+            // Delete keeps a copy in the local trash, named by the document.
+            string trash = DataFolder("[DrariFen_DataTrash]");
+            Post(dashboard, () => { SelectRow("Ops-Other.txt", "<ItemNode>Hidden"); Click(dashboard, "mDeleteFile_Click"); });
+            Answer("Yes");
+            Until(() => Store.Get(id).Trashed, "the file in the store's trash");
+            Until(() => File.Exists(Path.Combine(trash, id + ".txt")), "the file in the local trash");
+            Until(() => GridNames("<ItemNode>Trash").Contains("Ops-Other.txt"), "the file in the dashboard's trash");
+
+            // Restore sends the trashed copy again.
+            On(dashboard, () => { SelectRow("Ops-Other.txt", "<ItemNode>Trash"); Click(dashboard, "mRestoreFile_Click"); });
+            Sync.Tests.StoreClient.Item restored = null;
+            Until(() => (restored = Store.List().FirstOrDefault(i => i.Title == "Ops-Other.txt")) != null, "the restored file in the store");
+            Until(() => GridNames().Contains("Ops-Other.txt"), "the restored file in the grid");
+
+            // Delete it again, then empty the trash.
+            Post(dashboard, () => { SelectRow("Ops-Other.txt"); Click(dashboard, "mDeleteFile_Click"); });
+            Answer("Yes");
+            Until(() => File.Exists(Path.Combine(trash, restored.Id + ".txt")), "the restored file in the local trash");
+            ToolStripItem empty = (ToolStripItem)Member(dashboard, "emptyTrashToolStripMenuItem");
+            Post(dashboard, () => Click(dashboard, "emptyTrashToolStripMenuItem_Click", empty, EventArgs.Empty));
+            Answer("OK");
+            Until(() => !File.Exists(Path.Combine(trash, restored.Id + ".txt")), "the local trash emptied");
+            Assert.DoesNotContain("Ops-Other.txt", GridNames("<ItemNode>Trash"));
         }
 
         /// <summary>What the control does when files are dropped on it at the screen point.</summary>
