@@ -173,7 +173,7 @@ namespace DrariFen.Client
         #region Private Functions
 
         /// <summary>
-        /// Passing true subscribes the three progress handlers on the service singleton and passing
+        /// Passing true subscribes the progress and sharing handlers on the service singleton and passing
         /// false removes them. Removal works with a fresh delegate because delegates compare equal
         /// by target and method. Each true call adds another subscription, and only the constructor
         /// makes one.
@@ -185,13 +185,31 @@ namespace DrariFen.Client
                 GoogleDocsServiceManager.Instance.OnDocumentUploadProgress += new DocumentProgressHandler(GoogleDocsServiceManager_OnDocumentUploadProgress);
                 GoogleDocsServiceManager.Instance.OnDocumentDownloadProgress += new DocumentProgressHandler(GoogleDocsServiceManager_OnDocumentDownloadProgress);
                 GoogleDocsServiceManager.Instance.OnSearchFeedDownloadProgress += new DocumentProgressHandler(GoogleDocsServiceManager_OnSearchFeedDownloadProgress);
+                GoogleDocsServiceManager.Instance.OnNewAclEntryCreated += new NewAclEntryNotifyHandler(GoogleDocsServiceManager_OnNewAclEntryCreated);
+                GoogleDocsServiceManager.Instance.OnAclEntryDeleted += new DeleteAclEntryNotifyHandler(GoogleDocsServiceManager_OnAclEntryDeleted);
             }
             else
             {
                 GoogleDocsServiceManager.Instance.OnDocumentUploadProgress -= new DocumentProgressHandler(GoogleDocsServiceManager_OnDocumentUploadProgress);
                 GoogleDocsServiceManager.Instance.OnDocumentDownloadProgress -= new DocumentProgressHandler(GoogleDocsServiceManager_OnDocumentDownloadProgress);
                 GoogleDocsServiceManager.Instance.OnSearchFeedDownloadProgress -= new DocumentProgressHandler(GoogleDocsServiceManager_OnSearchFeedDownloadProgress);
+                GoogleDocsServiceManager.Instance.OnNewAclEntryCreated -= new NewAclEntryNotifyHandler(GoogleDocsServiceManager_OnNewAclEntryCreated);
+                GoogleDocsServiceManager.Instance.OnAclEntryDeleted -= new DeleteAclEntryNotifyHandler(GoogleDocsServiceManager_OnAclEntryDeleted);
             }
+        }
+
+        /// <summary>
+        /// A person the share dialog gave access to joins the document's access list on the dashboard.
+        /// </summary>
+        private void GoogleDocsServiceManager_OnNewAclEntryCreated(object sender, string gDocId, object data)
+        {
+            Google.GData.AccessControl.AclEntry entry = (Google.GData.AccessControl.AclEntry)data;
+            AddDocAccessInfo(false, new FileAccessEntry(gDocId, entry.Scope.Value, entry.Scope.Value, entry.Scope.Type, entry.Role.Value, entry.Scope.Type == "group"), gDocId);
+        }
+
+        private void GoogleDocsServiceManager_OnAclEntryDeleted(object sender, string gDocId, string email)
+        {
+            RemoveGDocAccessInfo(gDocId, email);
         }
 
         private void mDashBoardCtrl_OnStatusControlDoubleClicked(object sender, object data)

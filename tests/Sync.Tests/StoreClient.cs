@@ -57,6 +57,16 @@ namespace Sync.Tests
             return Parse(XElement.Parse(Send("GET", "feeds/default/private/full/file%3A" + id, null, null, null, true)));
         }
 
+        /// <summary>
+        /// The document's sharing list: e-mail and role of each person, the owner included.
+        /// </summary>
+        public Dictionary<string, string> Roles(string id)
+        {
+            XNamespace acl = "http://schemas.google.com/acl/2007";
+            XElement feed = XElement.Parse(Send("GET", "feeds/default/private/full/file%3A" + id + "/acl", null, null, null, true));
+            return feed.Elements(A + "entry").ToDictionary(e => (string)e.Element(acl + "scope").Attribute("value"), e => (string)e.Element(acl + "role").Attribute("value"));
+        }
+
         public Item Find(string title)
         {
             return List().FirstOrDefault(i => i.Title == title);

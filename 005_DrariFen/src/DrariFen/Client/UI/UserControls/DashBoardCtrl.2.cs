@@ -800,7 +800,7 @@ namespace DrariFen.Client.UI.UserControls
 
                 if (selectedItem != null)
                 {
-                    GoogleDocsServiceManager.Instance.RetrieveAcl(selectedItem.GDocId);
+                    AddDocAccessInfo(false, selectedItem.IsReadOnly, GoogleDocsServiceManager.Instance.RetrieveAcl(selectedItem.GDocId), selectedItem.GDocId);
                     LoadContacts(selectedItem);
                     FileShareForm fv = new FileShareForm(selectedItem, mContactListBox.Items);
                     fv.ShowDialog(this.Parent);
