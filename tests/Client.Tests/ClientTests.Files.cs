@@ -22,11 +22,6 @@ namespace Client.Tests
     /// </summary>
     public partial class ClientTests
     {
-        private static StoreClient Store
-        {
-            get { return new StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
-        }
-
         /// <summary>The folders and documents of these jobs, in the store before the first sign-in.</summary>
         public static void SeedFilesJobs(StoreClient store)
         {
@@ -36,18 +31,6 @@ namespace Client.Tests
             store.Put("Budget", "item,cost\nboat,12\n", "text/csv", true, quarterly);
             store.Put("Scan.pdf", "%PDF-1.4 scanned receipt", "application/pdf", false, null);
             store.Put("Ledger.txt", "ledger of the lighthouse", "text/plain", false, archive);
-        }
-
-        private static DashBoardCtrl Dashboard()
-        {
-            DashBoardCtrl dashboard = null;
-            Until(() => (dashboard = All(Form<MainFormEx>()).OfType<DashBoardCtrl>().FirstOrDefault(c => c.Visible)) != null, "the dashboard");
-            return dashboard;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         /// <summary>The names of the grid's rows, in their order.</summary>

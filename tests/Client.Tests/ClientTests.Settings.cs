@@ -20,16 +20,6 @@ namespace Client.Tests
     /// </summary>
     public partial class ClientTests
     {
-        private static DashBoardCtrl Dashboard()
-        {
-            return All(Form<MainFormEx>()).OfType<DashBoardCtrl>().First(c => c.Visible);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         /// <summary>Runs the dashboard menu item's click handler on its thread, without waiting (it opens a dialog).</summary>
         private static void ClickMenu(string handler)
         {

@@ -21,16 +21,6 @@ namespace Client.Tests
     {
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        private static Sync.Tests.StoreClient Store
-        {
-            get { return new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
-        }
-
-        private static DashBoardCtrl Dashboard
-        {
-            get { return All(Form<MainFormEx>()).OfType<DashBoardCtrl>().First(c => c.Visible); }
-        }
-
         private static object Field(object owner, string name)
         {
             return owner.GetType().GetField(name, Any).GetValue(owner);
@@ -44,7 +34,7 @@ namespace Client.Tests
         /// <summary>The dashboard's item of the store document, once a poll has brought it.</summary>
         private static ActivityItem Item(string id)
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             ActivityItem item = null;
             On(Shell, Shell.TriggerEngineToStartPolling);
             Until(() =>
@@ -58,7 +48,7 @@ namespace Client.Tests
         /// <summary>Selects the item's row in the dashboard's grid.</summary>
         private static void Select(ActivityItem item)
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             On(dashboard, () => ((SourceGrid.DataGrid)Field(dashboard, "itemsGrid")).SelectedDataRows = new object[] { item });
         }
 
@@ -78,7 +68,7 @@ namespace Client.Tests
 
         private static FileShareForm OpenShareDialog()
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             Post(dashboard, () => Call(dashboard, "btnAddContacts_Click", null, EventArgs.Empty));
             Until(() => Form<FileShareForm>() != null, "the share dialog");
             return Form<FileShareForm>();
@@ -90,7 +80,7 @@ namespace Client.Tests
             string id = Store.Put("Share me.txt", "to share");
             ActivityItem item = Item(id);
             Select(item);
-            ListBox panel = (ListBox)Field(Dashboard, "mContactListBox");
+            ListBox panel = (ListBox)Field(Dashboard(), "mContactListBox");
 
             FileShareForm share = OpenShareDialog();
             Assert.Equal(new[] { "alex.doe@mail.example owner" }, People((ListBox)Field(share, "mContactListBox")));

@@ -21,11 +21,6 @@ namespace Client.Tests
     /// </summary>
     public partial class ClientTests
     {
-        private static DashBoardCtrl Dashboard
-        {
-            get { return All(Form<MainFormEx>()).OfType<DashBoardCtrl>().First(c => c.Visible); }
-        }
-
         private static object Member(object owner, string name)
         {
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
@@ -36,15 +31,10 @@ namespace Client.Tests
             owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
         }
 
-        private static Sync.Tests.StoreClient Store
-        {
-            get { return new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
-        }
-
         /// <summary>The names in the dashboard's grid once the node (All Files) is shown.</summary>
         private static string[] GridNames(string node = "<ItemNode>AllFiles")
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             string[] names = null;
             On(dashboard, () =>
             {
@@ -74,7 +64,7 @@ namespace Client.Tests
         public void Job09a_AddFilesFromTheMenuReachTheStoreAndTheGrid()
         {
             string file = NewFile("Upload-Menu.txt", "added from the menu");
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             Post(dashboard, () => Click(dashboard, "addMoreFilesToolStripMenuItem_Click"));
             OpenFileDialog dialog = (OpenFileDialog)Member(dashboard, "openFileDialog");
             Form form = null;
@@ -97,7 +87,7 @@ namespace Client.Tests
             string folder = Path.Combine(Path.GetDirectoryName(NewFile("Upload-Inside.txt", "in a folder")), "Upload-Folder");
             Directory.CreateDirectory(folder);
             File.Move(Path.Combine(Path.GetDirectoryName(folder), "Upload-Inside.txt"), Path.Combine(folder, "Upload-Inside.txt"));
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             FolderBrowserDialog dialog = (FolderBrowserDialog)Member(dashboard, "folderBrowserDialog");
             // The user browses to the folder (the dialog opens on it) and presses OK.
             dialog.SelectedPath = folder;
@@ -114,7 +104,7 @@ namespace Client.Tests
         public void Job09c_FilesDroppedOnTheDashboardReachTheStoreAndTheGrid()
         {
             string file = NewFile("Upload-Dropped.txt", "dropped on the dashboard");
-            Control grid = (Control)Member(Dashboard, "itemsGrid");
+            Control grid = (Control)Member(Dashboard(), "itemsGrid");
             Post(grid, () => Drop(grid, new DataObject(DataFormats.FileDrop, new[] { file }), Point.Empty));
             InStoreAndGrid("Upload-Dropped.txt");
         }
@@ -131,7 +121,7 @@ namespace Client.Tests
         public void Job09e_FilesDroppedOnAllGoogleDocumentsAreImportedAsDocuments()
         {
             string file = NewFile("Upload-Table.csv", "a,b\n1,2\n");
-            TreeView tree = (TreeView)Member(Dashboard, "mFolderView");
+            TreeView tree = (TreeView)Member(Dashboard(), "mFolderView");
             Post(tree, () =>
             {
                 TreeNode node = tree.Nodes.Find("<ItemNode>AllGoogleDocuments", true)[0];
@@ -149,7 +139,7 @@ namespace Client.Tests
             string[] before = Store.List().Select(i => i.Id).ToArray();
 
             // New Folder under My Folders.
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             TreeView tree = (TreeView)Member(dashboard, "mFolderView");
             On(dashboard, () => Click(dashboard, "SelectTreeNode", tree.Nodes.Find("<RootNode>MyFolders", true)[0]));
             On(dashboard, () => Click(dashboard, "newFolderToolStripMenuItem_Click"));
@@ -182,7 +172,7 @@ namespace Client.Tests
         private static void DropAndWait(string name)
         {
             string file = NewFile(name, name + " content");
-            Control grid = (Control)Member(Dashboard, "itemsGrid");
+            Control grid = (Control)Member(Dashboard(), "itemsGrid");
             Post(grid, () => Drop(grid, new DataObject(DataFormats.FileDrop, new[] { file }), Point.Empty));
             InStoreAndGrid(name);
         }
@@ -195,7 +185,7 @@ namespace Client.Tests
         /// <summary>Selects the named row of the shown view (All Files) and returns its item; on the dashboard's thread.</summary>
         private static ActivityItem SelectRow(string name, string node = "<ItemNode>AllFiles")
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             TreeView tree = (TreeView)Member(dashboard, "mFolderView");
             Click(dashboard, "SelectTreeNode", tree.Nodes.Find(node, true)[0]);
             SourceGrid.DataGrid grid = (SourceGrid.DataGrid)Member(dashboard, "itemsGrid");
@@ -219,7 +209,7 @@ namespace Client.Tests
         {
             DropAndWait("Ops-Other.txt");
             string id = Store.Find("Ops-Other.txt").Id;
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
 
             On(dashboard, () => { SelectRow("Ops-Other.txt"); Click(dashboard, "mStarFile_Click"); });
             Until(() => Store.Get(id).Starred, "the star in the store");

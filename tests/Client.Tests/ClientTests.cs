@@ -43,6 +43,23 @@ namespace Client.Tests
             get { return Application.OpenForms.OfType<AutoSyncMonitorShell>().First(); }
         }
 
+        private static Sync.Tests.StoreClient Store
+        {
+            get { return new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
+        }
+
+        private static DashBoardCtrl Dashboard()
+        {
+            DashBoardCtrl dashboard = null;
+            Until(() => (dashboard = All(Form<MainFormEx>()).OfType<DashBoardCtrl>().FirstOrDefault(c => c.Visible)) != null, "the dashboard");
+            return dashboard;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
         private static MenuItem TrayItem(string name)
         {
             return (MenuItem)typeof(AutoSyncMonitorShell).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Shell);
