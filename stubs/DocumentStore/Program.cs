@@ -353,9 +353,60 @@ namespace DocumentStore
             int number;
             Revision rev = int.TryParse(c.Query["revision"], out number) ? r.Revisions.FirstOrDefault(v => v.Number == number) : r.Head;
             if (rev == null) throw new StoreException(404, "ResourceNotFoundException", "The item has no content");
-            // The stored content is served whatever export format is asked for.
+            byte[] content = File.ReadAllBytes(store.ContentPath(r, rev.Number));
+            string type = rev.ContentType;
+            string format = (c.Query["exportFormat"] ?? c.Query["format"] ?? string.Empty).ToLowerInvariant();
+            if (r.Kind == "document" || r.Kind == "spreadsheet" || r.Kind == "presentation") content = Export(content, format, ref type);
             c.Context.Response.AddHeader("Content-Disposition", "attachment;filename=\"" + r.Title + "\"");
-            Reply(c.Context, 200, rev.ContentType, File.ReadAllBytes(store.ContentPath(r, rev.Number)));
+            Reply(c.Context, 200, type, content);
+        }
+
+        /// <summary>
+        /// A document of the store's own kinds (kept as the text it was made from) in the export
+        /// format asked for: pdf, txt, html, csv or tsv. Other formats get the stored bytes.
+        /// </summary>
+        static byte[] Export(byte[] content, string format, ref string type)
+        {
+            string text = Encoding.UTF8.GetString(content);
+            switch (format)
+            {
+                case "pdf": type = "application/pdf"; return Pdf(text);
+                case "txt": type = "text/plain"; return content;
+                case "csv": type = "text/csv"; return content;
+                case "tsv": type = "text/tab-separated-values"; return Encoding.UTF8.GetBytes(text.Replace(',', '\t'));
+                case "html": type = "text/html"; return Encoding.UTF8.GetBytes("<html><body><pre>" + SecurityElement(text) + "</pre></body></html>");
+                default: return content;
+            }
+        }
+
+        /// <summary>A one-page PDF showing the text's lines in Helvetica.</summary>
+        static byte[] Pdf(string text)
+        {
+            StringBuilder page = new StringBuilder("BT /F1 11 Tf 72 740 Td 14 TL");
+            foreach (string line in text.Replace("\r", string.Empty).Split('\n'))
+                page.Append(" (" + line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") Tj T*");
+            page.Append(" ET");
+            Encoding latin1 = Encoding.GetEncoding("ISO-8859-1");
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
+                "<< /Length " + latin1.GetByteCount(page.ToString()) + " >>\nstream\n" + page + "\nendstream",
+            };
+            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
+            List<int> offsets = new List<int>();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(latin1.GetByteCount(pdf.ToString()));
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = latin1.GetByteCount(pdf.ToString());
+            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int offset in offsets) pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return latin1.GetBytes(pdf.ToString());
         }
 
         // ---- resumable uploads ----

@@ -203,6 +203,21 @@ namespace Client.Tests
                 ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "Default");
             }
         }
+
+        [Fact]
+        public void Job12_TheStoresDocumentsComeDownExportedAsPdf()
+        {
+            // The sync keeps a PDF export of each of the store's own documents beside it (the
+            // copy View as PDF shows).
+            DashBoardCtrl dashboard = Dashboard();
+            Until(() => Rows(dashboard).Contains("Agenda") && Rows(dashboard).Contains("Budget"), "the documents on the dashboard");
+            foreach (string[] document in new[] { new[] { "Agenda", "Agenda of the harbour meeting" }, new[] { "Budget", "boat,12" } })
+            {
+                string pdf = null;
+                On(dashboard, () => pdf = dashboard.ActivityItemList.Values.First(i => i.FileName == document[0]).FileClosetPath);
+                Until(() => File.Exists(pdf) && File.ReadAllText(pdf).StartsWith("%PDF-") && File.ReadAllText(pdf).Contains("(" + document[1] + ") Tj"), document[0] + " as PDF");
+            }
+        }
     }
 }
 

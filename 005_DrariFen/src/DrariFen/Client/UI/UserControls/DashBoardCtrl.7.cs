@@ -162,9 +162,10 @@ namespace DrariFen.Client.UI.UserControls
                     ShowShareWindow();
                     break;
                 case ActionTypes.OpenLocalFileAsPDF:
-                    // An online document is fetched as a PDF; a file that has its own copy opens it.
+                    // An online document is fetched as a PDF to its PDF copy and shown (the host's
+                    // RequestManualDownloadAsPdf makes a new document of it); a file that has its own copy opens it.
                     if (item != null && item.IsOnline)
-                        RaiseToHost(sender, ActionTypes.RequestManualDownloadAsPdf, item);
+                        GoogleDocsMessageQueueManager.Instance.Generate_ManualFileDownload_Message(item.GDocId, item.FileName, Document.DocumentType.PDF, item.FileClosetPath, true, string.Empty, true);
                     else if (item != null)
                         ActivityItemHelpers.OpenLocalFile(itemsGrid, ParentForm, item, true, false);
                     break;
