@@ -156,10 +156,8 @@ namespace Client.Tests
         public void Job10_RemoteAddChangeRenameAndRemoveReachTheLocalFolderAndTheDashboard()
         {
             DashBoardCtrl dashboard = Dashboard();
-            // The store is asked every 2 s instead of every minute; the session is the OAuth one of
-            // Job06b, which puts the sign-in setting back to the password after signing in.
+            // The store is asked every 2 s instead of every minute.
             ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, BackMeUpConfigInfo.AutoShareSettingsSection, BackMeUpConfigInfo.RssFeedPollingInterval, "2");
-            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "OAuth");
             try
             {
                 StoreClient store = Store;
@@ -183,7 +181,6 @@ namespace Client.Tests
             finally
             {
                 ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, BackMeUpConfigInfo.AutoShareSettingsSection, BackMeUpConfigInfo.RssFeedPollingInterval, "60");
-                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "Default");
             }
         }
 
@@ -193,7 +190,7 @@ namespace Client.Tests
             // The sync keeps a PDF export of each of the store's own documents beside it (the
             // copy View as PDF shows).
             DashBoardCtrl dashboard = Dashboard();
-            Until(() => Rows(dashboard).Contains("Agenda") && Rows(dashboard).Contains("Budget"), "the documents on the dashboard");
+            Until(() => GridNames().Contains("Agenda") && GridNames().Contains("Budget"), "the documents on the dashboard");
             foreach (string[] document in new[] { new[] { "Agenda", "Agenda of the harbour meeting" }, new[] { "Budget", "boat,12" } })
             {
                 string pdf = null;

@@ -49,6 +49,7 @@ namespace Client.Tests
         private static void Select(ActivityItem item)
         {
             DashBoardCtrl dashboard = Dashboard();
+            GridNames(); // All Files, where every row stands
             On(dashboard, () => ((SourceGrid.DataGrid)Field(dashboard, "itemsGrid")).SelectedDataRows = new object[] { item });
         }
 

@@ -15,9 +15,9 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 4, 5, 6 (password, then the OAuth steps after a log off; 7, first sync, between them) and 19 against the client of
-    /// ClientFixture, in the order of the names (the other jobs' files hold more of this class):
-    /// the last one quits it.
+    /// PLAN.md jobs 4, 5, 6 (the password; the OAuth steps after a log off come after the other jobs'
+    /// tests, which the other files of this class hold) and 19 against the client of ClientFixture, in
+    /// the order of the names: the last one quits it.
     /// </summary>
     [Collection("Client")]
     public partial class ClientTests
@@ -113,7 +113,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void Job06b_OAuthStepsFromTheSignInScreenShowTheDashboard()
+        public void Last_Job06b_OAuthStepsFromTheSignInScreenShowTheDashboard()
         {
             // The OAuth sign-in is chosen in the settings; log off returns to its screen.
             ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "OAuth");
