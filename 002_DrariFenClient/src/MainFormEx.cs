@@ -1276,7 +1276,8 @@ namespace DrariFen.Client
                     break;
 
                 // A dialog is chosen by conflict type. Ignore clears the conflict for every type.
-                // Retry acts only for FileAccessDeniedToUpload, by re-uploading. Any other result
+                // Retry re-uploads for FileAccessDeniedToUpload and restores the previous version
+                // for ServerChangedLocalChanged. Any other result
                 // leaves the conflict listed.
                 case ActionTypes.ResolveConflict:
                     {
@@ -1321,6 +1322,12 @@ namespace DrariFen.Client
                                 {
                                     mDashBoardCtrl.SetConflictResolved(info.GDocId);
                                     mDashBoardCtrl.ProcessUploadFile(info as ConflictedFileInfo);
+                                }
+                                else if (info.ConflictType == SyncConflictType.ServerChangedLocalChanged && File.Exists(info.RevisionedFilePath))
+                                {
+                                    // Restore Previous: the kept local version goes back to the folder, and from there to the store.
+                                    mDashBoardCtrl.SetConflictResolved(info.GDocId);
+                                    File.Copy(info.RevisionedFilePath, info.LocalFilePath, true);
                                 }
                                 break;
                         }

@@ -307,14 +307,11 @@ namespace DrariFen.EvriMex.DataAccess
         OnlineDocUpgradeUnsupported,
         PreUploadQueued,
         RemoteFolderDeleted,
-        RemoteRemovedLocalChange,
         RevCreep_LocalYoungerConflict,
         SKIP_EXCEED,
         SKIP_TYPE,
         SYNC_NONE,
-        ServerChangedLocalChanged,
         ServerChangedLocalDeleted,
-        ServerDeletedLocalChanged,
         ServerDuplicatedDocument,
         ServerDuplicatedFile,
         ServerDuplicatedFolder,
@@ -345,7 +342,13 @@ namespace DrariFen.EvriMex.DataAccess
         Upload_Cancelled,
         Upload_Error,
         Uploaded,
-        Uploading
+        Uploading,
+
+        // Other names of the same states, in the fullest form: changed in the store and here,
+        // deleted in the store and changed here.
+        ServerChangedLocalChanged = LocalChange_ServerChange,
+        ServerDeletedLocalChanged = LocalChange_ServerDelete,
+        RemoteRemovedLocalChange = ServerDeletedLocalChanged
     }
 
     #endregion

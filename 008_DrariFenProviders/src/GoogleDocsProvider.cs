@@ -388,17 +388,20 @@ namespace DrariFen.Providers {
 						if (recentFileEntry != null) {
 							// More than 2 seconds between the cached and the live server time
 							// means the server copy changed since it was cached. Uploading now
-							// would overwrite that remote edit, so the local change is left alone.
+							// would overwrite that remote edit, so the local change is kept as the
+							// previous version and reported; the next poll brings the server's.
 							if ((fileEntry.Updated.ToUniversalTime() - recentFileEntry.Updated.ToUniversalTime()).Duration() >
 														TimeSpan.FromSeconds(2.0)) {
 								// HOT zone and 5 minute edit window present issue - changes on both sides
 								DBG.INFO("GoogleDocsProvider::BackupAFile() - HOT! 5 minute edit window issue, changes on both sides: " + msg.Path);
+								NotifyConflict(SyncConflictType.ServerChangedLocalChanged, fileEntry.DocID, msg.Path);
 								return true;
 							}
 
 							// A trashed server copy is not updated.
 							if (recentFileEntry.IsTrashed != null) {
 								// this file live on the server has been trashed
+								NotifyConflict(SyncConflictType.ServerDeletedLocalChanged, fileEntry.DocID, msg.Path);
 								return true;
 							}
 						} else {
@@ -891,6 +894,23 @@ namespace DrariFen.Providers {
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Reports a local change the store's copy does not take; the local version is kept
+		/// beside the document's revisions as the previous one.
+		/// </summary>
+		private void NotifyConflict(SyncConflictType type, string gDocId, string localPath) {
+			ConflictedFileInfo conflict = new ConflictedFileInfo();
+			conflict.ConflictType = type;
+			conflict.GDocId = gDocId;
+			conflict.LocalFilePath = localPath;
+			conflict.RevisionedFilePath = Path.Combine(GetRevisionFolderPath(gDocId), Path.GetFileNameWithoutExtension(localPath) + "@" + DateTime.Now.ToString("yyyy-MM-ddTHH;mm;ss") + Path.GetExtension(localPath));
+			conflict.TrashedFilePath = conflict.RevisionedFilePath;
+			conflict.TimeStamp = DateTime.Now;
+			Directory.CreateDirectory(GetRevisionFolderPath(gDocId));
+			CopyLocalFile(localPath, conflict.RevisionedFilePath, true);
+			DoNotifyFileConflicted(conflict);
 		}
 
 		protected override ResultCode DoDownloadFile(Message msg) {

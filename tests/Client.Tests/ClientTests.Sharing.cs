@@ -46,9 +46,15 @@ namespace Client.Tests
         {
             DashBoardCtrl dashboard = Dashboard;
             ActivityItem item = null;
-            On(Shell, Shell.TriggerEngineToStartPolling);
+            System.Diagnostics.Stopwatch sincePoll = null;
             Until(() =>
             {
+                // A poll asked for while another runs is lost: ask again now and then.
+                if (sincePoll == null || sincePoll.ElapsedMilliseconds > 5000)
+                {
+                    On(Shell, Shell.TriggerEngineToStartPolling);
+                    sincePoll = System.Diagnostics.Stopwatch.StartNew();
+                }
                 On(dashboard, () => ((Dictionary<string, ActivityItem>)dashboard.GetType().GetProperty("ActivityItemList", Any).GetValue(dashboard)).TryGetValue(id, out item));
                 return item != null;
             }, "the document on the dashboard");
@@ -114,6 +120,76 @@ namespace Client.Tests
             Until(() => Form<FileShareForm>() == null, "the share dialog to close");
             Assert.False(Store.Roles(id).ContainsKey("sam.roe@mail.example"));
             Until(() => !People(panel).Any(p => p.StartsWith("sam.roe")), "the person gone from the people panel");
+        }
+
+        /// <summary>The dashboard's conflict row of the document, or null.</summary>
+        private static ActivityItem Conflict(string id)
+        {
+            DashBoardCtrl dashboard = Dashboard;
+            ActivityItem item = null;
+            On(dashboard, () => ((Dictionary<string, ActivityItem>)Field(dashboard, "mConflictedActivityItemList")).TryGetValue(id, out item));
+            return item;
+        }
+
+        /// <summary>Shows the action items, selects the conflict and takes the first item of its menu, Resolve Conflict.</summary>
+        private static void Resolve(ActivityItem conflict)
+        {
+            DashBoardCtrl dashboard = Dashboard;
+            On(dashboard, dashboard.ShowConflictedItems);
+            Select(conflict);
+            ContextMenuStrip menu = (ContextMenuStrip)Field(dashboard, "conflictContextMenu");
+            On(dashboard, () => Call(dashboard, "conflictContextMenu_Opening", menu, new System.ComponentModel.CancelEventArgs()));
+            Post(dashboard, () => Call(dashboard, "mConflictContextMenuItem_Click", menu.Items[0], EventArgs.Empty));
+        }
+
+        /// <summary>Changes the document in the store and then in the local folder, before a poll sees either; returns its conflict row.</summary>
+        private static ActivityItem ChangeOnBothSides(string id, string local, string inStore, string here)
+        {
+            Store.Update(id, inStore);
+            File.WriteAllText(local, here);
+            ActivityItem conflict = null;
+            Until(() => (conflict = Conflict(id)) != null, "the conflict on the dashboard");
+            return conflict;
+        }
+
+        [Fact]
+        public void Job14_ChangesOnBothSidesAreAConflictResolvedFromItsDialog()
+        {
+            string opened = Path.Combine(Path.GetTempPath(), "opened.log"), opener = Path.Combine(Path.GetTempPath(), "opener.sh");
+            File.WriteAllText(opener, "#!/bin/sh\ncat \"$1\" >> " + opened + "\necho >> " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);
+            string id = Store.Put("Both sides.txt", "v1");
+            string local = Item(id).FilePath;
+            Until(() => File.Exists(local) && File.ReadAllText(local) == "v1", "the document in the local folder");
+
+            // Leave it as it is: the store's version, now in the folder too, stays.
+            ActivityItem conflict = ChangeOnBothSides(id, local, "store v2", "local v2");
+            Assert.Equal(SyncConflictType.ServerChangedLocalChanged, conflict.ConflictType);
+            On(Shell, Shell.TriggerEngineToStartPolling);
+            Until(() => File.ReadAllText(local) == "store v2", "the store's version in the local folder");
+            Resolve(conflict);
+            Until(() => Form<ConflictInfoForm>() != null, "the conflict dialog");
+            ConflictInfoForm dialog = Form<ConflictInfoForm>();
+            Click((Control)Field(dialog, "btnOpenPrevious"));
+            Until(() => File.Exists(opened) && File.ReadAllText(opened).Contains("local v2"), "the previous version opened");
+            Click((Control)Field(dialog, "btnOpenCurrent"));
+            Until(() => File.ReadAllText(opened).Contains("store v2"), "the current version opened");
+            Click((Control)Field(dialog, "btnLeaveItAs"));
+            Until(() => Form<ConflictInfoForm>() == null && Conflict(id) == null, "the conflict resolved");
+            Assert.Equal("store v2", Store.Content(id));
+            Assert.Equal("store v2", File.ReadAllText(local));
+
+            // Restore previous: the local version goes back to the folder and to the store.
+            conflict = ChangeOnBothSides(id, local, "store v3", "local v3");
+            On(Shell, Shell.TriggerEngineToStartPolling);
+            Until(() => File.ReadAllText(local) == "store v3", "the store's version in the local folder");
+            Resolve(conflict);
+            Until(() => Form<ConflictInfoForm>() != null, "the conflict dialog");
+            Click((Control)Field(Form<ConflictInfoForm>(), "btnRestorePrevious"));
+            Until(() => Form<ConflictInfoForm>() == null && Conflict(id) == null, "the conflict resolved");
+            Assert.Equal("local v3", File.ReadAllText(local));
+            Until(() => Store.Content(id) == "local v3", "the previous version in the store");
         }
     }
 }

@@ -58,6 +58,22 @@ namespace Sync.Tests
         }
 
         /// <summary>
+        /// A new revision of the document's content.
+        /// </summary>
+        public void Update(string id, string content)
+        {
+            Send("PUT", "feeds/default/media/file%3A" + id, "text/plain", Encoding.UTF8.GetBytes(content), null, true);
+        }
+
+        /// <summary>
+        /// The document's current content.
+        /// </summary>
+        public string Content(string id)
+        {
+            return Send("GET", "feeds/download/file?id=" + id, null, null, null, true);
+        }
+
+        /// <summary>
         /// The document's sharing list: e-mail and role of each person, the owner included.
         /// </summary>
         public Dictionary<string, string> Roles(string id)
