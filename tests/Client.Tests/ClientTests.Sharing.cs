@@ -190,6 +190,19 @@ namespace Client.Tests
             Until(() => Form<ConflictInfoForm>() == null && Conflict(id) == null, "the conflict resolved");
             Assert.Equal("local v3", File.ReadAllText(local));
             Until(() => Store.Content(id) == "local v3", "the previous version in the store");
+
+            // Changed here, deleted in the store: its own dialog, whose OK takes it as resolved.
+            id = Store.Put("Deleted online.txt", "v1");
+            local = Item(id).FilePath;
+            Until(() => File.Exists(local) && File.ReadAllText(local) == "v1", "the document in the local folder");
+            Store.Delete(id);
+            File.WriteAllText(local, "local v2");
+            Until(() => (conflict = Conflict(id)) != null, "the conflict on the dashboard");
+            Resolve(conflict);
+            Until(() => Form<LocalChangeServerDeleteForm>() != null, "the deleted-in-the-store dialog");
+            LocalChangeServerDeleteForm deleted = Form<LocalChangeServerDeleteForm>();
+            Post(deleted, ((Button)Field(deleted, "mButtonOk")).PerformClick);
+            Until(() => Form<LocalChangeServerDeleteForm>() == null && Conflict(id) == null, "the conflict resolved");
         }
     }
 }

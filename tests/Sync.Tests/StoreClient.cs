@@ -66,6 +66,14 @@ namespace Sync.Tests
         }
 
         /// <summary>
+        /// Moves the document to the trash.
+        /// </summary>
+        public void Delete(string id)
+        {
+            Send("DELETE", "feeds/default/private/full/file%3A" + id, null, null, null, true);
+        }
+
+        /// <summary>
         /// The document's current content.
         /// </summary>
         public string Content(string id)
