@@ -2820,7 +2820,7 @@ namespace DrariFen.Client
 						bool shouldShow = true;
 
 						//now assign conflict type and error string
-						info.FileStatus = SyncConflictType.UploadStarted;
+						info.FileStatus = SyncConflictType.UploadStarting;
 						info.ConflictErrorMessage = string.Empty;
 						info.LocalFilePath = msg.Path;
 						info.DestinationPath = msg.Path;
@@ -4529,7 +4529,7 @@ namespace DrariFen.Client
 								DBG.INFO(string.Format("File [{0}] Copied Successfully", info.LocalPath));
 								
 								OutBoxFileInfo outBoxFileInfo = new OutBoxFileInfo();
-								outBoxFileInfo.FileStatus = SyncConflictType.UploadStarted;
+								outBoxFileInfo.FileStatus = SyncConflictType.UploadStarting;
 								outBoxFileInfo.ConflictErrorMessage = string.Empty;
 								outBoxFileInfo.LocalFilePath = info.LocalPath;
 								outBoxFileInfo.DestinationPath = info.UploadPath;

@@ -1962,22 +1962,22 @@ namespace DrariFen.Client
             string statusText = "Queued for Upload";
             switch (info.FileStatus)
             {
-                case SyncConflictType.PreUploadQueued:
+                case SyncConflictType.UploadQueued:
                     statusText = "Queued for Upload";
                     break;
-                case SyncConflictType.UploadStarted:
+                case SyncConflictType.UploadStarting:
                     statusText = "Upload Starting...";
                     break;
                 case SyncConflictType.Uploading:
                     statusText = "Uploading...";
                     break;
-                case SyncConflictType.Upload_Cancelled:
+                case SyncConflictType.UploadCancelled:
                     statusText = "Upload Cancelled";
                     break;
-                case SyncConflictType.Upload_Error:
+                case SyncConflictType.UploadError:
                     statusText = "Upload Error";
                     break;
-                case SyncConflictType.Uploaded:
+                case SyncConflictType.UploadSuccess:
                     statusText = "Upload Success";
                     break;
             }

@@ -305,7 +305,6 @@ namespace DrariFen.EvriMex.DataAccess
         None,
         OnlineDocCopyUnsupported,
         OnlineDocUpgradeUnsupported,
-        PreUploadQueued,
         RemoteFolderDeleted,
         RevCreep_LocalYoungerConflict,
         SKIP_EXCEED,
@@ -336,19 +335,21 @@ namespace DrariFen.EvriMex.DataAccess
         UploadInProgress,
         UploadProcessing,
         UploadQueued,
-        UploadStarted,
         UploadStarting,
         UploadSuccess,
-        Upload_Cancelled,
-        Upload_Error,
-        Uploaded,
         Uploading,
 
         // Other names of the same states, in the fullest form: changed in the store and here,
         // deleted in the store and changed here.
         ServerChangedLocalChanged = LocalChange_ServerChange,
         ServerDeletedLocalChanged = LocalChange_ServerDelete,
-        RemoteRemovedLocalChange = ServerDeletedLocalChanged
+        RemoteRemovedLocalChange = ServerDeletedLocalChanged,
+        // The host's names of the upload queue's states.
+        PreUploadQueued = UploadQueued,
+        UploadStarted = UploadStarting,
+        Upload_Cancelled = UploadCancelled,
+        Upload_Error = UploadError,
+        Uploaded = UploadSuccess
     }
 
     #endregion
