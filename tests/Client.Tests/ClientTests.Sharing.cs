@@ -116,7 +116,7 @@ namespace Client.Tests
         /// <summary>The dashboard's conflict row of the document, or null.</summary>
         private static ActivityItem Conflict(string id)
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             ActivityItem item = null;
             On(dashboard, () => ((Dictionary<string, ActivityItem>)Field(dashboard, "mConflictedActivityItemList")).TryGetValue(id, out item));
             return item;
@@ -125,7 +125,7 @@ namespace Client.Tests
         /// <summary>Shows the action items, selects the conflict and takes the first item of its menu, Resolve Conflict.</summary>
         private static void Resolve(ActivityItem conflict)
         {
-            DashBoardCtrl dashboard = Dashboard;
+            DashBoardCtrl dashboard = Dashboard();
             On(dashboard, dashboard.ShowConflictedItems);
             Select(conflict);
             ContextMenuStrip menu = (ContextMenuStrip)Field(dashboard, "conflictContextMenu");
@@ -136,7 +136,7 @@ namespace Client.Tests
         /// <summary>Changes the document in the store and then in the local folder, before a poll sees either; returns its conflict row.</summary>
         private static ActivityItem ChangeOnBothSides(string id, string local, string inStore, string here)
         {
-            Store.Update(id, inStore);
+            Store.Change(id, inStore);
             File.WriteAllText(local, here);
             ActivityItem conflict = null;
             Until(() => (conflict = Conflict(id)) != null, "the conflict on the dashboard");

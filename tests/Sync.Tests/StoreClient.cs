@@ -104,22 +104,6 @@ namespace Sync.Tests
         }
 
         /// <summary>
-        /// A new revision of the document's content.
-        /// </summary>
-        public void Update(string id, string content)
-        {
-            Send("PUT", "feeds/default/media/file%3A" + id, "text/plain", Encoding.UTF8.GetBytes(content), null, true);
-        }
-
-        /// <summary>
-        /// Moves the document to the trash.
-        /// </summary>
-        public void Delete(string id)
-        {
-            Send("DELETE", "feeds/default/private/full/file%3A" + id, null, null, null, true);
-        }
-
-        /// <summary>
         /// The document's current content.
         /// </summary>
         public string Content(string id)
