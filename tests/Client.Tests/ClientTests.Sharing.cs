@@ -55,7 +55,6 @@ namespace Client.Tests
         private static void Select(ActivityItem item)
         {
             DashBoardCtrl dashboard = Dashboard();
-            GridNames(); // All Files, where every row stands
             On(dashboard, () => ((SourceGrid.DataGrid)Field(dashboard, "itemsGrid")).SelectedDataRows = new object[] { item });
         }
 
@@ -86,6 +85,7 @@ namespace Client.Tests
         {
             string id = Store.Put("Share me.txt", "to share");
             ActivityItem item = Item(id);
+            GridNames(); // All Files, where every row stands
             Select(item);
             ListBox panel = (ListBox)Field(Dashboard(), "mContactListBox");
 
@@ -111,6 +111,12 @@ namespace Client.Tests
             Until(() => Form<FileShareForm>() == null, "the share dialog to close");
             Assert.False(Store.Roles(id).ContainsKey("sam.roe@mail.example"));
             Until(() => !People(panel).Any(p => p.StartsWith("sam.roe")), "the person gone from the people panel");
+        }
+
+        /// <summary>The file's text, or null while the sync replaces it.</summary>
+        private static string Text(string path)
+        {
+            try { return File.ReadAllText(path); } catch (IOException) { return null; }
         }
 
         /// <summary>The dashboard's conflict row of the document, or null.</summary>
@@ -152,13 +158,13 @@ namespace Client.Tests
             Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);
             string id = Store.Put("Both sides.txt", "v1");
             string local = Item(id).FilePath;
-            Until(() => File.Exists(local) && File.ReadAllText(local) == "v1", "the document in the local folder");
+            Until(() => Text(local) == "v1", "the document in the local folder");
 
             // Leave it as it is: the store's version, now in the folder too, stays.
             ActivityItem conflict = ChangeOnBothSides(id, local, "store v2", "local v2");
             Assert.Equal(SyncConflictType.ServerChangedLocalChanged, conflict.ConflictType);
             On(Shell, Shell.TriggerEngineToStartPolling);
-            Until(() => File.ReadAllText(local) == "store v2", "the store's version in the local folder");
+            Until(() => Text(local) == "store v2", "the store's version in the local folder");
             Resolve(conflict);
             Until(() => Form<ConflictInfoForm>() != null, "the conflict dialog");
             ConflictInfoForm dialog = Form<ConflictInfoForm>();
@@ -174,7 +180,7 @@ namespace Client.Tests
             // Restore previous: the local version goes back to the folder and to the store.
             conflict = ChangeOnBothSides(id, local, "store v3", "local v3");
             On(Shell, Shell.TriggerEngineToStartPolling);
-            Until(() => File.ReadAllText(local) == "store v3", "the store's version in the local folder");
+            Until(() => Text(local) == "store v3", "the store's version in the local folder");
             Resolve(conflict);
             Until(() => Form<ConflictInfoForm>() != null, "the conflict dialog");
             Click((Control)Field(Form<ConflictInfoForm>(), "btnRestorePrevious"));
@@ -185,7 +191,7 @@ namespace Client.Tests
             // Changed here, deleted in the store: its own dialog, whose OK takes it as resolved.
             id = Store.Put("Deleted online.txt", "v1");
             local = Item(id).FilePath;
-            Until(() => File.Exists(local) && File.ReadAllText(local) == "v1", "the document in the local folder");
+            Until(() => Text(local) == "v1", "the document in the local folder");
             Store.Delete(id);
             File.WriteAllText(local, "local v2");
             Until(() => (conflict = Conflict(id)) != null, "the conflict on the dashboard");
