@@ -2694,6 +2694,14 @@ namespace DrariFen.EvriMex
                         return;
                     }
 
+                    // A file the sync is writing itself (a download) is no local change; the path
+                    // leaves the ignore list soon after, long before DoWork takes the change.
+                    if (mIgnoreChangeActivityList.Contains(filePath.ToLower()))
+                    {
+                        DBG.INFO("mChangeManager_Notify - skipped: " + filePath + " is in mIgnoreChangeActivityList");
+                        return;
+                    }
+
                     // For non-premium users a change is queued only when the instance under the
                     // fixed id exists and OnlineNow returns false.
                     if (!GoogleDocsMetadataManager.Instance.IsPremiumUser)
