@@ -762,9 +762,10 @@ namespace DrariFen.Client
                         }
                         else
                         {
-                            // Convert to excel type file 
+                            // Convert to excel type file (in the uploads folder, as the other new copies: the
+                            // closet path holds the PDF copy)
                             GoogleDocsMessageQueueManager.Instance.Generate_ManualFileDownload_Message(
-                                info.GDocId, info.FileName, Document.DocumentType.Spreadsheet, info.FileClosetPath, true, string.Empty, true);
+                                info.GDocId, info.FileName, Document.DocumentType.Spreadsheet, string.Empty, true, string.Empty, true);
                         }
                     }
                     break;

@@ -951,8 +951,8 @@ namespace DrariFen.Providers {
 				if (File.Exists(downloadFilePath)) {
 					FileInfo fi = new FileInfo(downloadFilePath);
 					// An equal local write time means this version is already on disk. Completion
-					// is reported without downloading.
-					if (fi.LastWriteTime == msg.LastUpdatedTime) {
+					// is reported without downloading, unless the file is asked for to be shown.
+					if (fi.LastWriteTime == msg.LastUpdatedTime && msg.IsOpen != "1") {
 						GoogleDocsServiceManager.Instance.SendDownloadFileProgressDone(msg.GDocID);
 
 						FileNotifyParam notifyParams1 = new FileNotifyParam(FileActionTypes.FileOpened, 

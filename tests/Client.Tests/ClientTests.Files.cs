@@ -185,17 +185,41 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void Job12_TheStoresDocumentsComeDownExportedAsPdf()
+        public void Job12_TheGridsMenuShowsADocumentAsPdfAndCreatesItAsANewOfficeFile()
         {
-            // The sync keeps a PDF export of each of the store's own documents beside it (the
-            // copy View as PDF shows).
+            // The sync keeps a PDF export of each of the store's own documents beside it; View As
+            // PDF fetches it again and opens it (the shell's opener records it here); Create As New
+            // fetches a spreadsheet as an Office file and puts that in the store as a new document,
+            // a text document as a Word file at its own path, opened.
             DashBoardCtrl dashboard = Dashboard();
             Until(() => GridNames().Contains("Agenda") && GridNames().Contains("Budget"), "the documents on the dashboard");
-            foreach (string[] document in new[] { new[] { "Agenda", "Agenda of the harbour meeting" }, new[] { "Budget", "boat,12" } })
+            string shellLog = Path.Combine(Path.GetTempPath(), "job12-open.log");
+            string opener = Path.Combine(Path.GetTempPath(), "job12-open.sh");
+            File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> " + shellLog + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);
+            foreach (string[] document in new[] { new[] { "Agenda", "Agenda of the harbour meeting", null }, new[] { "Budget", "boat,12", "Budget.xls" } })
             {
-                string pdf = null;
-                On(dashboard, () => pdf = dashboard.ActivityItemList.Values.First(i => i.FileName == document[0]).FileClosetPath);
+                ActivityItem item = null;
+                On(dashboard, () => item = dashboard.ActivityItemList.Values.First(i => i.FileName == document[0]));
+                string pdf = item.FileClosetPath;
                 Until(() => File.Exists(pdf) && File.ReadAllText(pdf).StartsWith("%PDF-") && File.ReadAllText(pdf).Contains("(" + document[1] + ") Tj"), document[0] + " as PDF");
+
+                Select(item);
+                On(dashboard, () =>
+                {
+                    Click(dashboard, "normalContextMenu_Opening", null, new CancelEventArgs());
+                    Assert.True(Field<ToolStripMenuItem>(dashboard, "mViewAsPDF").Available);
+                    Assert.True(Field<ToolStripMenuItem>(dashboard, "mOpenAsFileType").Available);
+                    Click(dashboard, "mViewAsPDF_Click");
+                });
+                Until(() => File.Exists(shellLog) && File.ReadAllText(shellLog).Contains(pdf.Replace('\\', '/')), document[0] + " as PDF opened");
+
+                On(dashboard, () => Click(dashboard, "mOpenAsFileType_Click"));
+                if (document[0] == "Agenda")
+                    Until(() => File.ReadAllText(shellLog).Contains(item.FilePath.Replace('\\', '/') + "\n") && File.ReadAllText(item.FilePath) == document[1], "Agenda as a Word file opened");
+                else
+                    Until(() => Store.Find(document[2]) != null, document[2] + " in the store");
             }
         }
     }
