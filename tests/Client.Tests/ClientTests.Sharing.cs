@@ -113,6 +113,13 @@ namespace Client.Tests
             Until(() => !People(panel).Any(p => p.StartsWith("sam.roe")), "the person gone from the people panel");
         }
 
+        /// <summary>Waits until the sync has written the text to the file and a moment more, while it takes a change there for its own.</summary>
+        private static void Settled(string path, string text, string what)
+        {
+            Until(() => Text(path) == text, what);
+            System.Threading.Thread.Sleep(3000);
+        }
+
         /// <summary>The file's text, or null while the sync replaces it.</summary>
         private static string Text(string path)
         {
@@ -158,13 +165,13 @@ namespace Client.Tests
             Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);
             string id = Store.Put("Both sides.txt", "v1");
             string local = Item(id).FilePath;
-            Until(() => Text(local) == "v1", "the document in the local folder");
+            Settled(local, "v1", "the document in the local folder");
 
             // Leave it as it is: the store's version, now in the folder too, stays.
             ActivityItem conflict = ChangeOnBothSides(id, local, "store v2", "local v2");
             Assert.Equal(SyncConflictType.ServerChangedLocalChanged, conflict.ConflictType);
             On(Shell, Shell.TriggerEngineToStartPolling);
-            Until(() => Text(local) == "store v2", "the store's version in the local folder");
+            Settled(local, "store v2", "the store's version in the local folder");
             Resolve(conflict);
             Until(() => Form<ConflictInfoForm>() != null, "the conflict dialog");
             ConflictInfoForm dialog = Form<ConflictInfoForm>();
@@ -180,7 +187,7 @@ namespace Client.Tests
             // Restore previous: the local version goes back to the folder and to the store.
             conflict = ChangeOnBothSides(id, local, "store v3", "local v3");
             On(Shell, Shell.TriggerEngineToStartPolling);
-            Until(() => Text(local) == "store v3", "the store's version in the local folder");
+            Settled(local, "store v3", "the store's version in the local folder");
             Resolve(conflict);
             Until(() => Form<ConflictInfoForm>() != null, "the conflict dialog");
             Click((Control)Field(Form<ConflictInfoForm>(), "btnRestorePrevious"));
@@ -191,7 +198,7 @@ namespace Client.Tests
             // Changed here, deleted in the store: its own dialog, whose OK takes it as resolved.
             id = Store.Put("Deleted online.txt", "v1");
             local = Item(id).FilePath;
-            Until(() => Text(local) == "v1", "the document in the local folder");
+            Settled(local, "v1", "the document in the local folder");
             Store.Delete(id);
             File.WriteAllText(local, "local v2");
             Until(() => (conflict = Conflict(id)) != null, "the conflict on the dashboard");
