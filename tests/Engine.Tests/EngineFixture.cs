@@ -3,6 +3,9 @@ using System.IO;
 using Microsoft.Win32;
 using Xunit;
 
+// One test at a time: Mono 6.8 was seen to miss an assembly's dllmap when two tests make its first native calls at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Engine.Tests
 {
     /// <summary>

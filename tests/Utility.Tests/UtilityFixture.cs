@@ -3,6 +3,10 @@ using System.IO;
 using Microsoft.Win32;
 using Xunit;
 
+// Mono 6.8 reads an assembly's dllmap once, on its first P/Invoke; two tests making their first
+// native calls at once were seen to miss it (DllNotFoundException: kernel32).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Utility.Tests
 {
     /// <summary>
