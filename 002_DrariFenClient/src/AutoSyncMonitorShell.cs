@@ -2717,6 +2717,8 @@ namespace DrariFen.Client
 
 			controller.OnNotifyFileConflicted += new FileConflictNotifyHandler(controller_OnNotifyFileConflicted);
 
+			controller.OnNotifyFileRevisioned += new FileRevisionedNotifyHandler(controller_OnNotifyFileRevisioned);
+
 			controller.OnNotifyServerPollingStart += new ProviderEventHandler(controller_OnNotifyServerPollingStart);
 
 			controller.OnNotifyServerPollingComplete += new ProviderEventHandler(controller_OnNotifyServerPollingComplete);
@@ -2975,6 +2977,18 @@ namespace DrariFen.Client
 
 			// Marked done even when nothing was queued, so each version is attempted once.
 			ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Settings, "Setting", appKey, bool.FalseString);
+		}
+
+		/// <summary>
+		/// A local revision the provider kept goes to the dashboard's revisions list of its document.
+		/// </summary>
+		void controller_OnNotifyFileRevisioned(object sender, bool bRemote, object data)
+		{
+			if (data is List<RevisionedFileInfo> && mGartelixMain != null)
+			{
+				foreach (RevisionedFileInfo revision in (List<RevisionedFileInfo>)data)
+					mGartelixMain.AddRevisionedFileInfo(revision, revision.GDocId);
+			}
 		}
 
 		void controller_OnNotifyFileConflicted(object sender, object data)
@@ -4713,6 +4727,8 @@ namespace DrariFen.Client
 			controller.OnProcessingBegin -= new ProcessingEventHandler(MessageSinkController_OnProcessingBegin);
 
 			controller.OnNotifyFileConflicted -= new FileConflictNotifyHandler(controller_OnNotifyFileConflicted);
+
+			controller.OnNotifyFileRevisioned -= new FileRevisionedNotifyHandler(controller_OnNotifyFileRevisioned);
 
 			controller.OnNotifyServerPollingStart -= new ProviderEventHandler(controller_OnNotifyServerPollingStart);
 

@@ -889,6 +889,10 @@ namespace DrariFen.Providers {
 						if (File.Exists(tempFileName)) {
 							File.Delete(tempFileName);
 						}
+
+						RevisionedFileInfo revision = new RevisionedFileInfo(-1, revisionedFilePath, fileName, string.Empty, remoteUpdateTime.ToUniversalTime(), existingDocEntry.DocID);
+						revision.LocalFilePath = filePath;
+						DoNotifyFileRevisioned(new List<RevisionedFileInfo> { revision });
 					} catch (Exception ex) {
 						DBG.ERROR("GoogleDocsProvider::DoLocalFileRevisionManagement - throws exception: " + ex.ToString());
 					}

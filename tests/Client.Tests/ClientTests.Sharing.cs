@@ -143,13 +143,20 @@ namespace Client.Tests
             return conflict;
         }
 
-        [Fact]
-        public void Job14_ChangesOnBothSidesAreAConflictResolvedFromItsDialog()
+        /// <summary>The file that the shell's "open" (WINDOWS_SHELL_OPEN) appends each opened file's content to.</summary>
+        private static string OpenedLog()
         {
             string opened = Path.Combine(Path.GetTempPath(), "opened.log"), opener = Path.Combine(Path.GetTempPath(), "opener.sh");
             File.WriteAllText(opener, "#!/bin/sh\ncat \"$1\" >> " + opened + "\necho >> " + opened + "\n");
             System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
             Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);
+            return opened;
+        }
+
+        [Fact]
+        public void Job14_ChangesOnBothSidesAreAConflictResolvedFromItsDialog()
+        {
+            string opened = OpenedLog();
             string id = Store.Put("Both sides.txt", "v1");
             string local = Item(id).FilePath;
             Until(() => File.Exists(local) && File.ReadAllText(local) == "v1", "the document in the local folder");
@@ -194,6 +201,32 @@ namespace Client.Tests
             LocalChangeServerDeleteForm deleted = Form<LocalChangeServerDeleteForm>();
             Post(deleted, ((Button)Field(deleted, "mButtonOk")).PerformClick);
             Until(() => Form<LocalChangeServerDeleteForm>() == null && Conflict(id) == null, "the conflict resolved");
+        }
+
+        [Fact]
+        public void Job16_TheRevisionsADocumentKeepsAreListedOpenedAndRestored()
+        {
+            string opened = OpenedLog();
+            string id = Store.Put("Revised.txt", "first");
+            string local = Item(id).FilePath;
+            Until(() => File.Exists(local) && File.ReadAllText(local) == "first", "the document in the local folder");
+            Store.Change(id, "second");
+            On(Shell, Shell.TriggerEngineToStartPolling);
+            Until(() => File.ReadAllText(local) == "second", "the new version in the local folder");
+
+            DashBoardCtrl dashboard = Dashboard();
+            Select(Item(id));
+            ListBox revisions = (ListBox)Field(dashboard, "mRevisionListBox");
+            RevisionedFileInfo revision = null;
+            Until(() => { On(revisions, () => revision = revisions.Items.Cast<RevisionedFileInfo>().FirstOrDefault()); return revision != null; }, "the revision listed");
+            Assert.Equal("first", File.ReadAllText(revision.RevisionedFilePath));
+
+            // The user picks the revision and takes Open, then Restore, from its menu.
+            Post(dashboard, () => { revisions.SelectedIndex = 0; Call(dashboard, "mRestoreRevMenuOpen_Click", null, EventArgs.Empty); });
+            Until(() => File.Exists(opened) && File.ReadAllText(opened).Contains("first"), "the revision opened");
+            Post(dashboard, () => { revisions.SelectedIndex = 0; Call(dashboard, "mRestoreRevMenu_Click", null, EventArgs.Empty); });
+            Until(() => File.ReadAllText(local) == "first", "the revision restored in the local folder");
+            Until(() => Store.Content(id) == "first", "the restored version in the store");
         }
     }
 }
