@@ -222,10 +222,11 @@ namespace Client.Tests
             string opened = OpenedLog();
             string id = Store.Put("Revised.txt", "first");
             string local = Item(id).FilePath;
-            Until(() => File.Exists(local) && File.ReadAllText(local) == "first", "the document in the local folder");
+            // A store change within 2 s of the last is taken for the client's own.
+            Settled(local, "first", "the document in the local folder");
             Store.Change(id, "second");
             On(Shell, Shell.TriggerEngineToStartPolling);
-            Until(() => File.ReadAllText(local) == "second", "the new version in the local folder");
+            Until(() => Text(local) == "second", "the new version in the local folder");
 
             DashBoardCtrl dashboard = Dashboard();
             Select(Item(id));
@@ -238,7 +239,7 @@ namespace Client.Tests
             Post(dashboard, () => { revisions.SelectedIndex = 0; Call(dashboard, "mRestoreRevMenuOpen_Click", null, EventArgs.Empty); });
             Until(() => File.Exists(opened) && File.ReadAllText(opened).Contains("first"), "the revision opened");
             Post(dashboard, () => { revisions.SelectedIndex = 0; Call(dashboard, "mRestoreRevMenu_Click", null, EventArgs.Empty); });
-            Until(() => File.ReadAllText(local) == "first", "the revision restored in the local folder");
+            Until(() => Text(local) == "first", "the revision restored in the local folder");
             Until(() => Store.Content(id) == "first", "the restored version in the store");
         }
     }
