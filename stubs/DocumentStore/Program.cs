@@ -3,6 +3,8 @@
 // (stubs/GData) and the program's own web requests use.
 // Settings (environment value first, then app.config): DOCSTORE_PORT / Port,
 // DOCSTORE_DATA / DataFolder, DOCSTORE_ACCOUNTS / AccountsFile.
+// PUT /refuse-uploads makes the store refuse new uploads (503) until DELETE /refuse-uploads: the
+// store offline for uploads, as a test needs it.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -39,6 +41,7 @@ namespace DocumentStore
 
         static Store store;
         static string baseUrl;
+        static bool refuseUploads;
 
         public static void Main(string[] args)
         {
@@ -115,6 +118,7 @@ namespace DocumentStore
         {
             if (c.Path.Length == 0) { Reply(c.Context, 200, "text/html", "<html><body>Document store</body></html>"); return; }
             if (Is(c, "accounts")) { Accounts(c); return; }
+            if (Is(c, "refuse-uploads")) { refuseUploads = c.Method == "PUT"; Reply(c.Context, 200, "text/plain", refuseUploads.ToString()); return; }
             if (Is(c, "doc") && c.Path.Length == 2) { WebPage(c, store.Get(c.Path[1])); return; }
             c.User = Authenticate(c);
             if (c.User == null) { Reply(c.Context, 401, "text/html", "<HTML><HEAD><TITLE>Token invalid</TITLE></HEAD><BODY><H1>Token invalid</H1></BODY></HTML>"); return; }
@@ -324,6 +328,7 @@ namespace DocumentStore
             }
             else
             {
+                if (refuseUploads) throw new StoreException(503, "ServiceUnavailableException", "Uploads are refused for now");
                 string title = Uri.UnescapeDataString(c.Header("Slug") ?? "Untitled");
                 string file = Body(c);
                 try
@@ -413,6 +418,7 @@ namespace DocumentStore
 
         static void OpenSession(Call c, string[] rest)
         {
+            if (refuseUploads) throw new StoreException(503, "ServiceUnavailableException", "Uploads are refused for now");
             // rest: [folder:F/contents][/file:ID]
             string parent = rest.Length >= 2 && rest[1] == "contents" ? IdOf(rest[0]) : null;
             string target = rest.Length == 1 ? IdOf(rest[0]) : rest.Length == 3 ? IdOf(rest[2]) : null;

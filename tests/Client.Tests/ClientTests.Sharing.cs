@@ -241,5 +241,55 @@ namespace Client.Tests
             Until(() => File.ReadAllText(local) == "first", "the revision restored in the local folder");
             Until(() => Store.Content(id) == "first", "the restored version in the store");
         }
+
+        /// <summary>The upload queue's row of the file name, or null.</summary>
+        private static ActivityItem Queued(string name)
+        {
+            DashBoardCtrl dashboard = Dashboard();
+            ActivityItem item = null;
+            On(dashboard, () => item = ((Dictionary<string, ActivityItem>)Field(dashboard, "mOutBoxActivityItemList")).Values.FirstOrDefault(i => i.FileName == name));
+            return item;
+        }
+
+        /// <summary>Shows the upload queue, selects the file's row, opens its menu and takes the item.</summary>
+        private static void QueueMenu(string name, string menuItem)
+        {
+            DashBoardCtrl dashboard = Dashboard();
+            GridNames("<ItemNode>UploadQueue");
+            Select(Queued(name));
+            On(dashboard, () => Call(dashboard, "outboxContextMenu_Opening", Field(dashboard, "outboxContextMenu"), new System.ComponentModel.CancelEventArgs()));
+            Post(dashboard, () => Call(dashboard, "mOutboxContextMenuItem_Click", Field(dashboard, menuItem), EventArgs.Empty));
+        }
+
+        [Fact]
+        public void Job15_TheUploadQueueListsWaitingUploadsAndCancelsClearsAndRetriesThem()
+        {
+            Store.RefuseUploads(true);
+            try
+            {
+                Control grid = (Control)Field(Dashboard(), "itemsGrid");
+                foreach (string name in new[] { "Queued-One.txt", "Queued-Two.txt" })
+                {
+                    string file = NewFile(name, name + " content");
+                    Post(grid, () => Drop(grid, new DataObject(DataFormats.FileDrop, new[] { file }), System.Drawing.Point.Empty));
+                }
+                Until(() => GridNames("<ItemNode>UploadQueue").Contains("Queued-One.txt") && GridNames("<ItemNode>UploadQueue").Contains("Queued-Two.txt"), "the waiting uploads in the queue");
+                Until(() => Queued("Queued-One.txt").ConflictType == SyncConflictType.UploadError && Queued("Queued-Two.txt").ConflictType == SyncConflictType.UploadError, "the refused uploads failed in the queue");
+
+                QueueMenu("Queued-One.txt", "mToolStripRemoveFromQueue");
+                Until(() => !GridNames("<ItemNode>UploadQueue").Contains("Queued-One.txt"), "the cancelled upload out of the queue");
+            }
+            finally
+            {
+                Store.RefuseUploads(false);
+            }
+            QueueMenu("Queued-Two.txt", "mToolStripRetryUpload");
+            Until(() => Store.Find("Queued-Two.txt") != null, "the retried upload in the store");
+            Until(() => Queued("Queued-Two.txt").ConflictType != SyncConflictType.UploadError, "the retried upload done in the queue");
+            Assert.Null(Store.Find("Queued-One.txt"));
+
+            QueueMenu("Queued-Two.txt", "mToolStripRemoveFromQueue");
+            Until(() => !GridNames("<ItemNode>UploadQueue").Contains("Queued-Two.txt"), "the finished upload cleared from the queue");
+        }
     }
 }

@@ -84,6 +84,14 @@ namespace Sync.Tests
             Send("DELETE", "feeds/default/private/full/file%3A" + id, null, null, null, true);
         }
 
+        /// <summary>
+        /// Makes the store refuse new uploads, or take them again.
+        /// </summary>
+        public void RefuseUploads(bool refuse)
+        {
+            Send(refuse ? "PUT" : "DELETE", "refuse-uploads", "text/plain", refuse ? new byte[0] : null, null, false);
+        }
+
         private static string Contents(string folderId)
         {
             return folderId == null ? "feeds/default/private/full" : "feeds/default/private/full/folder%3A" + folderId + "/contents";

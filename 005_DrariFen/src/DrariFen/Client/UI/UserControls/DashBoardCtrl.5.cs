@@ -304,7 +304,7 @@ namespace DrariFen.Client.UI.UserControls
                     }
                     // A cancelled or failed upload is cancelled, not dequeued. The opening handler
                     // labels this same item "Cancel Upload" for that state and for
-                    // UploadProcessing.
+                    // UploadInProgress (the state the host gives an upload it has begun).
                     if (activityItem.ConflictType == SyncConflictType.UploadFailedCancelled)
                     {
                         ActivityItemHelpers.Instance.RaiseAction(itemsGrid, ActionTypes.CancelFileUpload, activityItem);
@@ -327,7 +327,7 @@ namespace DrariFen.Client.UI.UserControls
                 // Uploads that are still in progress or were cancelled cannot be retried, so retry
                 // is hidden and the remove item becomes a cancel.
                 if ((activityItem.ConflictType == SyncConflictType.UploadFailedCancelled || 
-                    activityItem.ConflictType == SyncConflictType.UploadProcessing))
+                    activityItem.ConflictType == SyncConflictType.UploadInProgress))
                 {
                     mToolStripRetryUpload.Visible = false;
                     mToolStripRemoveFromQueue.Text = "Cancel Upload";
