@@ -229,10 +229,9 @@ namespace Client.Tests
             Until(() => Text(local) == "second", "the new version in the local folder");
 
             DashBoardCtrl dashboard = Dashboard();
-            Select(Item(id));
             ListBox revisions = (ListBox)Field(dashboard, "mRevisionListBox");
             RevisionedFileInfo revision = null;
-            Until(() => { On(revisions, () => revision = revisions.Items.Cast<RevisionedFileInfo>().FirstOrDefault()); return revision != null; }, "the revision listed");
+            Until(() => { Select(Item(id)); On(revisions, () => revision = revisions.Items.Cast<RevisionedFileInfo>().FirstOrDefault()); return revision != null; }, "the revision listed");
             Assert.Equal("first", File.ReadAllText(revision.RevisionedFilePath));
 
             // The user picks the revision and takes Open, then Restore, from its menu.
