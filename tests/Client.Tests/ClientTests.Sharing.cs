@@ -226,7 +226,7 @@ namespace Client.Tests
             Settled(local, "first", "the document in the local folder");
             Store.Change(id, "second");
             On(Shell, Shell.TriggerEngineToStartPolling);
-            Until(() => Text(local) == "second", "the new version in the local folder");
+            Settled(local, "second", "the new version in the local folder");
 
             DashBoardCtrl dashboard = Dashboard();
             ListBox revisions = (ListBox)Field(dashboard, "mRevisionListBox");
