@@ -216,7 +216,7 @@ namespace Client.Tests
             Until(() => Form<LocalChangeServerDeleteForm>() == null && Conflict(id) == null, "the conflict resolved");
         }
 
-        [Fact(Skip = "The revision is listed in a run of its own, not yet in the whole run (open in issue 14)")]
+        [Fact]
         public void Job16_TheRevisionsADocumentKeepsAreListedOpenedAndRestored()
         {
             string opened = OpenedLog();
@@ -231,6 +231,7 @@ namespace Client.Tests
             DashBoardCtrl dashboard = Dashboard();
             ListBox revisions = (ListBox)Field(dashboard, "mRevisionListBox");
             RevisionedFileInfo revision = null;
+            GridNames(); // All Files, where every row stands
             Until(() => { Select(Item(id)); On(revisions, () => revision = revisions.Items.Cast<RevisionedFileInfo>().FirstOrDefault()); return revision != null; }, "the revision listed");
             Assert.Equal("first", File.ReadAllText(revision.RevisionedFilePath));
 
