@@ -21,14 +21,9 @@ namespace Client.Tests
     /// </summary>
     public partial class ClientTests
     {
-        private static object Member(object owner, string name)
-        {
-            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         private static void Click(object owner, string handler, params object[] args)
         {
-            owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
+            Call(owner, handler, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
         }
 
         /// <summary>The names in the dashboard's grid once the node (All Files) is shown.</summary>
@@ -38,8 +33,8 @@ namespace Client.Tests
             string[] names = null;
             On(dashboard, () =>
             {
-                Click(dashboard, "SelectTreeNode", ((TreeView)Member(dashboard, "mFolderView")).Nodes.Find(node, true)[0]);
-                DevAge.ComponentModel.IBoundList rows = (DevAge.ComponentModel.IBoundList)((SourceGrid.DataGrid)Member(dashboard, "itemsGrid")).DataSource;
+                Click(dashboard, "SelectTreeNode", ((TreeView)Field(dashboard, "mFolderView")).Nodes.Find(node, true)[0]);
+                DevAge.ComponentModel.IBoundList rows = (DevAge.ComponentModel.IBoundList)((SourceGrid.DataGrid)Field(dashboard, "itemsGrid")).DataSource;
                 names = rows == null ? new string[0] : Enumerable.Range(0, rows.Count).Select(i => ((ActivityItem)rows[i]).FileName).ToArray();
             });
             return names;
@@ -66,7 +61,7 @@ namespace Client.Tests
             string file = NewFile("Upload-Menu.txt", "added from the menu");
             DashBoardCtrl dashboard = Dashboard();
             Post(dashboard, () => Click(dashboard, "addMoreFilesToolStripMenuItem_Click"));
-            OpenFileDialog dialog = (OpenFileDialog)Member(dashboard, "openFileDialog");
+            OpenFileDialog dialog = (OpenFileDialog)Field(dashboard, "openFileDialog");
             Form form = null;
             Until(() => (form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Visible && All(f).Contains((Control)Member2(dialog, "openSaveButton")))) != null, "the open file dialog");
             On(form, () => ((Control)Member2(dialog, "fileNameComboBox")).Text = file);
@@ -88,11 +83,11 @@ namespace Client.Tests
             Directory.CreateDirectory(folder);
             File.Move(Path.Combine(Path.GetDirectoryName(folder), "Upload-Inside.txt"), Path.Combine(folder, "Upload-Inside.txt"));
             DashBoardCtrl dashboard = Dashboard();
-            FolderBrowserDialog dialog = (FolderBrowserDialog)Member(dashboard, "folderBrowserDialog");
+            FolderBrowserDialog dialog = (FolderBrowserDialog)Field(dashboard, "folderBrowserDialog");
             // The user browses to the folder (the dialog opens on it) and presses OK.
             dialog.SelectedPath = folder;
             Post(dashboard, () => Click(dashboard, "folderToolStripMenuItem_Click"));
-            Button ok = (Button)Member(dialog, "okButton");
+            Button ok = (Button)Field(dialog, "okButton");
             Until(() => ok.Visible, "the folder dialog");
             Post(ok, ok.PerformClick);
             Until(() => Store.Find("Upload-Folder") != null, "the folder in the store");
@@ -104,7 +99,7 @@ namespace Client.Tests
         public void Job09c_FilesDroppedOnTheDashboardReachTheStoreAndTheGrid()
         {
             string file = NewFile("Upload-Dropped.txt", "dropped on the dashboard");
-            Control grid = (Control)Member(Dashboard(), "itemsGrid");
+            Control grid = (Control)Field(Dashboard(), "itemsGrid");
             Post(grid, () => Drop(grid, new DataObject(DataFormats.FileDrop, new[] { file }), Point.Empty));
             InStoreAndGrid("Upload-Dropped.txt");
         }
@@ -121,7 +116,7 @@ namespace Client.Tests
         public void Job09e_FilesDroppedOnAllGoogleDocumentsAreImportedAsDocuments()
         {
             string file = NewFile("Upload-Table.csv", "a,b\n1,2\n");
-            TreeView tree = (TreeView)Member(Dashboard(), "mFolderView");
+            TreeView tree = (TreeView)Field(Dashboard(), "mFolderView");
             Post(tree, () =>
             {
                 TreeNode node = tree.Nodes.Find("<ItemNode>AllGoogleDocuments", true)[0];
@@ -140,7 +135,7 @@ namespace Client.Tests
 
             // New Folder under My Folders.
             DashBoardCtrl dashboard = Dashboard();
-            TreeView tree = (TreeView)Member(dashboard, "mFolderView");
+            TreeView tree = (TreeView)Field(dashboard, "mFolderView");
             On(dashboard, () => Click(dashboard, "SelectTreeNode", tree.Nodes.Find("<RootNode>MyFolders", true)[0]));
             On(dashboard, () => Click(dashboard, "newFolderToolStripMenuItem_Click"));
             Sync.Tests.StoreClient.Item folder = null;
@@ -154,8 +149,8 @@ namespace Client.Tests
             Post(dashboard, () => { SelectRow("Ops-File.txt"); Click(dashboard, "mRenameFile_Click"); });
             Until(() => Form<GenericRenameForm>() != null, "the rename dialog");
             GenericRenameForm rename = Form<GenericRenameForm>();
-            On(rename, () => Member(rename, "mNameBox").GetType().GetProperty("Text").SetValue(Member(rename, "mNameBox"), "Ops-Renamed.txt"));
-            Post(rename, ((Button)Member(rename, "mOkButton")).PerformClick);
+            On(rename, () => Field(rename, "mNameBox").GetType().GetProperty("Text").SetValue(Field(rename, "mNameBox"), "Ops-Renamed.txt"));
+            Post(rename, ((Button)Field(rename, "mOkButton")).PerformClick);
             Until(() => Store.Get(id).Title == "Ops-Renamed.txt", "the new name in the store");
             Until(() => File.Exists(Path.Combine(DataFolder("[DrariFen_DataFiles]"), id, "Ops-Renamed.txt")), "the new name on disk");
             Until(() => GridNames().Contains("Ops-Renamed.txt"), "the new name in the grid");
@@ -172,7 +167,7 @@ namespace Client.Tests
         private static void DropAndWait(string name)
         {
             string file = NewFile(name, name + " content");
-            Control grid = (Control)Member(Dashboard(), "itemsGrid");
+            Control grid = (Control)Field(Dashboard(), "itemsGrid");
             Post(grid, () => Drop(grid, new DataObject(DataFormats.FileDrop, new[] { file }), Point.Empty));
             InStoreAndGrid(name);
         }
@@ -186,9 +181,9 @@ namespace Client.Tests
         private static ActivityItem SelectRow(string name, string node = "<ItemNode>AllFiles")
         {
             DashBoardCtrl dashboard = Dashboard();
-            TreeView tree = (TreeView)Member(dashboard, "mFolderView");
+            TreeView tree = (TreeView)Field(dashboard, "mFolderView");
             Click(dashboard, "SelectTreeNode", tree.Nodes.Find(node, true)[0]);
-            SourceGrid.DataGrid grid = (SourceGrid.DataGrid)Member(dashboard, "itemsGrid");
+            SourceGrid.DataGrid grid = (SourceGrid.DataGrid)Field(dashboard, "itemsGrid");
             DevAge.ComponentModel.IBoundList rows = (DevAge.ComponentModel.IBoundList)grid.DataSource;
             ActivityItem item = Enumerable.Range(0, rows.Count).Select(i => (ActivityItem)rows[i]).First(i => i.FileName == name);
             grid.SelectedDataRows = new object[] { item };
@@ -234,7 +229,7 @@ namespace Client.Tests
             Post(dashboard, () => { SelectRow("Ops-Other.txt"); Click(dashboard, "mDeleteFile_Click"); });
             Answer("Yes");
             Until(() => File.Exists(Path.Combine(trash, restored.Id + ".txt")), "the restored file in the local trash");
-            ToolStripItem empty = (ToolStripItem)Member(dashboard, "emptyTrashToolStripMenuItem");
+            ToolStripItem empty = (ToolStripItem)Field(dashboard, "emptyTrashToolStripMenuItem");
             Post(dashboard, () => Click(dashboard, "emptyTrashToolStripMenuItem_Click", empty, EventArgs.Empty));
             Answer("OK");
             Until(() => !File.Exists(Path.Combine(trash, restored.Id + ".txt")), "the local trash emptied");
