@@ -57,7 +57,7 @@ namespace Client.Tests
 
         private static T Field<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+            return (T)Field(owner, name);
         }
 
         private static MenuItem TrayItem(string name)
