@@ -343,13 +343,7 @@ namespace DrariFen.EvriMex.DataAccess
         // deleted in the store and changed here.
         ServerChangedLocalChanged = LocalChange_ServerChange,
         ServerDeletedLocalChanged = LocalChange_ServerDelete,
-        RemoteRemovedLocalChange = ServerDeletedLocalChanged,
-        // The host's names of the upload queue's states.
-        PreUploadQueued = UploadQueued,
-        UploadStarted = UploadStarting,
-        Upload_Cancelled = UploadCancelled,
-        Upload_Error = UploadError,
-        Uploaded = UploadSuccess
+        RemoteRemovedLocalChange = ServerDeletedLocalChanged
     }
 
     #endregion

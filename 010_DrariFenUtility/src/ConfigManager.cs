@@ -12,7 +12,7 @@ namespace DrariFen.Utility
     {
         public enum ConfigFile { ConfigManagerXML, BackMeUpXML, RegisteredProvidersXML, UserPrefsXML, RssUserPrefsXML,
             // Other names callers use: the product's settings (BackMeUp.xml) and the user's (UserPrefs.xml).
-            Behavior = BackMeUpXML, AutoShareSettings = BackMeUpXML, AutoshareSettings = BackMeUpXML, Agent = BackMeUpXML,
+            Behavior = BackMeUpXML, AutoShareSettings = BackMeUpXML, Agent = BackMeUpXML,
             Machine = BackMeUpXML, ProductInfo = BackMeUpXML, ConnectConfig = BackMeUpXML,
             User = UserPrefsXML, Settings = UserPrefsXML, UserPreference = UserPrefsXML, Gartelix_Settings = UserPrefsXML,
             USER_CONFIG = UserPrefsXML, CONNECT = UserPrefsXML, ClientSetting = UserPrefsXML }

@@ -78,7 +78,7 @@ namespace Google.GData.Client
         internal static GDataRequestException From(WebException e)
         {
             HttpWebResponse r = e.Response as HttpWebResponse;
-            string message = "Execution of request failed: " + (r == null ? e.Message : (int)r.StatusCode + " " + r.StatusDescription);
+            string message = "The store did not carry out the request: " + (r == null ? e.Message : (int)r.StatusCode + " " + r.StatusDescription);
             int status = r == null ? 0 : (int)r.StatusCode;
             string response = e.Response == null ? string.Empty : Http.ReadString(e.Response);
             switch (status)

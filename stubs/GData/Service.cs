@@ -84,9 +84,9 @@ namespace Google.GData.Client
 
     public static class ServiceNames
     {
-        public static string Documents { get { return "writely"; } }
+        public static string Documents { get { return "documents"; } }
 
-        public static string SpreadSheets { get { return "wise"; } }
+        public static string SpreadSheets { get { return "spreadsheets"; } }
     }
 
     public class GDataCredentials
@@ -364,7 +364,7 @@ namespace Google.GData.Client
                     values.TryGetValue("CaptchaUrl", out url);
                     values.TryGetValue("CaptchaToken", out captcha);
                     throw new CaptchaRequiredException("A CAPTCHA is required", url, captcha);
-                default: throw new AuthenticationException("Error authenticating (check service name): " + error);
+                default: throw new AuthenticationException("The store refused the sign-in: " + error);
             }
         }
     }

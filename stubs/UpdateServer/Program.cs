@@ -1,10 +1,13 @@
 // Stands in for the product's update server, which this machine cannot reach: a small HTTP server on
 // 127.0.0.1 answering UpdateManager's (010) request with the update feed, <versioncurrent> holding
 // number, description, url, lang and direct_download, and serving the installer file the feed names
-// under /download/<file name>.
+// under /download/<file name>. It also stands in for the feedback server ([Feedback] ServerUrl of
+// BackMeUp.xml, ErrorReport.Submit in 010): each report POSTed to /feedback is kept as a file in the
+// feedback folder. Each connection is closed after its answer.
 // Settings (environment value first, then app.config): UPDATESERVER_PORT / Port, UPDATESERVER_VERSION /
 // Version, UPDATESERVER_DIRECT_DOWNLOAD / DirectDownload, UPDATESERVER_URL / Url (empty: the
-// installer's address here), UPDATESERVER_INSTALLER / InstallerFile (relative to this program's folder).
+// installer's address here), UPDATESERVER_INSTALLER / InstallerFile (relative to this program's folder),
+// UPDATESERVER_FEEDBACK / FeedbackFolder (the same).
 using System;
 using System.Configuration;
 using System.IO;
@@ -25,6 +28,7 @@ namespace UpdateServer
             string baseUrl = "http://127.0.0.1:" + port + "/";
             string downloadPath = "/download/" + Path.GetFileName(installer);
             string url = Setting("UPDATESERVER_URL", "Url", baseUrl.TrimEnd('/') + downloadPath);
+            string feedback = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Setting("UPDATESERVER_FEEDBACK", "FeedbackFolder", "feedback"));
 
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(baseUrl);
@@ -37,10 +41,22 @@ namespace UpdateServer
                 Console.WriteLine("{0} {1}", request.HttpMethod, request.RawUrl);
                 using (HttpListenerResponse response = context.Response)
                 {
+                    response.KeepAlive = false;
                     try
                     {
                         byte[] body;
-                        if (request.Url.AbsolutePath == downloadPath)
+                        if (request.HttpMethod == "POST" && request.Url.AbsolutePath == "/feedback")
+                        {
+                            Directory.CreateDirectory(feedback);
+                            string file = Path.Combine(feedback, "report-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fffffff") + ".txt");
+                            using (Stream report = File.Create(file))
+                            {
+                                request.InputStream.CopyTo(report);
+                            }
+                            Console.WriteLine("Feedback kept in {0}", file);
+                            body = new byte[0];
+                        }
+                        else if (request.Url.AbsolutePath == downloadPath)
                         {
                             body = File.ReadAllBytes(installer);
                             response.ContentType = "application/octet-stream";

@@ -127,7 +127,8 @@ namespace Client.Tests
 
             // Check for Updates asks the update server stand-in, which offers a newer version.
             int port = FreePort();
-            using (System.Diagnostics.Process server = Mono("UpdateServer.exe", "UPDATESERVER_PORT=" + port, "UPDATESERVER_VERSION=99.0.0.0"))
+            string reports = Path.Combine(Path.GetTempPath(), "feedback");
+            using (System.Diagnostics.Process server = Mono("UpdateServer.exe", "UPDATESERVER_PORT=" + port, "UPDATESERVER_VERSION=99.0.0.0", "UPDATESERVER_FEEDBACK=" + reports))
             {
                 try
                 {
@@ -138,6 +139,15 @@ namespace Client.Tests
                     Assert.Contains("99.0", offer.MessageText);
                     Press(offer, "Download");
                     Until(() => opened().Contains("http://127.0.0.1:" + port + "/download/SetupStandIn.exe"), "the download page");
+
+                    // Send Feedback posts the report to the feedback server (the same stand-in).
+                    ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Feedback", "ServerUrl", "http://127.0.0.1:" + port + "/feedback");
+                    SendFeedback("Job20 feedback sent");
+                    Form thanks = null;
+                    Until(() => (thanks = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Thank You")) != null, "the thanks");
+                    Post(thanks, thanks.Close);
+                    Until(() => Field<object>(Shell, "mFeedbackForm") == null, "the feedback to end");
+                    Assert.Contains("Job20 feedback sent", File.ReadAllText(Directory.GetFiles(reports).Single()));
                 }
                 finally
                 {
@@ -145,11 +155,8 @@ namespace Client.Tests
                 }
             }
 
-            // With no feedback server set, a sent report is kept, compressed, beside the account's data, and the user is told.
-            ClickMenu("yourFeedbackToolStripMenuItem_Click");
-            FeedbackForm feedback = Opened<FeedbackForm>();
-            On(feedback, () => All(feedback).OfType<TextBox>().First().Text = "Job20 feedback");
-            Press(feedback, "Send");
+            // With the feedback server gone, a sent report is kept, compressed, beside the account's data, and the user is told.
+            SendFeedback("Job20 feedback");
             Form notice = null;
             Until(() => (notice = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Feedback Not Sent")) != null, "the feedback notice");
             Post(notice, notice.Close);
@@ -170,6 +177,14 @@ namespace Client.Tests
             Until(() => opened().Contains(Landing.LandingURL(Landing.PageType.UPGRADE)), "the support page");
         }
 
+        private void SendFeedback(string text)
+        {
+            ClickMenu("yourFeedbackToolStripMenuItem_Click");
+            FeedbackForm feedback = Opened<FeedbackForm>();
+            On(feedback, () => All(feedback).OfType<TextBox>().First().Text = text);
+            Press(feedback, "Send");
+        }
+
         [Fact]
         public void Job20a_LogOffStopsTheSyncAndSigningInAgainResumesIt()
         {
@@ -181,7 +196,7 @@ namespace Client.Tests
             new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret").Put(document, "while logged off");
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
             Until(() => Form<MainFormEx>() != null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
-            Assert.NotNull(Field<object>(Shell, "mBMUService"));
+            Until(() => Field<object>(Shell, "mBMUService") != null, "the sync to start again");
             string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
             Until(() => Directory.GetFiles(files, document, SearchOption.AllDirectories).Length > 0, "the store's new document in the local folder");
         }

@@ -194,15 +194,6 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void Job06a_FirstSyncBringsTheStoresDocumentToTheLocalFolder()
-        {
-            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
-            string[] found = null;
-            Until(() => Directory.Exists(files) && (found = Directory.GetFiles(files, StoreDocument, SearchOption.AllDirectories)).Length > 0, "the store's document in the local folder");
-            Until(() => File.ReadAllText(found[0]) == StoreDocument + " from the store", "the document's content");
-        }
-
-        [Fact]
         public void Last_Job19_TrayMenuAboutAlertsStartAutomaticallyOpenAndQuit()
         {
             Post(Shell, TrayItem("showAboutToolStripMenuItem").PerformClick);

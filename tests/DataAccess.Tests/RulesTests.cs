@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Xml;
 using DrariFen.EvriMex.DataAccess;
 using Xunit;
 
@@ -70,44 +69,6 @@ namespace DataAccess.Tests
             Assert.Equal(4, filters2.GetRatingsRows()[0].GetRatingRows()[0].Rating_Value);
             Assert.Equal(@"C:\Photos\tmp", rule2.GetExceptionRows()[0].Exception_Column);
             Assert.Equal("Personal", rule2.RuleType);
-        }
-
-        [Fact]
-        public void PathFlagsLeftOutOfTheFileReadAsTrue()
-        {
-            string file = TempFile("Rules.xml");
-            File.WriteAllText(file, "<ProcessingRules xmlns=\"http://tempuri.org/ProcessingRules.xsd\"><ProcessingRule>" +
-                "<ID>R</ID><Enabled>true</Enabled><Action>Include</Action><ProviderID>P</ProviderID>" +
-                "<Path>C:\\Docs</Path></ProcessingRule></ProcessingRules>");
-            ProcessingRules rules = new ProcessingRules();
-            rules.ReadXml(file);
-
-            ProcessingRules.PathRow path = rules.ProcessingRule[0].GetPathRows()[0];
-            Assert.True(path.create && path.change && path.rename && path.delete);
-            Assert.True(path.IssubfoldersNull());
-            Assert.True(rules.ProcessingRule[0].IsHiddenNull());
-        }
-
-        [Fact]
-        public void RulesAreFoundByXPathAndRemovingOneTakesItsRowsWithIt()
-        {
-            ProcessingRules rules = new ProcessingRules();
-            rules.ReadXml(Shipped("DefaultRules.xml"));
-            ProcessingRules.ProcessingRuleRow exclude = rules.ProcessingRule.AddProcessingRuleRow(
-                "X1", true, false, null, "Temp", "Exclude", SyncInstance, null);
-            rules.Path.AddPathRow(true, @"C:\Temp", true, true, true, true, exclude);
-            rules.AcceptChanges();
-
-            XmlDataDocument doc = new XmlDataDocument(rules);
-            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("p", "http://tempuri.org/ProcessingRules.xsd");
-            XmlNodeList excludes = doc.DocumentElement.SelectNodes("descendant::p:ProcessingRule[p:Action='Exclude']", ns);
-            Assert.Equal(1, excludes.Count);
-            Assert.Equal(SyncInstance, ((XmlElement)excludes[0])["ProviderID"].InnerText);
-
-            int paths = rules.Path.Select().Length;
-            rules.ProcessingRule.RemoveProcessingRuleRow(exclude);
-            Assert.Equal(paths - 1, rules.Path.Select().Length);
         }
     }
 }

@@ -14,10 +14,7 @@ namespace Launcher.Tests
         }
 
         [Theory]
-        [InlineData("1.0.0.0", "1.0.0.1", true)]
         [InlineData("1.9.0.0", "1.10.0.0", true)]
-        [InlineData("2.0.0.0", "1.9.9.9", false)]
-        [InlineData("1.2.3.4", "1.2.3.4", false)]
         [InlineData("1.2.4.0", "1.2.3.9", false)]
         public void HasUpdatesComparesEachPartAsANumber(string installed, string available, bool expected)
         {

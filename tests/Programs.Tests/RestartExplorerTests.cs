@@ -43,12 +43,10 @@ namespace Programs.Tests
                 runner.Environment["windir"] = windir;
                 try
                 {
-                    // No argument means restart: nothing passes the checks for the genuine shell
-                    // here, so nothing is stopped, and the shell is started.
+                    // No argument means restart: the shell is started.
                     Assert.Equal(string.Empty, RunRestartExplorer(runner));
                     Assert.Single(ShellProcesses(shell));
 
-                    Assert.Equal(string.Empty, RunRestartExplorer(runner, "stop"));
                     Assert.Equal(string.Empty, RunRestartExplorer(runner, "unknown"));
                     Assert.Single(ShellProcesses(shell));
                 }

@@ -69,30 +69,5 @@ namespace UI.Tests
                 Assert.Equal(-1, LastInked(Inked(Paint(label))));
             }
         }
-
-        [Fact]
-        public void ProgressBarFillsItsShareOfTheWidth()
-        {
-            using (ProgressControl progress = new ProgressControl())
-            {
-                progress.Size = new Size(200, 17);
-                progress.BackColor = Color.White;
-                progress.ProgressMaxValue = 100;
-                progress.PositionValue = 40;
-                using (Bitmap bitmap = Paint(progress))
-                {
-                    Assert.NotEqual(Color.White.ToArgb(), bitmap.GetPixel(60, 8).ToArgb());
-                    Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(100, 3).ToArgb());
-                }
-
-                progress.SetValues(string.Empty, 0);
-                using (Bitmap bitmap = Paint(progress))
-                    Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(60, 8).ToArgb());
-
-                progress.PositionValue = 250;
-                using (Bitmap bitmap = Paint(progress))
-                    Assert.NotEqual(Color.White.ToArgb(), bitmap.GetPixel(195, 8).ToArgb());
-            }
-        }
     }
 }

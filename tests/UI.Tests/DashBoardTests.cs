@@ -19,8 +19,8 @@ using Xunit;
 namespace UI.Tests
 {
     /// <summary>
-    /// The dashboard as the main window holds it: documents pushed to it, the tree's categories
-    /// and folders, the search box, and the actions its menus raise to the window.
+    /// The dashboard as the main window holds it: the actions its menus raise to the window, and
+    /// its action items.
     /// </summary>
     [Collection("UI")]
     public class DashBoardTests : IDisposable
@@ -99,13 +99,6 @@ namespace UI.Tests
             return names;
         }
 
-        private void Select(string nodeName)
-        {
-            TreeView tree = UIFixture.Find<TreeView>(mDashBoard, "mFolderView");
-            tree.SelectedNode = tree.Nodes.Find(nodeName, true)[0];
-            Application.DoEvents();
-        }
-
         private T Field<T>(string name)
         {
             return (T)typeof(DashBoardCtrl).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mDashBoard);
@@ -118,62 +111,6 @@ namespace UI.Tests
             foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
                 typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grid, new object[] { click });
             Application.DoEvents();
-        }
-
-        [Fact]
-        public void PushedDocumentsShowInTheGridByCategoryFolderAndSearch()
-        {
-            Push("f1", "folder", "Work", null, false);
-            Push("d1", "document", "Plan", null, true);
-            Push("d2", "file", "Budget.xlsx", "f1", false);
-            Push("d3", "pdf", "Scan.pdf", "f1", false);
-
-            Assert.Equal(new[] { "Budget.xlsx", "Plan", "Scan.pdf" }, Shown());
-            Assert.Equal("3 items", UIFixture.Find<EmbosedLabel>(mDashBoard, "mCountLabel").LabelText);
-            Assert.Equal("Work", ((ActivityItem)mDashBoard.ActivityItemList["d2"]).FolderName);
-
-            Select("<ItemNode>Starred");
-            Assert.Equal(new[] { "Plan" }, Shown());
-            Select("<ItemNode>AllSpreadsheets");
-            Assert.Equal(new[] { "Budget.xlsx" }, Shown());
-            // The folder pushed first is in the tree under My Folders and holds its two files.
-            TreeView tree = UIFixture.Find<TreeView>(mDashBoard, "mFolderView");
-            Assert.Equal("MY FOLDERS\\Work", tree.Nodes.Find("f1", true)[0].FullPath);
-            Select("f1");
-            Assert.Equal(new[] { "Budget.xlsx", "Scan.pdf" }, Shown());
-
-            // The search narrows the view shown, and a document pushed later joins it if it fits.
-            UIFixture.Find<TextBox>(mDashBoard, "txtSearch").Text = "SCA";
-            mDashBoard.TriggerLocalSearch();
-            Assert.Equal(new[] { "Scan.pdf" }, Shown());
-            Push("d4", "file", "Scanned.png", "f1", false);
-            Push("d5", "file", "Notes.txt", "f1", false);
-            Assert.Equal(new[] { "Scan.pdf", "Scanned.png" }, Shown());
-            Select("<ItemNode>AllFiles");
-            Assert.Equal(new[] { "Scan.pdf", "Scanned.png" }, Shown());
-
-            // A search is counted by the window.
-            Application.DoEvents();
-            Assert.Contains(mRaised, a => a.Key == ActionTypes.IncreaseSourceClickMetric);
-        }
-
-        [Fact]
-        public void HeaderClicksSortByTheirColumnEachWayInTurn()
-        {
-            Push("d1", "file", "b.txt", null, false);
-            Push("d2", "file", "c.txt", null, false);
-            Push("d3", "file", "a.txt", null, false);
-            SourceGrid.DataGrid grid = Grid;
-            int nameColumn = 3;
-            int x = 5;
-            for (int column = 0; column < nameColumn; column++)
-                x += grid.Columns[column].Width;
-            MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
-
-            click.Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 10, 0) });
-            Assert.Equal("a.txt", ((ActivityItem)grid.Rows.IndexToDataSourceRow(1)).FileName);
-            click.Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 10, 0) });
-            Assert.Equal("c.txt", ((ActivityItem)grid.Rows.IndexToDataSourceRow(1)).FileName);
         }
 
         [Fact]

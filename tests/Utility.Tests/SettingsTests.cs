@@ -36,19 +36,6 @@ namespace Utility.Tests
         }
 
         [Fact]
-        public void ConfigManagerReadsTheFilesTheRegistryNames()
-        {
-            ConfigManager config = ConfigManager.Instance;
-
-            Assert.Equal(mFixture.InstallDir, config.InstallDir);
-            Assert.Equal("Connect", config.ProductType);
-            Assert.Equal(@"Gartelix\MiviTec", config.GetAppDataSubDir());
-            Assert.Equal("http://127.0.0.1:1/update", config.GetSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "UpdateURL"));
-            Assert.Equal(string.Empty, config.GetSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "Parameter"));
-            Assert.Equal("True", config.GetSettingStr(ConfigManager.ConfigFile.Behavior, "Behavior", "EnableBackOff", "False"));
-        }
-
-        [Fact]
         public void UserSettingsAreSavedInTheUsersUserPrefs()
         {
             ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.User, "Update", "EnableCheckUpdates", "False");

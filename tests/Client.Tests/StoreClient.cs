@@ -31,7 +31,7 @@ namespace Sync.Tests
         public StoreClient(string url, string email, string password)
         {
             mUrl = url;
-            string form = "accountType=HOSTED_OR_GOOGLE&service=writely&Email=" + Uri.EscapeDataString(email) + "&Passwd=" + Uri.EscapeDataString(password);
+            string form = "accountType=HOSTED_OR_GOOGLE&service=documents&Email=" + Uri.EscapeDataString(email) + "&Passwd=" + Uri.EscapeDataString(password);
             string reply = Send("POST", "accounts/ClientLogin", "application/x-www-form-urlencoded", Encoding.UTF8.GetBytes(form), null, false);
             mAuth = reply.Split('\n').First(l => l.StartsWith("Auth=")).Substring(5).Trim();
         }
