@@ -1743,9 +1743,9 @@ namespace DrariFen.Providers {
 			if (msg.GParentDocID == "search") {
 				tempFolderDocID = msg.AdditionalInfo;
 				// The parent is the directory above the new folder's relative path. A name without
-				// "\" belongs at the top level, so no parent id is used.
-				if (tempFolderDocID.Contains("\\")) {
-					tempFolderDocID = new DirectoryInfo(Path.Combine(localBaseFolderPath, tempFolderDocID)).Parent.FullName;
+				// a separator belongs at the top level, so no parent id is used.
+				if (tempFolderDocID.Contains(Path.DirectorySeparatorChar.ToString())) {
+					tempFolderDocID = Path.Combine(localBaseFolderPath, tempFolderDocID.Substring(0, tempFolderDocID.LastIndexOf(Path.DirectorySeparatorChar)));
 
 					if (mGoogleDocsFeedPoll.mAllFolderLocalMap.ContainsValue(tempFolderDocID.ToLower()) == false) {
 						tempFolderDocID = string.Empty;

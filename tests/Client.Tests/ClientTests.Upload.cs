@@ -82,6 +82,8 @@ namespace Client.Tests
             string folder = Path.Combine(Path.GetDirectoryName(NewFile("Upload-Inside.txt", "in a folder")), "Upload-Folder");
             Directory.CreateDirectory(folder);
             File.Move(Path.Combine(Path.GetDirectoryName(folder), "Upload-Inside.txt"), Path.Combine(folder, "Upload-Inside.txt"));
+            Directory.CreateDirectory(Path.Combine(folder, "Upload-Sub"));
+            File.WriteAllText(Path.Combine(folder, "Upload-Sub", "Upload-Deep.txt"), "in a subfolder");
             DashBoardCtrl dashboard = Dashboard();
             FolderBrowserDialog dialog = (FolderBrowserDialog)Field(dashboard, "folderBrowserDialog");
             // The user browses to the folder (the dialog opens on it) and presses OK.
@@ -93,6 +95,12 @@ namespace Client.Tests
             Until(() => Store.Find("Upload-Folder") != null, "the folder in the store");
             InStoreAndGrid("Upload-Inside.txt");
             Assert.Contains("Upload-Folder", Store.Find("Upload-Inside.txt").Parents);
+            // The subfolder stands inside the folder, its file inside it, in the store and the tree.
+            InStoreAndGrid("Upload-Deep.txt");
+            Assert.Contains("Upload-Folder", Store.Find("Upload-Sub").Parents);
+            Assert.Contains("Upload-Sub", Store.Find("Upload-Deep.txt").Parents);
+            TreeView tree = (TreeView)Field(dashboard, "mFolderView");
+            Until(() => { TreeNode[] sub = null; On(tree, () => sub = tree.Nodes.Find(Store.Find("Upload-Sub").Id, true)); return sub.Length == 1 && sub[0].Parent.Name == Store.Find("Upload-Folder").Id; }, "the subfolder inside the folder in the tree");
         }
 
         [Fact]

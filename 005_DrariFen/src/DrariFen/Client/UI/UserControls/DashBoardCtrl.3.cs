@@ -791,7 +791,7 @@ namespace DrariFen.Client.UI.UserControls
                         // Only folders nested below a top-level name get a "search" parent. A
                         // folder dropped directly on the root with no subpath has no separator and
                         // gets no parent ID.
-                        if ((string.IsNullOrEmpty(folderPath) == false) && (folderPath.Contains("\\") == true))
+                        if ((string.IsNullOrEmpty(folderPath) == false) && (folderPath.Contains(Path.DirectorySeparatorChar.ToString()) == true))
                         {
                             createFolderInfo.ParentFolderID = "search";
                         }
