@@ -2719,6 +2719,8 @@ namespace DrariFen.Client
 
 			controller.OnNotifyFileRevisioned += new FileRevisionedNotifyHandler(controller_OnNotifyFileRevisioned);
 
+			controller.OnNotifyAclEntriesRetrieved += new AclEntriesRetrievedNotifyHandler(controller_OnNotifyAclEntriesRetrieved);
+
 			controller.OnNotifyServerPollingStart += new ProviderEventHandler(controller_OnNotifyServerPollingStart);
 
 			controller.OnNotifyServerPollingComplete += new ProviderEventHandler(controller_OnNotifyServerPollingComplete);
@@ -2989,6 +2991,15 @@ namespace DrariFen.Client
 				foreach (RevisionedFileInfo revision in (List<RevisionedFileInfo>)data)
 					mGartelixMain.AddRevisionedFileInfo(revision, revision.GDocId);
 			}
+		}
+
+		/// <summary>
+		/// The sharing list the provider fetched for a document or folder goes to the dashboard.
+		/// </summary>
+		void controller_OnNotifyAclEntriesRetrieved(object sender, string gDocId, bool isFolder, bool readOnly, object data)
+		{
+			if (data is List<FileAccessEntry> && mGartelixMain != null)
+				mGartelixMain.AddDocAccessInfo(isFolder, readOnly, (List<FileAccessEntry>)data, gDocId);
 		}
 
 		void controller_OnNotifyFileConflicted(object sender, object data)
@@ -4729,6 +4740,8 @@ namespace DrariFen.Client
 			controller.OnNotifyFileConflicted -= new FileConflictNotifyHandler(controller_OnNotifyFileConflicted);
 
 			controller.OnNotifyFileRevisioned -= new FileRevisionedNotifyHandler(controller_OnNotifyFileRevisioned);
+
+			controller.OnNotifyAclEntriesRetrieved -= new AclEntriesRetrievedNotifyHandler(controller_OnNotifyAclEntriesRetrieved);
 
 			controller.OnNotifyServerPollingStart -= new ProviderEventHandler(controller_OnNotifyServerPollingStart);
 

@@ -227,6 +227,7 @@ namespace DrariFen.Providers {
 
 				try {
 					fileAccessList = GoogleDocsServiceManager.Instance.RetrieveAcl(pair.Key, pair.Value, accessFilePath);
+					DoNotifyAclEntriesRetrieved(pair.Key, false, mGoogleDocsFeedPoll.mExistingFileEntries[pair.Key].ReadOnly, new List<FileAccessEntry>(fileAccessList));
 				} catch(Exception ex1) {
 					DBG.ERROR("mBackgroundWorker_RetrieveDocAcl_DoWork - " + ex1.ToString());
 					GoogleDocsServiceManager.Instance.CheckWebException(ex1);
@@ -264,6 +265,7 @@ namespace DrariFen.Providers {
 
 				try {
 					fileAccessList = GoogleDocsServiceManager.Instance.RetrieveAcl(pair.Key, pair.Value, accessFilePath);
+					DoNotifyAclEntriesRetrieved(pair.Key, true, mGoogleDocsFeedPoll.mExistingFolderEntries[pair.Key].ReadOnly, new List<FileAccessEntry>(fileAccessList));
 				} catch (Exception ex2) {
 					DBG.ERROR("mBackgroundWorker_RetrieveFolderAcl_DoWork - " + ex2.ToString());
 					GoogleDocsServiceManager.Instance.CheckWebException(ex2);

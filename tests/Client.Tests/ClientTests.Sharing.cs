@@ -85,6 +85,7 @@ namespace Client.Tests
         {
             string id = Store.Put("Share me.txt", "to share");
             ActivityItem item = Item(id);
+            string etag = item.ETag;
             GridNames(); // All Files, where every row stands
             Select(item);
             ListBox panel = (ListBox)Field(Dashboard(), "mContactListBox");
@@ -102,6 +103,12 @@ namespace Client.Tests
             Until(() => Form<FileShareForm>() == null, "the share dialog to close");
             Assert.Equal("reader", Store.Roles(id)["sam.roe@mail.example"]);
             Until(() => People(panel).Contains("sam.roe@mail.example reader"), "the new person in the people panel");
+
+            // The polls that see the change bring the store's list again: the document selected anew shows it.
+            Until(() => { On(Shell, Shell.TriggerEngineToStartPolling); System.Threading.Thread.Sleep(2000); return item.ETag != etag; }, "a poll of the shared document");
+            GridNames();
+            Select(item);
+            Until(() => People(panel).Contains("sam.roe@mail.example reader"), "the person in the people panel after the polls");
 
             share = OpenShareDialog();
             ListBox people = (ListBox)Field(share, "mContactListBox");

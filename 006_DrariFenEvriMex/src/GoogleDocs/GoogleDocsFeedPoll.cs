@@ -436,7 +436,10 @@ namespace DrariFen.EvriMex.GoogleDocs
                             }
                             else
                             {
+                                // A new ETag with the same time is a change of metadata, such as
+                                // sharing: the document's sharing list is fetched again.
                                 DBG.INFO("GetNewDocumentItems - ETag mismatch, within timespan: " + remoteDocument.Title);
+                                gFile.IsPermissionChanged = true;
                             }
                         }
                     }

@@ -103,9 +103,10 @@ namespace DrariFen.Client.UI.UserControls
                 activityItem.Action = TransferActionType.Download;
                 activityItem.FilePath = item.LocalPath;
                 activityItem.FileClosetPath = item.ClosetPath;
-                // Access and revision lists are reset on every push, so any cached sharing or
-                // revision detail is dropped and loaded again later.
-                activityItem.AccessList = null;
+                // A new etag drops the sharing list, which the provider's poll fetches again; the
+                // revision list is reset on every push and loaded again later.
+                if (activityItem.ETag != item.Etag)
+                    activityItem.AccessList = null;
                 activityItem.RevisionList = null;
                 activityItem.Timestamp = item.Updated;
                 activityItem.OwnerName = item.OwnerName;
