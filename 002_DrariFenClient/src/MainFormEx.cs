@@ -1877,6 +1877,7 @@ namespace DrariFen.Client
                     item.FolderName = "Duplicate Folder";
                     break;
                 case SyncConflictType.ChangeConflict:
+                case SyncConflictType.ServerChangedLocalChanged:
                     item.FolderName = "Change Conflict";
                     break;
                 case SyncConflictType.RemoteRemovedLocalChange:

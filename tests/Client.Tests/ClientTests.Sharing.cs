@@ -184,6 +184,7 @@ namespace Client.Tests
             // Leave it as it is: the store's version, now in the folder too, stays.
             ActivityItem conflict = ChangeOnBothSides(id, local, "store v2", "local v2");
             Assert.Equal(SyncConflictType.ServerChangedLocalChanged, conflict.ConflictType);
+            Assert.Equal("Change Conflict", conflict.FolderName); // the grid's Conflict Type column
             On(Shell, Shell.TriggerEngineToStartPolling);
             Settled(local, "store v2", "the store's version in the local folder");
             Resolve(conflict);
@@ -219,6 +220,7 @@ namespace Client.Tests
             Resolve(conflict);
             Until(() => Form<LocalChangeServerDeleteForm>() != null, "the deleted-in-the-store dialog");
             LocalChangeServerDeleteForm deleted = Form<LocalChangeServerDeleteForm>();
+            Assert.Equal("This file was changed on this computer but deleted online.", ((Label)Field(deleted, "labelMessage")).Text);
             Post(deleted, ((Button)Field(deleted, "mButtonOk")).PerformClick);
             Until(() => Form<LocalChangeServerDeleteForm>() == null && Conflict(id) == null, "the conflict resolved");
         }
