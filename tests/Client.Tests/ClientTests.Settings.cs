@@ -58,6 +58,10 @@ namespace Client.Tests
             Press(preferences, "mButtonOk");
             Assert.Equal((!zoneShown).ToString(), Setting("ShowDragAndDropZone", ""));
             Assert.Equal(!zoneShown, Field<Panel>(Dashboard(), "mDragAndDropPanel").Visible);
+            // A dashboard built anew, as at the next start, has the zone as saved.
+            bool zoneBuilt = zoneShown;
+            On(Dashboard(), () => { using (DashBoardCtrl built = new DashBoardCtrl()) zoneBuilt = Field<Splitter>(built, "splitter4").Enabled; });
+            Assert.Equal(!zoneShown, zoneBuilt);
 
             // Advanced: the data location the client resolves its folders under.
             string chosen = Path.Combine(Path.GetTempPath(), "chosen-location");
