@@ -1300,6 +1300,7 @@ namespace DrariFen.Client
 			{
 				mFoldersWatcher.Changed -= new FileSystemEventHandler(mFoldersWatcher_Changed);
 				mFoldersWatcher.Renamed -= new RenamedEventHandler(mFoldersWatcher_Renamed);
+				mFoldersWatcher.Created -= new FileSystemEventHandler(mFoldersWatcher_Created);
 				mFoldersWatcher.Deleted -= new FileSystemEventHandler(mFoldersWatcher_Deleted);
 				mFoldersWatcher.Dispose();
 				mFoldersWatcher = null;
@@ -1566,6 +1567,7 @@ namespace DrariFen.Client
 
 			mFoldersWatcher.Changed += new FileSystemEventHandler(mFoldersWatcher_Changed);
 			mFoldersWatcher.Renamed += new RenamedEventHandler(mFoldersWatcher_Renamed);
+			mFoldersWatcher.Created += new FileSystemEventHandler(mFoldersWatcher_Created);
 			mFoldersWatcher.Deleted += new FileSystemEventHandler(mFoldersWatcher_Deleted);
 
 			// Begin watching.
@@ -2199,6 +2201,13 @@ namespace DrariFen.Client
 			}
 		}
 		
+		private void mFoldersWatcher_Created(object sender, FileSystemEventArgs e)
+		{
+			// As for files: a rename seen as a delete and a create.
+			if (Path.GetExtension(e.FullPath) == ".deleted")
+				mFoldersWatcher_Renamed(sender, new RenamedEventArgs(WatcherChangeTypes.Renamed, Path.GetDirectoryName(e.FullPath), e.Name, e.Name));
+		}
+
 		private void mFoldersWatcher_Renamed(System.Object sender,
 			System.IO.RenamedEventArgs e)
 		{

@@ -170,6 +170,13 @@ namespace Client.Tests
                 Drop(tree, new DataObject("MiviTec.ActivityItem", SelectRow("Ops-Renamed.txt")), tree.PointToScreen(new Point(node.Bounds.X + 2, node.Bounds.Y + node.Bounds.Height / 2)));
             });
             Until(() => Store.Get(id).Parents.Contains(folder.Title), "the file in the folder in the store");
+
+            // Delete the folder: it leaves the store and, after a poll, the tree.
+            On(dashboard, () => Click(dashboard, "SelectTreeNode", node));
+            Post(dashboard, () => Click(dashboard, "removeFolderToolStripMenuItem_Click"));
+            Answer("Yes");
+            Until(() => !Store.List().Any(i => i.Id == folder.Id), "the folder gone from the store");
+            Until(() => { On(Shell, Shell.TriggerEngineToStartPolling); System.Threading.Thread.Sleep(2000); On(tree, () => node = tree.Nodes.Find(folder.Id, true).FirstOrDefault()); return node == null; }, "the folder gone from the tree");
         }
 
         private static void DropAndWait(string name)

@@ -322,7 +322,7 @@ namespace DrariFen.Client.UI.UserControls
                             this.mFolderIdList.Remove(gDocID);
                         }
 
-                        this.mFolderView.Nodes.Remove((TreeNodeEx)this.mTreeNodeList[gDocID]);
+                        ((TreeNodeEx)this.mTreeNodeList[gDocID]).Remove();
                         this.mTreeNodeList.Remove(gDocID);
                     }
                     return;
