@@ -211,6 +211,8 @@ namespace Client.Tests
                     Click(dashboard, "normalContextMenu_Opening", null, new CancelEventArgs());
                     Assert.True(Field<ToolStripMenuItem>(dashboard, "mViewAsPDF").Available);
                     Assert.True(Field<ToolStripMenuItem>(dashboard, "mOpenAsFileType").Available);
+                    if (document[0] == "Agenda")
+                        Assert.Equal("Create As New Document", Field<ToolStripMenuItem>(dashboard, "mOpenAsFileType").Text);
                     Click(dashboard, "mViewAsPDF_Click");
                 });
                 Until(() => File.Exists(shellLog) && File.ReadAllText(shellLog).Contains(pdf.Replace('\\', '/')), document[0] + " as PDF opened");
@@ -221,6 +223,16 @@ namespace Client.Tests
                 else
                     Until(() => Store.Find(document[2]) != null, document[2] + " in the store");
             }
+
+            // A file the store keeps as it is is offered for conversion.
+            ActivityItem file = null;
+            On(dashboard, () => file = dashboard.ActivityItemList.Values.First(i => i.FileName == StoreDocument));
+            Select(file);
+            On(dashboard, () =>
+            {
+                Click(dashboard, "normalContextMenu_Opening", null, new CancelEventArgs());
+                Assert.Equal("Convert Other to Google Docs", Field<ToolStripMenuItem>(dashboard, "mImportAsFileType").Text);
+            });
         }
     }
 }

@@ -138,14 +138,14 @@ namespace DrariFen.EvriMex.FileStore
                     // Inside it, only DocType OTHER uses the export download. Every other type is
                     // fetched directly from serverUrl.
                     if ((msg.ManualDocType != Document.DocumentType.NONE &&
-                        msg.ManualDocType != Document.DocumentType.OTHER) ||
+                        msg.ManualDocType != Document.DocumentType.Other) ||
                         exportFormat == Document.DownloadType.csv ||
                         exportFormat == Document.DownloadType.openoffice)
                     {
 
                         // DocType OTHER inside this branch uses the export download with
                         // exportFormat, the same call as the general case below.
-                        if (msg.DocType == Document.DocumentType.OTHER)
+                        if (msg.DocType == Document.DocumentType.Other)
                         {
                             success = GoogleDocsServiceManager.Instance.DownloadFileAsync(msg.GDocID, localDir, localFile,
                                                     destinationFile, msg.DocType, exportFormat);

@@ -38,7 +38,7 @@ namespace DrariFen.Client.UI.Classes
 		private string _conflictErrorMessage = string.Empty;
 
 		private GDocFileType _supportedFileType = GDocFileType.NATIVE;
-		private Document.DocumentType _docType = Document.DocumentType.OTHER;
+		private Document.DocumentType _docType = Document.DocumentType.Other;
         private string _sortingExtension = string.Empty;
         private string _outFileDestinationPath = string.Empty;
         private string _resourceId = string.Empty;
@@ -109,7 +109,7 @@ namespace DrariFen.Client.UI.Classes
             {
                 // Each native cloud kind gets a fixed key, whatever the file name says, so every
                 // native document sorts together.
-                case Document.DocumentType.DOCUMENT:
+                case Document.DocumentType.Document:
                     sortExtension = "doc";
                     break;
 
@@ -128,7 +128,7 @@ namespace DrariFen.Client.UI.Classes
                 // A native "doc" key is already taken by DOCUMENT. An OTHER item whose own name
                 // ends in doc, xls or ppt is therefore moved to the x-suffixed key, which keeps
                 // the two groups apart when sorting. Other extensions pass through unchanged.
-                case Document.DocumentType.OTHER: // other can actually be an MS office file.
+                case Document.DocumentType.Other: // other can actually be an MS office file.
                     if (sortExtension == "doc")
                     {
                         sortExtension = "docx";
@@ -254,7 +254,7 @@ namespace DrariFen.Client.UI.Classes
 		{
 			// Also true for the default value, so an item whose kind was never set counts as
 			// unknown.
-			get { return DocType == Document.DocumentType.OTHER; }
+			get { return DocType == Document.DocumentType.Other; }
 		}
 
 		/// <summary>

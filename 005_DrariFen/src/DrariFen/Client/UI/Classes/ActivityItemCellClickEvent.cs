@@ -133,7 +133,7 @@ namespace DrariFen.Client.UI.Classes
                 bool isGDocsAvailable = DrariFen.EvriMex.GoogleDocs.GoogleDocsServiceManager.Instance.IsOnline();
                                          
                 // open office immediately if it is an Office document
-                if (item.DocType == Google.Documents.Document.DocumentType.SpreadSheet || item.DocType == Google.Documents.Document.DocumentType.Text)
+                if (item.DocType == Google.Documents.Document.DocumentType.SpreadSheet || item.DocType == Google.Documents.Document.DocumentType.Document)
                 {
                     ActivityItemHelpers.Instance.RaiseAction(this, ActionTypes.OpenLocalFileAsOfficeDoc, item);
                     sender.Invalidate();

@@ -24,7 +24,7 @@ namespace DrariFen.Client.UI.Classes
                         if (item != null && !item.IsOutBoxItem && !item.IsActionItem && !item.IsDeletedItem)
                         {
                             // open office immediately if it is an Office document
-                            if (item.DocType == Document.DocumentType.SpreadSheet || item.DocType == Document.DocumentType.Text)
+                            if (item.DocType == Document.DocumentType.SpreadSheet || item.DocType == Document.DocumentType.Document)
                             {
                                 ActivityItemHelpers.Instance.RaiseAction(this, ActionTypes.OpenLocalFileAsOfficeDoc, item);
                                 sender.Invalidate();

@@ -69,7 +69,7 @@ namespace DrariFen.Client.UI.Classes
                 {
                     shouldConsider = true;
                 }
-                else if (item.DocType == Document.DocumentType.NonDocument)
+                else if (item.DocType == Document.DocumentType.Other)
                 {
                     // Unlike the other filters, this one reads FilePath rather than FileName.
                     // FileInfo throws on a null path or a path with invalid characters.

@@ -857,7 +857,7 @@ namespace DrariFen.Client.UI.UserControls
                 {
 					// Only file and PDF items get the downloaded flag, the timestamp and a redraw
 					// of the name cell. Other document types only record the new ETag.
-					if((actItem.DocType == Document.DocumentType.File) || (actItem.DocType == Document.DocumentType.PDF))
+					if((actItem.DocType == Document.DocumentType.Other) || (actItem.DocType == Document.DocumentType.PDF))
 					{
 						actItem.IsDownloaded = true;
 						actItem.Downloaded_TimeStamp = timestamp;

@@ -381,7 +381,7 @@ namespace DrariFen.Client.UI.UserControls {
                     // Known online types get "create as" for premium accounts only; unknown files
                     // instead get a convert item, decided by their extension.
                     if (!firstItem.IsUnknownFile) {
-                        if (firstItem.DocType == Document.DocumentType.DOCUMENT || firstItem.DocType == Document.DocumentType.PRESENTATION || firstItem.DocType == Document.DocumentType.SPREADSHEET) {
+                        if (firstItem.DocType == Document.DocumentType.Document || firstItem.DocType == Document.DocumentType.PRESENTATION || firstItem.DocType == Document.DocumentType.SPREADSHEET) {
                             //Only show this if the user has a premium GDocs Account
                             if (GoogleDocsMetadataManager.Instance.IsPremiumUser) {
                                 this.mOpenAsFileType.Visible = true;
@@ -391,7 +391,7 @@ namespace DrariFen.Client.UI.UserControls {
                                 s = String.Format(s, strDocumentType);
                                 mOpenAsFileType.Text = s;
 
-                                if (firstItem.DocType == Document.DocumentType.DOCUMENT)
+                                if (firstItem.DocType == Document.DocumentType.Document)
                                     mOpenAsFileType.Image = Resource.icon_doc;
                                 else if (firstItem.DocType == Document.DocumentType.SPREADSHEET)
                                     mOpenAsFileType.Image = Resource.icon_xls;
@@ -418,7 +418,7 @@ namespace DrariFen.Client.UI.UserControls {
                             string strExt = fi.Extension.ToLower();
 
                             if (GoogleDocsServiceManager.Instance.GetAllowedDocuments().Contains(strExt)) {
-                                str = Document.DocumentType.DOCUMENT.ToString();
+                                str = Document.DocumentType.Document.ToString();
                                 mImportAsFileType.Image = Resource.gicon_doc;
                             } else if (GoogleDocsServiceManager.Instance.GetAllowedSpreadsheets().Contains(strExt)) {
                                 str = Document.DocumentType.SPREADSHEET.ToString();
