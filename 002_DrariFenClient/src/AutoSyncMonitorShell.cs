@@ -1300,6 +1300,7 @@ namespace DrariFen.Client
 			{
 				mFoldersWatcher.Changed -= new FileSystemEventHandler(mFoldersWatcher_Changed);
 				mFoldersWatcher.Renamed -= new RenamedEventHandler(mFoldersWatcher_Renamed);
+				mFoldersWatcher.Created -= new FileSystemEventHandler(mFoldersWatcher_Created);
 				mFoldersWatcher.Deleted -= new FileSystemEventHandler(mFoldersWatcher_Deleted);
 				mFoldersWatcher.Dispose();
 				mFoldersWatcher = null;
@@ -1566,6 +1567,7 @@ namespace DrariFen.Client
 
 			mFoldersWatcher.Changed += new FileSystemEventHandler(mFoldersWatcher_Changed);
 			mFoldersWatcher.Renamed += new RenamedEventHandler(mFoldersWatcher_Renamed);
+			mFoldersWatcher.Created += new FileSystemEventHandler(mFoldersWatcher_Created);
 			mFoldersWatcher.Deleted += new FileSystemEventHandler(mFoldersWatcher_Deleted);
 
 			// Begin watching.
@@ -2199,6 +2201,13 @@ namespace DrariFen.Client
 			}
 		}
 		
+		private void mFoldersWatcher_Created(object sender, FileSystemEventArgs e)
+		{
+			// As for files: a rename seen as a delete and a create.
+			if (Path.GetExtension(e.FullPath) == ".deleted")
+				mFoldersWatcher_Renamed(sender, new RenamedEventArgs(WatcherChangeTypes.Renamed, Path.GetDirectoryName(e.FullPath), e.Name, e.Name));
+		}
+
 		private void mFoldersWatcher_Renamed(System.Object sender,
 			System.IO.RenamedEventArgs e)
 		{
@@ -2719,6 +2728,8 @@ namespace DrariFen.Client
 
 			controller.OnNotifyFileRevisioned += new FileRevisionedNotifyHandler(controller_OnNotifyFileRevisioned);
 
+			controller.OnNotifyAclEntriesRetrieved += new AclEntriesRetrievedNotifyHandler(controller_OnNotifyAclEntriesRetrieved);
+
 			controller.OnNotifyServerPollingStart += new ProviderEventHandler(controller_OnNotifyServerPollingStart);
 
 			controller.OnNotifyServerPollingComplete += new ProviderEventHandler(controller_OnNotifyServerPollingComplete);
@@ -2989,6 +3000,15 @@ namespace DrariFen.Client
 				foreach (RevisionedFileInfo revision in (List<RevisionedFileInfo>)data)
 					mGartelixMain.AddRevisionedFileInfo(revision, revision.GDocId);
 			}
+		}
+
+		/// <summary>
+		/// The sharing list the provider fetched for a document or folder goes to the dashboard.
+		/// </summary>
+		void controller_OnNotifyAclEntriesRetrieved(object sender, string gDocId, bool isFolder, bool readOnly, object data)
+		{
+			if (data is List<FileAccessEntry> && mGartelixMain != null)
+				mGartelixMain.AddDocAccessInfo(isFolder, readOnly, (List<FileAccessEntry>)data, gDocId);
 		}
 
 		void controller_OnNotifyFileConflicted(object sender, object data)
@@ -4729,6 +4749,8 @@ namespace DrariFen.Client
 			controller.OnNotifyFileConflicted -= new FileConflictNotifyHandler(controller_OnNotifyFileConflicted);
 
 			controller.OnNotifyFileRevisioned -= new FileRevisionedNotifyHandler(controller_OnNotifyFileRevisioned);
+
+			controller.OnNotifyAclEntriesRetrieved -= new AclEntriesRetrievedNotifyHandler(controller_OnNotifyAclEntriesRetrieved);
 
 			controller.OnNotifyServerPollingStart -= new ProviderEventHandler(controller_OnNotifyServerPollingStart);
 

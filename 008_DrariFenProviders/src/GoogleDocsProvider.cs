@@ -227,6 +227,7 @@ namespace DrariFen.Providers {
 
 				try {
 					fileAccessList = GoogleDocsServiceManager.Instance.RetrieveAcl(pair.Key, pair.Value, accessFilePath);
+					DoNotifyAclEntriesRetrieved(pair.Key, false, mGoogleDocsFeedPoll.mExistingFileEntries[pair.Key].ReadOnly, new List<FileAccessEntry>(fileAccessList));
 				} catch(Exception ex1) {
 					DBG.ERROR("mBackgroundWorker_RetrieveDocAcl_DoWork - " + ex1.ToString());
 					GoogleDocsServiceManager.Instance.CheckWebException(ex1);
@@ -264,6 +265,7 @@ namespace DrariFen.Providers {
 
 				try {
 					fileAccessList = GoogleDocsServiceManager.Instance.RetrieveAcl(pair.Key, pair.Value, accessFilePath);
+					DoNotifyAclEntriesRetrieved(pair.Key, true, mGoogleDocsFeedPoll.mExistingFolderEntries[pair.Key].ReadOnly, new List<FileAccessEntry>(fileAccessList));
 				} catch (Exception ex2) {
 					DBG.ERROR("mBackgroundWorker_RetrieveFolderAcl_DoWork - " + ex2.ToString());
 					GoogleDocsServiceManager.Instance.CheckWebException(ex2);
@@ -1743,9 +1745,9 @@ namespace DrariFen.Providers {
 			if (msg.GParentDocID == "search") {
 				tempFolderDocID = msg.AdditionalInfo;
 				// The parent is the directory above the new folder's relative path. A name without
-				// "\" belongs at the top level, so no parent id is used.
-				if (tempFolderDocID.Contains("\\")) {
-					tempFolderDocID = new DirectoryInfo(Path.Combine(localBaseFolderPath, tempFolderDocID)).Parent.FullName;
+				// a separator belongs at the top level, so no parent id is used.
+				if (tempFolderDocID.Contains(Path.DirectorySeparatorChar.ToString())) {
+					tempFolderDocID = Path.Combine(localBaseFolderPath, tempFolderDocID.Substring(0, tempFolderDocID.LastIndexOf(Path.DirectorySeparatorChar)));
 
 					if (mGoogleDocsFeedPoll.mAllFolderLocalMap.ContainsValue(tempFolderDocID.ToLower()) == false) {
 						tempFolderDocID = string.Empty;

@@ -85,6 +85,7 @@ namespace Client.Tests
         {
             string id = Store.Put("Share me.txt", "to share");
             ActivityItem item = Item(id);
+            string etag = item.ETag;
             GridNames(); // All Files, where every row stands
             Select(item);
             ListBox panel = (ListBox)Field(Dashboard(), "mContactListBox");
@@ -102,6 +103,12 @@ namespace Client.Tests
             Until(() => Form<FileShareForm>() == null, "the share dialog to close");
             Assert.Equal("reader", Store.Roles(id)["sam.roe@mail.example"]);
             Until(() => People(panel).Contains("sam.roe@mail.example reader"), "the new person in the people panel");
+
+            // The polls that see the change bring the store's list again: the document selected anew shows it.
+            Until(() => { On(Shell, Shell.TriggerEngineToStartPolling); System.Threading.Thread.Sleep(2000); return item.ETag != etag; }, "a poll of the shared document");
+            GridNames();
+            Select(item);
+            Until(() => People(panel).Contains("sam.roe@mail.example reader"), "the person in the people panel after the polls");
 
             share = OpenShareDialog();
             ListBox people = (ListBox)Field(share, "mContactListBox");
@@ -177,6 +184,7 @@ namespace Client.Tests
             // Leave it as it is: the store's version, now in the folder too, stays.
             ActivityItem conflict = ChangeOnBothSides(id, local, "store v2", "local v2");
             Assert.Equal(SyncConflictType.ServerChangedLocalChanged, conflict.ConflictType);
+            Assert.Equal("Change Conflict", conflict.FolderName); // the grid's Conflict Type column
             On(Shell, Shell.TriggerEngineToStartPolling);
             Settled(local, "store v2", "the store's version in the local folder");
             Resolve(conflict);
@@ -212,6 +220,7 @@ namespace Client.Tests
             Resolve(conflict);
             Until(() => Form<LocalChangeServerDeleteForm>() != null, "the deleted-in-the-store dialog");
             LocalChangeServerDeleteForm deleted = Form<LocalChangeServerDeleteForm>();
+            Assert.Equal("This file was changed on this computer but deleted online.", ((Label)Field(deleted, "labelMessage")).Text);
             Post(deleted, ((Button)Field(deleted, "mButtonOk")).PerformClick);
             Until(() => Form<LocalChangeServerDeleteForm>() == null && Conflict(id) == null, "the conflict resolved");
         }

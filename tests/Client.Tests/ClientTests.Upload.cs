@@ -82,6 +82,8 @@ namespace Client.Tests
             string folder = Path.Combine(Path.GetDirectoryName(NewFile("Upload-Inside.txt", "in a folder")), "Upload-Folder");
             Directory.CreateDirectory(folder);
             File.Move(Path.Combine(Path.GetDirectoryName(folder), "Upload-Inside.txt"), Path.Combine(folder, "Upload-Inside.txt"));
+            Directory.CreateDirectory(Path.Combine(folder, "Upload-Sub"));
+            File.WriteAllText(Path.Combine(folder, "Upload-Sub", "Upload-Deep.txt"), "in a subfolder");
             DashBoardCtrl dashboard = Dashboard();
             FolderBrowserDialog dialog = (FolderBrowserDialog)Field(dashboard, "folderBrowserDialog");
             // The user browses to the folder (the dialog opens on it) and presses OK.
@@ -93,6 +95,12 @@ namespace Client.Tests
             Until(() => Store.Find("Upload-Folder") != null, "the folder in the store");
             InStoreAndGrid("Upload-Inside.txt");
             Assert.Contains("Upload-Folder", Store.Find("Upload-Inside.txt").Parents);
+            // The subfolder stands inside the folder, its file inside it, in the store and the tree.
+            InStoreAndGrid("Upload-Deep.txt");
+            Assert.Contains("Upload-Folder", Store.Find("Upload-Sub").Parents);
+            Assert.Contains("Upload-Sub", Store.Find("Upload-Deep.txt").Parents);
+            TreeView tree = (TreeView)Field(dashboard, "mFolderView");
+            Until(() => { TreeNode[] sub = null; On(tree, () => sub = tree.Nodes.Find(Store.Find("Upload-Sub").Id, true)); return sub.Length == 1 && sub[0].Parent.Name == Store.Find("Upload-Folder").Id; }, "the subfolder inside the folder in the tree");
         }
 
         [Fact]
@@ -162,6 +170,13 @@ namespace Client.Tests
                 Drop(tree, new DataObject("MiviTec.ActivityItem", SelectRow("Ops-Renamed.txt")), tree.PointToScreen(new Point(node.Bounds.X + 2, node.Bounds.Y + node.Bounds.Height / 2)));
             });
             Until(() => Store.Get(id).Parents.Contains(folder.Title), "the file in the folder in the store");
+
+            // Delete the folder: it leaves the store and, after a poll, the tree.
+            On(dashboard, () => Click(dashboard, "SelectTreeNode", node));
+            Post(dashboard, () => Click(dashboard, "removeFolderToolStripMenuItem_Click"));
+            Answer("Yes");
+            Until(() => !Store.List().Any(i => i.Id == folder.Id), "the folder gone from the store");
+            Until(() => { On(Shell, Shell.TriggerEngineToStartPolling); System.Threading.Thread.Sleep(2000); On(tree, () => node = tree.Nodes.Find(folder.Id, true).FirstOrDefault()); return node == null; }, "the folder gone from the tree");
         }
 
         private static void DropAndWait(string name)

@@ -791,7 +791,7 @@ namespace DrariFen.Client.UI.UserControls
                         // Only folders nested below a top-level name get a "search" parent. A
                         // folder dropped directly on the root with no subpath has no separator and
                         // gets no parent ID.
-                        if ((string.IsNullOrEmpty(folderPath) == false) && (folderPath.Contains("\\") == true))
+                        if ((string.IsNullOrEmpty(folderPath) == false) && (folderPath.Contains(Path.DirectorySeparatorChar.ToString()) == true))
                         {
                             createFolderInfo.ParentFolderID = "search";
                         }
@@ -857,7 +857,7 @@ namespace DrariFen.Client.UI.UserControls
                 {
 					// Only file and PDF items get the downloaded flag, the timestamp and a redraw
 					// of the name cell. Other document types only record the new ETag.
-					if((actItem.DocType == Document.DocumentType.File) || (actItem.DocType == Document.DocumentType.PDF))
+					if((actItem.DocType == Document.DocumentType.Other) || (actItem.DocType == Document.DocumentType.PDF))
 					{
 						actItem.IsDownloaded = true;
 						actItem.Downloaded_TimeStamp = timestamp;
