@@ -21,13 +21,16 @@ using Xunit.Sdk;
 namespace Client.Tests
 {
     /// <summary>
-    /// The client as the README starts it: the install stand-in, the document store stand-in on a free
-    /// port with a data folder of its own, the licence server stand-in on another (BackMeUp.xml's
-    /// LicenseServerUrl names it), then MiviTec's Main, here in this process on an STA thread.
+    /// The client as the README starts it, from a copy of the install folder (bin/Debug stays as built):
+    /// the install stand-in, the document store stand-in on a free port with a data folder of its own,
+    /// the licence server stand-in on another with its own (the copy's BackMeUp.xml LicenseServerUrl
+    /// names it), then MiviTec's Main, here in this process on an STA thread.
     /// </summary>
     public sealed class ClientFixture : IDisposable
     {
         public const string StoreDocument = "Minutes.txt";
+        public static readonly string InstallDir = Path.Combine(Path.GetTempPath(), "install");
+        public static readonly string LicenseData = Path.Combine(Path.GetTempPath(), "licensedata");
 
         private readonly Process mStore;
         private readonly Process mLicenseServer;
@@ -35,6 +38,10 @@ namespace Client.Tests
 
         public ClientFixture()
         {
+            foreach (string dir in Directory.GetDirectories(ProgramRunner.InstallDir, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(ProgramRunner.InstallDir, InstallDir));
+            foreach (string file in Directory.GetFiles(ProgramRunner.InstallDir, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(ProgramRunner.InstallDir, InstallDir), true);
             Mono("InstallStandIn.exe").WaitForExit();
 
             int port = FreePort();
@@ -49,8 +56,8 @@ namespace Client.Tests
             ClientTests.SeedFilesJobs(store);
 
             int licensePort = FreePort();
-            mLicenseServer = Mono("LicenseServer.exe", "LICENSESERVER_PORT=" + licensePort);
-            string settings = Path.Combine(ProgramRunner.InstallDir, "config", "BackMeUp.xml");
+            mLicenseServer = Mono("LicenseServer.exe", "LICENSESERVER_PORT=" + licensePort, "LICENSESERVER_DATA=" + LicenseData);
+            string settings = Path.Combine(InstallDir, "config", "BackMeUp.xml");
             XDocument xml = XDocument.Load(settings);
             xml.Descendants("key").First(k => (string)k.Attribute("name") == "LicenseServerUrl").SetAttributeValue("value", "http://127.0.0.1:" + licensePort + "/license");
             xml.Save(settings);
@@ -79,12 +86,12 @@ namespace Client.Tests
             return mClient.Join(milliseconds);
         }
 
-        /// <summary>Starts a program of the install folder with this process's environment and the given values.</summary>
+        /// <summary>Starts a program of the install folder's copy with this process's environment and the given values.</summary>
         public static Process Mono(string program, params string[] environment)
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(ProgramRunner.InstallDir, program) + "\"");
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(InstallDir, program) + "\"");
             info.UseShellExecute = false;
-            info.WorkingDirectory = ProgramRunner.InstallDir;
+            info.WorkingDirectory = InstallDir;
             foreach (string pair in environment)
                 info.EnvironmentVariables[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
             return Process.Start(info);

@@ -120,6 +120,40 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void Job18b_AfterTheTrialSignInSaysItIsOverAndAMadeUpCodeLeavesTheUserExpired()
+        {
+            string firstChecks = Path.Combine(LicenseData, "FirstChecks.txt");
+            File.WriteAllText(firstChecks, "alex.doe@mail.example;" + DateTime.Now.AddDays(-31).ToString("s") + "\n");
+            ClickMenu("logoutToolStripMenuItem_Click");
+            Until(() => SignInScreen() != null, "the sign-in screen");
+            Assert.Null(SignIn("alex.doe@mail.example", "secret"));
+            TrialUserForm trial = Opened<TrialUserForm>();
+            Assert.Equal("Your trial period is over", trial.Title);
+
+            Post(trial, All(trial).OfType<Button>().First(b => b.Text == "Enter Code").PerformClick);
+            RegistrationForm registration = Opened<RegistrationForm>();
+            On(registration, () => Field<TextBox>(registration, "LicenseKeyTextBox").Text = "MADE-UP0-CODE-0000");
+            Post(registration, Field<Button>(registration, "btnShare").PerformClick);
+            MessageBoxEx box = Opened<MessageBoxEx>();
+            Post(box, box.Close);
+            Until(() => Form<MessageBoxEx>() == null, "the refusal to close");
+            // The window button keeps the refused code; the next check sends it and the answer stays Expired.
+            Post(registration, registration.Close);
+            Until(() => !registration.Visible, "the registration form to close");
+            Assert.Equal("MADE-UP0-CODE-0000", ConfigManager.Instance.ProductKey);
+            ConnectLicenseManager.Instance.CheckLicense(ConfigManager.Instance.PrimaryEmail);
+            Assert.Equal(ConnectLicenseManager.Status.EXPIRED, ConnectLicenseManager.Instance.StatusCode);
+            Assert.True(trial.Visible);
+
+            ConfigManager.Instance.ProductKey = "";
+            File.Delete(firstChecks);
+            Press(trial, "Log Out");
+            Until(() => SignInScreen() != null, "the sign-in screen");
+            Assert.Null(SignIn("alex.doe@mail.example", "secret"));
+            Dashboard();
+        }
+
+        [Fact]
         public void Job20_HelpChecksForUpdatesSendsFeedbackAndOpensTheLogsAndHelpPages()
         {
             string browserLog = Environment.GetEnvironmentVariable("BROWSER_STANDIN_LOG");
