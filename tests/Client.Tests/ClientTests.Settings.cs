@@ -215,7 +215,7 @@ namespace Client.Tests
             new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret").Put(document, "while logged off");
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
             Until(() => Form<MainFormEx>() != null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
-            Assert.NotNull(Field<object>(Shell, "mBMUService"));
+            Until(() => Field<object>(Shell, "mBMUService") != null, "the sync to start again");
             string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
             Until(() => Directory.GetFiles(files, document, SearchOption.AllDirectories).Length > 0, "the store's new document in the local folder");
         }
