@@ -110,6 +110,9 @@ namespace DrariFen.Client
 		private bool firstShown;
 		public bool initialLicenseCheckComplete = false;
 
+		// Set on the first sign-in until the download choice (DisplayInitialDownloadDialog) is made; RSS polling waits for it.
+		private bool mInitialDownloadPending = false;
+
 		/// <summary>
 		/// 0 until RegisterQuitMessage runs; DefWndProc compares incoming messages against these.
 		/// </summary>
@@ -447,6 +450,16 @@ namespace DrariFen.Client
 		}
 
 		/// <summary>
+		/// Mono shows a form once its Load has run, whatever the Load did; the shell stays hidden.
+		/// </summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			base.SetVisibleCore(value);
+			if (value)
+				base.SetVisibleCore(false);
+		}
+
+		/// <summary>
 		/// Startup order matters. Window messages are registered first so a second launch can reach
 		/// this instance. The reboot and licence checks can end the process before any sync work
 		/// starts. The engine is attached only when ApplicationInitialized ends up set.
@@ -655,6 +668,7 @@ namespace DrariFen.Client
 			if (bIsFromRegistration)
 			{
 				mSplash.Hide();
+				mInitialDownloadPending = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Settings, "Setting", "InitialLogin", bool.TrueString).CompareTo(bool.TrueString) == 0;
 				DBG.INFO("Attach to sync controller");
 				AttachToSyncController();
 			}
@@ -709,7 +723,8 @@ namespace DrariFen.Client
 			mSplash.Hide();
 
 			// The flag is cleared before the dialog opens, so cancelling never shows it again.
-			// Only OK stores the choice and starts polling.
+			// Only OK stores the choice and asks for a poll; polling, held back until the choice,
+			// is enabled either way.
 			if (ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Settings, "Setting", "InitialLogin", bool.TrueString).CompareTo(bool.TrueString) == 0)
 			{
 				ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Settings, "Setting", "InitialLogin", bool.FalseString);
@@ -721,6 +736,8 @@ namespace DrariFen.Client
 					ConfigManager.Instance.SaveSettingInt(ConfigManager.ConfigFile.Settings, "Setting", "InitialDownloadIndex", initialDownloadForm.DownloadSelectionIndex);
 					TriggerEngineToStartPolling();
 				}
+				mInitialDownloadPending = false;
+				AutoShareShell.Instance.Facade.GetEngineController().RssPollingEnabled(new Guid(REG_BACKUP_AND_SHARE_INSTANCE_GUID), true);
 			}
 		}
 
@@ -3232,7 +3249,8 @@ namespace DrariFen.Client
 
 			this.BeginInvoke(new MethodInvoker(delegate
 			{
-				AutoShareShell.Instance.Facade.GetEngineController().RssPollingEnabled(args.MessageSinkId, true);
+				if (!mInitialDownloadPending)
+					AutoShareShell.Instance.Facade.GetEngineController().RssPollingEnabled(args.MessageSinkId, true);
 
 				// With no cached files, the splash shows while the file list is fetched.
 				if (mDashboardFileIDList == null || mDashboardFileIDList.Count <= 0)

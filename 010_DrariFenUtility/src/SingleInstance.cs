@@ -1,9 +1,12 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using DrariFen.Interop;
 
 namespace DrariFen.Utility
 {
@@ -12,7 +15,7 @@ namespace DrariFen.Utility
     /// application id (and a lock on a file of that name in the temp folder, which Mono needs,
     /// since its named mutexes do not span processes). Later instances raise the first one: through
     /// its main window where the system gives one, else by touching a signal file beside the lock,
-    /// which the first instance watches.
+    /// which the first instance watches (RaiseOwnWindow).
     /// </summary>
     public class SingleInstance : IDisposable
     {
@@ -84,19 +87,20 @@ namespace DrariFen.Utility
         }
 
         /// <summary>
-        /// Shows and brings to the front the first visible window of this process.
+        /// Hands this process's monitor window (the one titled by the appSetting MonitorShellWindow,
+        /// which the launcher looks for) the program's registered "Open" message ("Open" and the
+        /// appSetting ProductName), as a second start's message reaches it on Windows.
         /// </summary>
         private static void RaiseOwnWindow()
         {
             foreach (Form form in Application.OpenForms)
             {
-                if (!form.Visible)
+                if (form.Text != ConfigurationManager.AppSettings["MonitorShellWindow"])
                     continue;
+                int open = (int)User32.RegisterWindowMessage("Open" + ConfigurationManager.AppSettings["ProductName"]);
                 form.BeginInvoke((MethodInvoker)delegate
                 {
-                    if (form.WindowState == FormWindowState.Minimized)
-                        form.WindowState = FormWindowState.Normal;
-                    form.Activate();
+                    typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { Message.Create(form.Handle, open, IntPtr.Zero, IntPtr.Zero) });
                 });
                 break;
             }
