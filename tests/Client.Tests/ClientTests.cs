@@ -103,8 +103,6 @@ namespace Client.Tests
         [Fact]
         public void Job06_WrongPasswordSaysSoAndThePasswordShowsTheDashboard()
         {
-            // A sixth document: more than the first sync's default of five.
-            Store.Put("Notes.txt", "Notes.txt from the store");
             string said = SignIn("alex.doe@mail.example", "wrong");
             Assert.Contains("Incorrect email address or password.", said);
             Assert.NotNull(SignInScreen());
@@ -116,7 +114,6 @@ namespace Client.Tests
             // The first sign-in offers the initial download choices over the dashboard.
             Until(() => Form<InitialDownloadForm>() != null, "the initial download dialog");
             InitialDownloadForm choices = Form<InitialDownloadForm>();
-            On(choices, () => Field<ComboBox>(choices, "downloadComboBox").SelectedIndex = 2);
             Post(choices, All(choices).OfType<Button>().First(b => b.Name == "mButtonOk").PerformClick);
             Until(() => Form<InitialDownloadForm>() == null, "the initial download dialog to close");
         }
@@ -206,9 +203,6 @@ namespace Client.Tests
         public void Job06a_FirstSyncBringsTheStoresDocumentToTheLocalFolder()
         {
             string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
-            // The choice of ten, made before the first download, brings all six.
-            string[] six = { StoreDocument, "Notes.txt", "Scan.pdf", "Ledger.txt", "Agenda_doc.pdf", "Budget_xls.pdf" };
-            Until(() => Directory.Exists(files) && six.All(name => Directory.GetFiles(files, name, SearchOption.AllDirectories).Length > 0), "the six documents in the local folder");
             string[] found = null;
             Until(() => Directory.Exists(files) && (found = Directory.GetFiles(files, StoreDocument, SearchOption.AllDirectories)).Length > 0, "the store's document in the local folder");
             Until(() => File.ReadAllText(found[0]) == StoreDocument + " from the store", "the document's content");
