@@ -87,10 +87,16 @@ namespace Client.Tests
         {
             Assert.NotNull(SignInScreen());
             Assert.True(TrayItem("showToolStripMenuItem").Parent.GetType() == typeof(ContextMenu));
+            Assert.False(Shell.Visible);
 
+            // Closed to the tray, the sign-in screen comes forward; the shell stays hidden.
+            MainFormEx main = Form<MainFormEx>();
+            On(main, main.Hide);
             RunToEnd("MiviTec.exe");
 
             Assert.True(File.Exists(RaiseSignal));
+            Until(() => main.Visible, "the sign-in screen to come forward");
+            Assert.False(Shell.Visible);
             Assert.False(mFixture.Ended(0));
         }
 
