@@ -574,14 +574,16 @@ namespace DrariFen.Client
 				DBG.INFO("Attach to sync controller");
 				AttachToSyncController();
 
-				DBG.INFO("Loading Jobs");
-				DoVerifySyncJobs();
-
-				// give the engine up to 2 seconds to start running
+				// give the engine up to 2 seconds to start running, and the proxy's poll, which hands
+				// the engine's plan to this window, the messages it waits on: the verify needs both
 				for (int retries = 20; AutoShareShell.Instance.Facade.GetEngineStatus() != EvriMex.StatusCode.Running && retries > 0; retries--)
 				{
 					Thread.Sleep(100);
+					Application.DoEvents();
 				}
+
+				DBG.INFO("Loading Jobs");
+				DoVerifySyncJobs();
 			}
 
 			InitStuff();
