@@ -12,7 +12,8 @@ namespace DrariFen.EvriMex
     /// means every fixed drive; a folder inside another one watched with its subfolders gets no
     /// watcher of its own). Events on blacklisted paths are dropped. The rest wait NotifyDelay
     /// milliseconds, so that a burst on one path (a file created and then written) goes out as one
-    /// change, in the order the paths were first seen.
+    /// change, in the order the paths were first seen; command files (.message) go out in the order
+    /// they were written.
     /// </summary>
     [CLSCompliant(false)]
     public class FSWatcherChangeManager : ChangeManager
@@ -300,6 +301,25 @@ namespace DrariFen.EvriMex
                 }
                 if (mPending.Count > 0)
                     mFlushTimer.Change(mNotifyDelay, Timeout.Infinite);
+            }
+
+            // Mono's FileSystemWatcher raises each event from a thread-pool task of its own, so
+            // command files written one after another (a folder, then its subfolder) can be heard
+            // in another order; the engine must handle them as they were written.
+            List<ChangeMessage> commands = ready.FindAll(delegate(ChangeMessage m) { return Path.GetExtension(m.Path) == ".message"; });
+            for (int i = 1; i < commands.Count; i++)
+            {
+                for (int j = i; j > 0 && File.GetLastWriteTimeUtc(commands[j - 1].Path) > File.GetLastWriteTimeUtc(commands[j].Path); j--)
+                {
+                    ChangeMessage later = commands[j - 1];
+                    commands[j - 1] = commands[j];
+                    commands[j] = later;
+                }
+            }
+            for (int i = 0, next = 0; i < ready.Count; i++)
+            {
+                if (Path.GetExtension(ready[i].Path) == ".message")
+                    ready[i] = commands[next++];
             }
 
             foreach (ChangeMessage m in ready)

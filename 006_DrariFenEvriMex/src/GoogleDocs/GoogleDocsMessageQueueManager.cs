@@ -71,6 +71,9 @@ namespace DrariFen.EvriMex.GoogleDocs
                 xmlMessage.WriteEndDocument();
 
                 xmlMessage.Close();
+                // A drop's folders are written within one tick of the file system's clock; the
+                // exact time keeps a folder ahead of its subfolders when the engine hears them.
+                File.SetLastWriteTimeUtc(tempName, DateTime.UtcNow);
 
                 if (File.Exists(tempName))
                     File.Move(tempName, submitName);
