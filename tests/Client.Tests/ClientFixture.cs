@@ -97,13 +97,13 @@ namespace Client.Tests
             return Process.Start(info);
         }
 
-        /// <summary>Waits until the condition holds (checked on the test thread); fails after 60 s.</summary>
-        public static void Until(Func<bool> condition, string what = "condition")
+        /// <summary>Waits until the condition holds (checked on the test thread); fails after the given seconds.</summary>
+        public static void Until(Func<bool> condition, string what = "condition", int seconds = 60)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition())
             {
-                if (watch.ElapsedMilliseconds > 60000)
+                if (watch.ElapsedMilliseconds > seconds * 1000)
                     throw new TimeoutException(what);
                 Thread.Sleep(200);
             }

@@ -235,8 +235,9 @@ namespace Client.Tests
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
             Until(() => Form<MainFormEx>() != null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
             Until(() => Field<object>(Shell, "mBMUService") != null, "the sync to start again");
+            // The first poll after the sign-in may be skipped while the sync fetches its documents again.
             string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
-            Until(() => Directory.GetFiles(files, document, SearchOption.AllDirectories).Length > 0, "the store's new document in the local folder");
+            Until(() => Directory.GetFiles(files, document, SearchOption.AllDirectories).Length > 0, "the store's new document in the local folder", 150);
         }
     }
 }

@@ -121,10 +121,12 @@ namespace Client.Tests
         [Fact]
         public void Last_Job06b_OAuthStepsFromTheSignInScreenShowTheDashboard()
         {
-            // The OAuth sign-in is chosen in the settings; log off returns to its screen.
+            // The OAuth sign-in is chosen in the settings; log off returns to its screen, where the
+            // sign-in knows no user yet, as at a first start.
             ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "OAuth");
             try
             {
+                DrariFen.EvriMex.GoogleDocs.GoogleDocsAuthManager.Instance.UserEmail = string.Empty;
                 SignInWithOAuth();
             }
             finally
@@ -133,6 +135,10 @@ namespace Client.Tests
             }
             Assert.Equal("alex.doe@mail.example", ConfigManager.Instance.PrimaryEmail);
             Assert.NotEmpty(ConfigManager.Instance.AccessToken);
+            // The account's metadata is read and kept for this user, as after a password sign-in.
+            string metadata = Field<string>(DrariFen.EvriMex.GoogleDocs.GoogleDocsMetadataManager.Instance, "MetaDataXMLPath");
+            Assert.Contains("alex.doe@mail.example", metadata);
+            Assert.True(File.Exists(metadata));
         }
 
         /// <summary>Logs off, then takes the OAuth screen's steps as the user does, the browser's part included.</summary>

@@ -322,7 +322,9 @@ namespace DrariFen.Client.UI.UserControls
                                             ConfigManager.Instance.AccessToken = accessToken;
                                             ConfigManager.Instance.AccessTokenSecret = accessTokenSecret;
                                             // Tokens and settings are stored before the host is
-                                            // told to continue.
+                                            // told to continue; the account's metadata is loaded
+                                            // for this user, as after a password sign-in.
+                                            GoogleDocsServiceManager.Instance.SetUserCredentials(txtEmailAddress.Text, string.Empty);
                                             GoogleDocsServiceManager.Instance.OAuth3LeggedLogin(string.Empty, string.Empty);
                                             SendSplashMessage("Log in Successful", 15, 100);
 
