@@ -1227,10 +1227,9 @@ namespace DrariFen.EvriMex
                 // the rules for the changed plan.
                 ProcessingRulesManager.Instance.LoadRules();
 
-                // The folder is built by plain concatenation, so InstanceDir must end with a path
-                // separator. For example, "C:\Inst\" gives "C:\Inst\<id>\<id>.xml".
-                string instancePath = ConfigManager.Instance.InstanceDir + providerInstanceId.ToString();
-                string instanceFile = Path.Combine(instancePath, providerInstanceId + ".xml");
+                // The plan's folder and file carry its id in upper case, as ConfigLogic makes them:
+                // a case-sensitive file system finds them under no other name.
+                string instanceFile = ConfigManager.Instance.PathToInstanceSettings(providerInstanceId.ToString());
 
                 if (mProviderInstances.ContainsKey(providerInstanceId))
                 {

@@ -17,8 +17,9 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 7 (first sync), 8 (dashboard), 10 (remote changes) and 12 (download or export),
-    /// on the store's folders and documents of several kinds seeded before the client starts.
+    /// PLAN.md jobs 7 (first sync), 8 (dashboard), 10 (remote changes), 12 (download or export), on the
+    /// store's folders and documents of several kinds seeded before the client starts, and 21 and 22
+    /// (a plan's rules and its verify, through the client's facade).
     /// </summary>
     public partial class ClientTests
     {
@@ -234,6 +235,58 @@ namespace Client.Tests
                 Assert.Equal("Convert Other to Google Docs", Field<ToolStripMenuItem>(dashboard, "mImportAsFileType").Text);
             });
         }
+
+        [Fact]
+        public void Job21_AFolderARuleExcludesStaysHereAndVerifyOfThePlanReportsItsProgress()
+        {
+            Guid plan = new Guid("A332B613-3180-4933-A36F-0572C0AD8D6B");
+            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
+            string excluded = Path.Combine(files, "Private");
+            Directory.CreateDirectory(excluded);
+            DrariFen.EvriMex.DataAccess.ProcessingRules rules = AutoShareShell.Instance.Facade.GetRulesForJob(plan);
+            var exclude = rules.ProcessingRule.AddProcessingRuleRow(Guid.NewGuid().ToString().ToUpper(), true, false, "User", "Private", "Exclude", plan.ToString().ToUpper(), null);
+            rules.Path.AddPathRow(true, excluded, true, true, true, true, exclude);
+            rules.Type.AddTypeRow(true, false, "*.*", rules.FileTypes.AddFileTypesRow(rules.Filters.AddFiltersRow(exclude)));
+            var hud = ((DrariFen.EvriMex.ProxyMessageSinkController)AutoShareShell.Instance.Facade.GetEngineController().GetMessageSinkControllerById(plan)).HUD;
+            ProgressListener listener = new ProgressListener();
+            Func<bool> done = () => listener.Seen.Cast<ProgressEventArgs>().Any(a => a.Message == "...done!" && a.Progress == 100);
+            hud.OnProgress += listener.Progress;
+            try
+            {
+                // The engine takes the new rules and verifies the plan against them; then the verify asked for.
+                AutoShareShell.Instance.Facade.SetRulesForJob(plan, rules);
+                Until(done, "the rule change's verify");
+                File.WriteAllText(Path.Combine(excluded, "salaries.txt"), "confidential");
+                File.WriteAllText(Path.Combine(files, "inventory.txt"), "12 chairs");
+                listener.Seen.Clear();
+                AutoShareShell.Instance.Facade.VerifyJob(plan, true);
+                Until(done, "the verify's result");
+            }
+            finally
+            {
+                hud.OnProgress -= listener.Progress;
+            }
+            var seen = listener.Seen.Cast<ProgressEventArgs>().ToArray();
+            Assert.Contains(seen, a => a.Type == (int)ProgressEventArgs.ProgressType.File && a.Message.EndsWith("/inventory.txt") && a.Progress > 0);
+            Assert.DoesNotContain(seen, a => a.Type == (int)ProgressEventArgs.ProgressType.File && a.Message.Contains("/Private/"));
+            Until(() => Store.Find("inventory.txt") != null, "inventory.txt in the store");
+            Assert.Null(Store.Find("salaries.txt"));
+        }
+
+        /// <summary>Takes the plan's progress events across the engine's IPC channel.</summary>
+        public class ProgressListener : MarshalByRefObject
+        {
+            public readonly System.Collections.ArrayList Seen = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList());
+
+            public void Progress(EventArgs args)
+            {
+                Seen.Add(args);
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+        }
     }
 }
-
