@@ -114,6 +114,9 @@ namespace Client.Tests
             // The first sign-in offers the initial download choices over the dashboard.
             Until(() => Form<InitialDownloadForm>() != null, "the initial download dialog");
             InitialDownloadForm choices = Form<InitialDownloadForm>();
+            // The first sync waits for the choice: nothing is downloaded while it is asked.
+            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), ConfigManager.Instance.PrimaryEmail);
+            Assert.Throws<TimeoutException>(() => Until(() => Directory.Exists(files) && Directory.GetFiles(files, "*", SearchOption.AllDirectories).Length > 0, "a download", 20));
             Post(choices, All(choices).OfType<Button>().First(b => b.Name == "mButtonOk").PerformClick);
             Until(() => Form<InitialDownloadForm>() == null, "the initial download dialog to close");
         }
