@@ -225,6 +225,7 @@ namespace Client.Tests
             Until(() => Store.Get(id).Starred, "the star in the store");
             On(dashboard, () => { SelectRow("Ops-Other.txt"); Click(dashboard, "mHideFile_Click"); });
             Until(() => Store.Get(id).Hidden, "hidden in the store");
+            Until(() => GridNames("<ItemNode>Hidden").Contains("Ops-Other.txt"), "the file among the hidden");
 
             // Delete keeps a copy in the local trash, named by the document.
             string trash = DataFolder("[DrariFen_DataTrash]");
