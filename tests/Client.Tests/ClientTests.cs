@@ -29,7 +29,7 @@ namespace Client.Tests
         public ClientTests(ClientFixture fixture)
         {
             mFixture = fixture;
-            Until(() => SignInScreen() != null || Form<MainFormEx>() != null, "the main window");
+            Until(() => fixture.Ended(0) || SignInScreen() != null || Form<MainFormEx>() != null, "the main window");
         }
 
         private static AccountRegistrationCtrl SignInScreen()
@@ -235,6 +235,47 @@ namespace Client.Tests
             QuitAppForm quit = Form<QuitAppForm>();
             Post(quit, All(quit).OfType<Button>().First(b => b.Text == "Yes").PerformClick);
             Assert.True(mFixture.Ended(60000), "the client did not end");
+
+            // Nothing of the client keeps the process busy after the quit (the sounds of its message boxes did).
+            TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
+            System.Threading.Thread.Sleep(3000);
+            Assert.True((System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalSeconds < 1.5, "the process stays busy after the quit");
+        }
+
+        [Fact]
+        public void Last_Job22_FilesAddedAndChangedWhileTheClientWasClosedReachTheStoreAtTheNextStart()
+        {
+            // The quit client's IPC channels stay open in this process until it ends; the next start opens them.
+            foreach (System.Runtime.Remoting.Channels.IChannel channel in System.Runtime.Remoting.Channels.ChannelServices.RegisteredChannels)
+                System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+            // The stored account is the last sign-in's, the OAuth one of Last_Job06b (its tokens).
+            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Preferences", "AuthType", "OAuth");
+            string files = string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFiles]"), "alex.doe@mail.example");
+            string id = Store.Find("Upload-Local.txt").Id;
+            File.WriteAllText(Path.Combine(files, id, "Upload-Local.txt"), "changed while closed");
+            File.WriteAllText(Path.Combine(files, "Job22 added while closed.txt"), "added while closed");
+            string log = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "temp", "logs", string.Format("MiviTec.exe.log-{0:yyyy}-{0:%M}-{0:%d}.log", DateTime.Today));
+            long logged = File.Exists(log) ? new FileInfo(log).Length : 0;
+
+            using (System.Diagnostics.Process client = Mono("MiviTec.exe"))
+            {
+                try
+                {
+                    Until(() => Store.Find("Job22 added while closed.txt") != null, "the added file in the store", 120);
+                    Until(() => Store.Content(id) == "changed while closed", "the change in the store", 120);
+                    using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                    using (StreamReader reader = new StreamReader(stream))
+                    {
+                        stream.Seek(logged, SeekOrigin.Begin);
+                        Assert.Contains("DoProviderVerify() - Starting verify", reader.ReadToEnd());
+                    }
+                }
+                finally
+                {
+                    client.Kill();
+                    client.WaitForExit(10000);
+                }
+            }
         }
     }
 }
