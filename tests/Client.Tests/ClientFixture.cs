@@ -51,7 +51,7 @@ namespace Client.Tests
             mStore = Mono("DocumentStore.exe", "DOCSTORE_PORT=" + port, "DOCSTORE_DATA=" + data);
             Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } });
             // The account's document in the store before the first sign-in (ClientTests.Job07).
-            Sync.Tests.StoreClient store = new Sync.Tests.StoreClient("http://127.0.0.1:" + port + "/", "alex.doe@mail.example", "secret");
+            StoreClient store = new StoreClient("http://127.0.0.1:" + port + "/", "alex.doe@mail.example", "secret");
             store.Put(StoreDocument, StoreDocument + " from the store");
             ClientTests.SeedFilesJobs(store);
 

@@ -10,7 +10,6 @@ using DrariFen.Client;
 using DrariFen.Client.UI.Classes;
 using DrariFen.Client.UI.UserControls;
 using DrariFen.Utility;
-using Sync.Tests;
 using Xunit;
 using static Client.Tests.ClientFixture;
 

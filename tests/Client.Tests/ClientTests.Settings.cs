@@ -231,7 +231,7 @@ namespace Client.Tests
             Until(() => SignInScreen() != null, "the sign-in screen");
             Assert.Null(Field<object>(Shell, "mBMUService"));
 
-            new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret").Put(document, "while logged off");
+            new StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret").Put(document, "while logged off");
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
             Until(() => Form<MainFormEx>() != null && All(Form<MainFormEx>()).OfType<DashBoardCtrl>().Any(c => c.Visible), "the dashboard");
             Until(() => Field<object>(Shell, "mBMUService") != null, "the sync to start again");

@@ -146,7 +146,7 @@ namespace Client.Tests
             TreeView tree = (TreeView)Field(dashboard, "mFolderView");
             On(dashboard, () => Click(dashboard, "SelectTreeNode", tree.Nodes.Find("<RootNode>MyFolders", true)[0]));
             On(dashboard, () => Click(dashboard, "newFolderToolStripMenuItem_Click"));
-            Sync.Tests.StoreClient.Item folder = null;
+            StoreClient.Item folder = null;
             Until(() => (folder = Store.List().FirstOrDefault(i => i.Kind == "folder" && !before.Contains(i.Id))) != null, "the new folder in the store");
             Assert.StartsWith("New Folder", folder.Title);
             Until(() => Directory.Exists(Path.Combine(DataFolder("[DrariFen_DataFolders]"), folder.Id)), "the new folder on disk");
@@ -237,7 +237,7 @@ namespace Client.Tests
 
             // Restore sends the trashed copy again.
             On(dashboard, () => { SelectRow("Ops-Other.txt", "<ItemNode>Trash"); Click(dashboard, "mRestoreFile_Click"); });
-            Sync.Tests.StoreClient.Item restored = null;
+            StoreClient.Item restored = null;
             Until(() => (restored = Store.List().FirstOrDefault(i => i.Title == "Ops-Other.txt")) != null, "the restored file in the store");
             Until(() => GridNames().Contains("Ops-Other.txt"), "the restored file in the grid");
 

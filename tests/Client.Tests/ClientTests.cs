@@ -43,9 +43,9 @@ namespace Client.Tests
             get { return Application.OpenForms.OfType<AutoSyncMonitorShell>().First(); }
         }
 
-        private static Sync.Tests.StoreClient Store
+        private static StoreClient Store
         {
-            get { return new Sync.Tests.StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
+            get { return new StoreClient(Environment.GetEnvironmentVariable("DOCSTORE_URL"), "alex.doe@mail.example", "secret"); }
         }
 
         private static DashBoardCtrl Dashboard()

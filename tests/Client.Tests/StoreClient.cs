@@ -6,7 +6,7 @@ using System.Net;
 using System.Text;
 using System.Xml.Linq;
 
-namespace Sync.Tests
+namespace Client.Tests
 {
     /// <summary>
     /// Another client of the document store: signs in and puts or looks up documents over the
