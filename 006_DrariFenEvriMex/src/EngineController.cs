@@ -2579,6 +2579,28 @@ namespace DrariFen.EvriMex
         }
 
         /// <summary>
+        /// A file whose changes are never queued: the engine's own records and what lies in the
+        /// uploads, trash and revision folders. The verify leaves out the same files.
+        /// </summary>
+        public static bool IsNeverQueued(string filePath)
+        {
+            FileInfo info = new FileInfo(filePath);
+            if (info.Extension != null)
+            {
+                // Change events for files with these extensions are never queued.
+                if (info.Extension.ToLower() == ".gartelix" ||
+                    info.Extension.ToLower() == ".memeoacl" || 
+                    info.Extension.ToLower() == ".deleted")
+                {
+                    return true;
+                }
+            }
+
+            // skip changes in uploads, trash and revision folders
+            return info.Directory.Name == "uploads" || info.Directory.Name == "trash" || info.Directory.Name == "revision";
+        }
+
+        /// <summary>
         /// Handler for ChangeManager notifications. Created .message files are parsed and then
         /// either run at once or queued. Other created files (the change manager reports a new
         /// file written to as created), changed and renamed files are queued. Deletions are not
@@ -2675,20 +2697,7 @@ namespace DrariFen.EvriMex
                 {
                     Message msg = new Message(e);
 
-                    FileInfo info = new FileInfo(filePath);
-                    if (info.Extension != null)
-                    {
-                        // Change events for files with these extensions are never queued.
-                        if (info.Extension.ToLower() == ".gartelix" ||
-                            info.Extension.ToLower() == ".memeoacl" || 
-                            info.Extension.ToLower() == ".deleted")
-                        {
-                            return;
-                        }
-                    }
-
-                    // skip changes in uploads, trash and revision folders
-                    if (info.Directory.Name == "uploads" || info.Directory.Name == "trash" || info.Directory.Name == "revision")
+                    if (IsNeverQueued(filePath))
                     {
                         return;
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using DrariFen.EvriMex.Utility;
 using DrariFen.Utility;
@@ -306,16 +307,8 @@ namespace DrariFen.EvriMex
             // Mono's FileSystemWatcher raises each event from a thread-pool task of its own, so
             // command files written one after another (a folder, then its subfolder) can be heard
             // in another order; the engine must handle them as they were written.
-            List<ChangeMessage> commands = ready.FindAll(delegate(ChangeMessage m) { return Path.GetExtension(m.Path) == ".message"; });
-            for (int i = 1; i < commands.Count; i++)
-            {
-                for (int j = i; j > 0 && File.GetLastWriteTimeUtc(commands[j - 1].Path) > File.GetLastWriteTimeUtc(commands[j].Path); j--)
-                {
-                    ChangeMessage later = commands[j - 1];
-                    commands[j - 1] = commands[j];
-                    commands[j] = later;
-                }
-            }
+            List<ChangeMessage> commands = ready.FindAll(delegate(ChangeMessage m) { return Path.GetExtension(m.Path) == ".message"; })
+                .OrderBy(m => File.GetLastWriteTimeUtc(m.Path)).ToList();
             for (int i = 0, next = 0; i < ready.Count; i++)
             {
                 if (Path.GetExtension(ready[i].Path) == ".message")

@@ -40,14 +40,7 @@ namespace DrariFen.BMU.BusinessLogic
                         cmd.ReportProgress(folder, 0, (int)ProgressEventArgs.ProgressType.RulePathRestored);
                         foreach (string file in Directory.GetFiles(folder, "*", spec.SubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly))
                         {
-                            // What the engine's watcher never queues: the uploads, trash and
-                            // revision folders and its own record files.
-                            string directory = Path.GetFileName(Path.GetDirectoryName(file));
-                            string extension = Path.GetExtension(file).ToLower();
-                            if (directory == "uploads" || directory == "trash" || directory == "revision" ||
-                                extension == ".gartelix" || extension == ".memeoacl" || extension == ".deleted")
-                                continue;
-                            if (!files.Contains(file))
+                            if (!EngineController.IsNeverQueued(file) && !files.Contains(file))
                                 files.Add(file);
                         }
                     }

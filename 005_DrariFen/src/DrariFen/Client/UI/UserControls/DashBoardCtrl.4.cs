@@ -158,6 +158,24 @@ namespace DrariFen.Client.UI.UserControls {
         }
 
         /// <summary>
+        /// Shows the drop zone, or collapses it under its splitter.
+        /// </summary>
+        private void ApplyDragAndDropZone(bool showDragAndDrop) {
+            //Setting in the UI
+            splitter4.MinSize = showDragAndDrop ? 50 : 25;
+            if (showDragAndDrop) {
+                splitter4.SplitPosition = splitter4PreviousPosition;
+            } else {
+                // The current split position is saved before collapsing, so turning the
+                // zone back on restores the height the user had.
+                splitter4PreviousPosition = splitter4.SplitPosition;
+                splitter4.SplitPosition = 0;
+            }
+            this.mDragAndDropPanel.Visible = showDragAndDrop;
+            this.splitter4.Enabled = showDragAndDrop;
+        }
+
+        /// <summary>
         /// Open the preferences dialogbox to let user change the settings
         /// </summary>
         private void preferencesToolStripMenuItem_Click(object sender, EventArgs e) {
@@ -177,18 +195,7 @@ namespace DrariFen.Client.UI.UserControls {
                 if (mPreferenceForm.ShowDragAndDropZone != showDragAndDrop) {
                     //Setting in the UI
                     showDragAndDrop = mPreferenceForm.ShowDragAndDropZone;
-                    //Setting in the UI
-                    splitter4.MinSize = showDragAndDrop ? 50 : 25;
-                    if (showDragAndDrop) {
-                        splitter4.SplitPosition = splitter4PreviousPosition;
-                    } else {
-                        // The current split position is saved before collapsing, so turning the
-                        // zone back on restores the height the user had.
-                        splitter4PreviousPosition = splitter4.SplitPosition;
-                        splitter4.SplitPosition = 0;
-                    }
-                    this.mDragAndDropPanel.Visible = showDragAndDrop;
-                    this.splitter4.Enabled = showDragAndDrop;
+                    ApplyDragAndDropZone(showDragAndDrop);
                     //Commit the setting to the disk
                     ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.USER_CONFIG, "Setting", "ShowDragAndDropZone", showDragAndDrop.ToString());
                 }

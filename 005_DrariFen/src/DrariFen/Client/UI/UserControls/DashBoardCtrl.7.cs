@@ -105,13 +105,7 @@ namespace DrariFen.Client.UI.UserControls
 
             // The drop zone as Preferences saved it.
             if (ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.USER_CONFIG, "Setting", "ShowDragAndDropZone", bool.TrueString) != bool.TrueString)
-            {
-                splitter4PreviousPosition = splitter4.SplitPosition;
-                splitter4.MinSize = 25;
-                splitter4.SplitPosition = 0;
-                mDragAndDropPanel.Visible = false;
-                splitter4.Enabled = false;
-            }
+                ApplyDragAndDropZone(false);
         }
 
         /// <summary>
