@@ -115,7 +115,7 @@ namespace DrariFen.Shared
 
         public void UnregisterObject(ObjRef objRef)
         {
-            RemotingServices.Unmarshal(objRef);
+            RemotingServices.Disconnect((MarshalByRefObject)RemotingServices.Unmarshal(objRef));
         }
 
         ~PipeChannelRemotingRegistrar()

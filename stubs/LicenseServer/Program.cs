@@ -3,7 +3,9 @@
 // with <LicenseInformation> (User, StatusCode, IsBeta, BuyNowURL, Message, MessageToolTip,
 // MessageDialog, LicenseExp). It grants no licence: a user is on trial for 30 days from the first check
 // this server saw, expired after that, key or not; during the trial a product key is refused (InvalidKey).
-// Each user's first check is kept in <data folder>/FirstChecks.txt, a line `e-mail;yyyy-MM-ddTHH:mm:ss`.
+// The user is the first User value (the client puts the key into the URL as typed, so a key may carry
+// another). Each user's first check is kept in <data folder>/FirstChecks.txt, a line
+// `<e-mail, URI-escaped>;yyyy-MM-ddTHH:mm:ss`.
 // Settings (environment values): LICENSESERVER_PORT (default 8091), LICENSESERVER_DATA (default
 // LicenseServerData).
 using System;
@@ -39,7 +41,8 @@ namespace LicenseServer
                 Console.WriteLine("{0} {1}", request.HttpMethod, request.RawUrl);
                 using (HttpListenerResponse response = context.Response)
                 {
-                    string user = request.QueryString["User"] ?? string.Empty;
+                    string[] users = request.QueryString.GetValues("User");
+                    string user = users != null ? users[0] : string.Empty;
                     DateTime trialEnd = FirstCheck(firstChecks, user).AddDays(TrialDays);
                     int status;
                     string message;
@@ -69,6 +72,7 @@ namespace LicenseServer
         /// <summary>The user's first check from the file, read at each request; a new user's is now, added to it.</summary>
         static DateTime FirstCheck(string file, string user)
         {
+            user = Uri.EscapeDataString(user);
             if (File.Exists(file))
                 foreach (string line in File.ReadAllLines(file))
                 {

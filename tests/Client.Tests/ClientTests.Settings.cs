@@ -105,6 +105,11 @@ namespace Client.Tests
         {
             TopNavigationCtrl top = Field<TopNavigationCtrl>(Dashboard(), "topNavigationCtrl1");
             Assert.Equal(TopNavigationCtrl.StatusImage.BootedTrial, top.Status);
+            // The trial message stands clear of the search box and its buttons, which lie over the top bar.
+            System.Drawing.Rectangle message = Field<LinkLabel>(top, "mStatusLink").Bounds;
+            message.Offset(top.Location);
+            foreach (string name in new[] { "txtSearch", "btnSearchMenu", "btnSearchBusy" })
+                Assert.False(message.IntersectsWith(Field<Control>(Dashboard(), name).Bounds), name);
 
             ClickMenu("registrationToolStripMenuItem_Click");
             RegistrationForm registration = Opened<RegistrationForm>();
@@ -127,7 +132,7 @@ namespace Client.Tests
         public void Job18b_AfterTheTrialSignInSaysItIsOverAndAMadeUpCodeLeavesTheUserExpired()
         {
             string firstChecks = Path.Combine(LicenseData, "FirstChecks.txt");
-            File.WriteAllText(firstChecks, "alex.doe@mail.example;" + DateTime.Now.AddDays(-31).ToString("s") + "\n");
+            File.WriteAllText(firstChecks, Uri.EscapeDataString("alex.doe@mail.example") + ";" + DateTime.Now.AddDays(-31).ToString("s") + "\n");
             ClickMenu("logoutToolStripMenuItem_Click");
             Until(() => SignInScreen() != null, "the sign-in screen");
             Assert.Null(SignIn("alex.doe@mail.example", "secret"));
@@ -136,15 +141,15 @@ namespace Client.Tests
 
             Post(trial, All(trial).OfType<Button>().First(b => b.Text == "Enter Code").PerformClick);
             RegistrationForm registration = Opened<RegistrationForm>();
-            On(registration, () => Field<TextBox>(registration, "LicenseKeyTextBox").Text = "MADE-UP0-CODE-0000");
+            On(registration, () => Field<TextBox>(registration, "LicenseKeyTextBox").Text = "MADE-UP0-CODE-0000&User=y");
             Post(registration, Field<Button>(registration, "btnShare").PerformClick);
             MessageBoxEx box = Opened<MessageBoxEx>();
             Post(box, box.Close);
             Until(() => Form<MessageBoxEx>() == null, "the refusal to close");
-            // The window button keeps the refused code; the next check sends it and the answer stays Expired.
+            // The window button keeps the refused code; the next check sends it, with the second User it carries, and the answer stays Expired.
             Post(registration, registration.Close);
             Until(() => !registration.Visible, "the registration form to close");
-            Assert.Equal("MADE-UP0-CODE-0000", ConfigManager.Instance.ProductKey);
+            Assert.Equal("MADE-UP0-CODE-0000&User=y", ConfigManager.Instance.ProductKey);
             ConnectLicenseManager.Instance.CheckLicense(ConfigManager.Instance.PrimaryEmail);
             Assert.Equal(ConnectLicenseManager.Status.EXPIRED, ConnectLicenseManager.Instance.StatusCode);
             Assert.True(trial.Visible);

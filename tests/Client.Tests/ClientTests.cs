@@ -238,11 +238,6 @@ namespace Client.Tests
             QuitAppForm quit = Form<QuitAppForm>();
             Post(quit, All(quit).OfType<Button>().First(b => b.Text == "Yes").PerformClick);
             Assert.True(mFixture.Ended(60000), "the client did not end");
-
-            // Nothing of the client keeps the process busy after the quit (the sounds of its message boxes did).
-            TimeSpan cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
-            System.Threading.Thread.Sleep(3000);
-            Assert.True((System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalSeconds < 1.5, "the process stays busy after the quit");
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Remoting;
 using DrariFen.Shared;
 using Xunit;
 
@@ -21,10 +22,13 @@ namespace Utility.Tests
             PipeChannelRemotingRegistrar.Instance.RegisterChannel("Tests");
             try
             {
-                PipeChannelRemotingRegistrar.Instance.RegisterObject(new Greeter(), "Greeter");
+                ObjRef objRef = PipeChannelRemotingRegistrar.Instance.RegisterObject(new Greeter(), "Greeter");
 
                 Greeter remote = (Greeter)Activator.GetObject(typeof(Greeter), "ipc://Gartelix_Service/Greeter");
                 Assert.Equal("Hello, world", remote.Hello("world"));
+
+                PipeChannelRemotingRegistrar.Instance.UnregisterObject(objRef);
+                Assert.Throws<RemotingException>(() => remote.Hello("world"));
             }
             finally
             {

@@ -10,8 +10,10 @@ namespace DrariFen.BMU.BusinessLogic
     /// <summary>
     /// Checks a plan's folders against its rules: each folder an enabled Include rule names is
     /// reported present (RulePathRestored) or missing (RulePathMissing), then every file in them
-    /// that the plan's rules take (Exclude rules, filters and the blacklist as MatchRules decides)
-    /// is reported as a File event carrying its RuleMatch[] and the progress so far.
+    /// that the engine ever queues (not what EngineController.IsNeverQueued leaves out: uploads,
+    /// trash, revision folders and the engine's own records) and that the plan's rules take (Exclude
+    /// rules, filters and the blacklist as MatchRules decides) is reported as a File event carrying
+    /// its RuleMatch[] and the progress so far.
     /// </summary>
     public sealed class VerifyLogic
     {

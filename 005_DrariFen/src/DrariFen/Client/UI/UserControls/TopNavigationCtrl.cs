@@ -7,7 +7,8 @@ namespace DrariFen.Client.UI.UserControls
 {
     /// <summary>
     /// The band at the top of the dashboard: the product logo at the left and, at the right, the
-    /// licence state (a trial or an expiring licence shows its message as a link to its page).
+    /// licence state (a trial or an expiring licence shows its message as a link to its page), left
+    /// of the dashboard's search box and its buttons, which lie over the band's last 260 pixels.
     /// </summary>
     public class TopNavigationCtrl : UserControl
     {
@@ -33,10 +34,11 @@ namespace DrariFen.Client.UI.UserControls
             mLogo.BackColor = Color.Transparent;
             mLogo.Location = new Point(10, 6);
 
+            Size = new Size(1000, 52);
             mStatusLink = new LinkLabel();
             mStatusLink.AutoSize = false;
-            mStatusLink.Dock = DockStyle.Right;
-            mStatusLink.Width = 320;
+            mStatusLink.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            mStatusLink.Bounds = new Rectangle(Width - 268 - 320, 0, 320, Height);
             mStatusLink.TextAlign = ContentAlignment.MiddleRight;
             mStatusLink.BackColor = Color.Transparent;
             mStatusLink.LinkColor = Color.SteelBlue;
@@ -47,7 +49,6 @@ namespace DrariFen.Client.UI.UserControls
             Controls.Add(mStatusLink);
             Controls.Add(mLogo);
             Name = "TopNavigationCtrl";
-            Size = new Size(1000, 52);
         }
 
         public StatusImage Status
