@@ -106,10 +106,26 @@ namespace Client.Tests
             TopNavigationCtrl top = Field<TopNavigationCtrl>(Dashboard(), "topNavigationCtrl1");
             Assert.Equal(TopNavigationCtrl.StatusImage.BootedTrial, top.Status);
             // The trial message stands clear of the search box and its buttons, which lie over the top bar.
-            System.Drawing.Rectangle message = Field<LinkLabel>(top, "mStatusLink").Bounds;
+            LinkLabel link = Field<LinkLabel>(top, "mStatusLink");
+            System.Drawing.Rectangle message = link.Bounds;
             message.Offset(top.Location);
             foreach (string name in new[] { "txtSearch", "btnSearchMenu", "btnSearchBusy" })
                 Assert.False(message.IntersectsWith(Field<Control>(Dashboard(), name).Bounds), name);
+            // ... and is drawn: pixels of the link's colour, or of its text colour where no page is given.
+            int painted = 0;
+            On(link, () =>
+            {
+                int colour = (link.LinkArea.Length > 0 ? link.LinkColor : link.ForeColor).ToArgb();
+                using (var image = new System.Drawing.Bitmap(link.Width, link.Height))
+                {
+                    link.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, link.Width, link.Height));
+                    for (int x = 0; x < image.Width; x++)
+                        for (int y = 0; y < image.Height; y++)
+                            if (image.GetPixel(x, y).ToArgb() == colour)
+                                painted++;
+                }
+            });
+            Assert.True(painted > 0, "no pixel of the trial message is drawn");
 
             ClickMenu("registrationToolStripMenuItem_Click");
             RegistrationForm registration = Opened<RegistrationForm>();

@@ -38,11 +38,10 @@ namespace DrariFen.Client.UI.UserControls
             mStatusLink = new LinkLabel();
             mStatusLink.AutoSize = false;
             mStatusLink.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            mStatusLink.Bounds = new Rectangle(Width - 268 - 320, 0, 320, Height);
-            mStatusLink.TextAlign = ContentAlignment.MiddleRight;
             mStatusLink.BackColor = Color.Transparent;
             mStatusLink.LinkColor = Color.SteelBlue;
             mStatusLink.Font = new Font("Arial", 12F, FontStyle.Regular, GraphicsUnit.Pixel);
+            mStatusLink.Bounds = new Rectangle(Width - 268 - 320, (Height - mStatusLink.PreferredHeight) / 2, 320, mStatusLink.PreferredHeight);
             mStatusLink.LinkClicked += new LinkLabelLinkClickedEventHandler(mStatusLink_LinkClicked);
 
             mToolTip = new ToolTip();
