@@ -41,14 +41,10 @@ namespace DrariFen.BMU
 
             chanProps["name"] = sRemotingChannel;
             chanProps["portName"] = sRemotingChannel;
-            /* M49516
-             * Run the BMU Service account with Users account with Write permission. changed WorldSid from BuiltIn to WellKnownSidType.
-             * BuiltinUsersSid did not work if BMU Windows Service will run with Users account. 
-             * Issue: The RPC server is unavailable untill BMU windows service is restarted.
-             */
-            SecurityIdentifier worldSid = new SecurityIdentifier(
-                WellKnownSidType.WorldSid, null);
-            string objUserName = worldSid.Translate(typeof(NTAccount)).ToString();
+            // The client subscribes to the controller's events, so the channel takes delegates
+            // (Full). Only the user the channel is named for may connect: the engine runs in
+            // that user's client.
+            string objUserName = WindowsIdentity.GetCurrent().Name;
 
             chanProps["authorizedGroup"] = objUserName;
             chanProps["exclusiveAddressUse"] = false;
