@@ -246,9 +246,7 @@ namespace DrariFen.Client.Facade
 			}
             props["pipe"] = strPipeName;
 
-            SecurityIdentifier si = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-
-            string account = si.Translate(typeof(NTAccount)).ToString();
+            string account = WindowsIdentity.GetCurrent().Name;
             props["authorizedGroup"] = account;
 
             props["exclusiveAddressUse"] = false;
