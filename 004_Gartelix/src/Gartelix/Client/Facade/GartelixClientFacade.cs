@@ -440,6 +440,9 @@ namespace Gartelix.Client.Facade {
             }
             IEngineController tmpEngineController = this.EngineController;
             IMessageSinkController controller = tmpEngineController.GetMessageSinkControllerById(jobId);
+            if (controller == null) {
+                throw new ArgumentException("Invalid job id: " + jobId.ToString());
+            }
             JobInfo job = new JobInfo(jobId, controller.GetName());
             job.Controller = controller;
             return job;
