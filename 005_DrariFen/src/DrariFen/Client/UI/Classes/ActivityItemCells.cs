@@ -240,6 +240,22 @@ namespace DrariFen.Client.UI.Classes
     /// </summary>
     internal class ActivityItemFileTypeCell : SourceGrid.Cells.Views.Cell
     {
+        private static readonly Dictionary<string, System.Drawing.Image> iconCache = new Dictionary<string, System.Drawing.Image>();
+
+        private static System.Drawing.Image LoadIcon(string iconPath)
+        {
+            System.Drawing.Image icon;
+            if (!iconCache.TryGetValue(iconPath, out icon))
+            {
+                using (System.Drawing.Image fileImage = System.Drawing.Image.FromFile(iconPath))
+                {
+                    icon = new System.Drawing.Bitmap(fileImage);
+                }
+                iconCache[iconPath] = icon;
+            }
+            return icon;
+        }
+
         public ActivityItemFileTypeCell()
         {
             Border = RectangleBorder.NoBorder;
@@ -281,7 +297,7 @@ namespace DrariFen.Client.UI.Classes
 
                 if (File.Exists(iconPath))
                 {
-                    image = new SourceGrid.Cells.Models.Image(System.Drawing.Image.FromFile(iconPath));
+                    image = new SourceGrid.Cells.Models.Image(LoadIcon(iconPath));
                 }
                 else
                 {
@@ -324,7 +340,7 @@ namespace DrariFen.Client.UI.Classes
                     // The cache is re-checked because the save above may have failed.
                     if (File.Exists(iconPath))
                     {
-                        image = new SourceGrid.Cells.Models.Image(System.Drawing.Image.FromFile(iconPath));
+                        image = new SourceGrid.Cells.Models.Image(LoadIcon(iconPath));
                     }
                 }
 
