@@ -42,7 +42,7 @@ namespace DrariFen.Client.UI.Classes
                                    
             // The 1st time a mouse starts to move the dragOriginBox will be empty            
             // See OnMouseDown for creation of the dragOriginBox
-            if (dragOriginBox != Rectangle.Empty)
+            if (dragOriginBox != Rectangle.Empty && e.Button != MouseButtons.None)
             {
                 // if the drag is outside the dragOriginBox and data is selected
                 if (((!dragOriginBox.Contains(e.X, e.Y)) && ((SourceGrid.DataGrid)sender.Grid).SelectedDataRows.Length > 0))
