@@ -12,9 +12,13 @@ namespace DrariFen.Client.UI.CustomForms
         // Storage usage text template as set up in the designer
         private string storageUsageFormat;
 
+        // Context of the thread that created the form, used to update controls from the worker
+        private SynchronizationContext uiContext;
+
         public AccountDetailsForm(bool isConnected)
         {
             InitializeComponent();
+            uiContext = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
             // Cached values are shown at once, before any network request, so the dialog never
             // opens empty.
             PopulateMetaData();
@@ -58,16 +62,32 @@ namespace DrariFen.Client.UI.CustomForms
 
             if (result == true)
             {
-                if (InvokeRequired)
+                try
                 {
-                    // Controls may only be updated from the thread that created them. Invoke
-                    // blocks this worker until the UI thread has repopulated the form.
-                    MethodInvoker m = () => PopulateMetaData();
-                    Invoke(m);
+                    if (InvokeRequired)
+                    {
+                        // Controls may only be updated from the thread that created them. Invoke
+                        // blocks this worker until the UI thread has repopulated the form.
+                        MethodInvoker m = () => PopulateMetaData();
+                        Invoke(m);
+                    }
+                    else
+                    {
+                        // No window handle (not created yet or already destroyed), so the update is
+                        // posted to the creating thread and skipped if the form has been closed.
+                        uiContext.Post(state =>
+                        {
+                            if (!IsDisposed)
+                            {
+                                PopulateMetaData();
+                            }
+                        }, null);
+                    }
                 }
-                else
+                catch (InvalidOperationException ex)
                 {
-                    PopulateMetaData();
+                    // The form was closed while the request ran.
+                    DBG.ERROR(ex.Message);
                 }
             }
         }
