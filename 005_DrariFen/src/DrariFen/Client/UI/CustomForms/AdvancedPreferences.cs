@@ -83,8 +83,7 @@ namespace DrariFen.Client.UI.CustomForms
                         this.Close();
                         break;
                     case Keys.Return:
-                        this.DialogResult = DialogResult.OK;
-                        this.Close();
+                        this.mButtonOk_Click(this, EventArgs.Empty);
                         break;
                 }
             }
