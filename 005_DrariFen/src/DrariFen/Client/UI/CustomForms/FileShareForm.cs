@@ -673,8 +673,11 @@ namespace DrariFen.Client.UI.CustomForms
             catch (Exception ex)
             {
                 DBG.ERROR(ex.ToString());
+                MessageBox.Show(this, "Access could not be removed. Please try again.", Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
-            // The dialog closes with Cancel even when removal threw; the failure is only logged.
+            // The dialog closes with Cancel once removal has been requested; a failed request
+            // is reported and keeps the dialog open.
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -718,10 +721,13 @@ namespace DrariFen.Client.UI.CustomForms
                 catch (Exception ex)
                 {
                     DBG.ERROR(ex.ToString());
+                    MessageBox.Show(this, "The file could not be shared. Please try again.", Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
             }
 
-            // Closes with OK whether or not anything was sent or the request failed.
+            // Closes with OK whether or not anything was sent; a failed request is reported and
+            // keeps the dialog open.
             DialogResult = DialogResult.OK;
             Close();
         }
@@ -737,6 +743,8 @@ namespace DrariFen.Client.UI.CustomForms
             try
             {
                 string fileAccessEntryText = txtContacts.Text.Trim();
+                txtContacts.ForeColor = System.Drawing.Color.Black;
+                NoErrors = true;
                 if (!string.IsNullOrEmpty(fileAccessEntryText))
                 {
                     var emailList = new List<string>(fileAccessEntryText.Split(new char[] { ',' }));
