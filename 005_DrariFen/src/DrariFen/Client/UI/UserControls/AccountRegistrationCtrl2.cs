@@ -142,8 +142,8 @@ namespace DrariFen.Client.UI.UserControls
 
         private bool IsValidEmail(string email)
         {
-            string emailRegex = @"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?";
-            return Regex.IsMatch(email, emailRegex);
+            string emailRegex = @"\A[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\z";
+            return Regex.IsMatch(email, emailRegex, RegexOptions.IgnoreCase);
         }
 
         private void txtEmailAddress_KeyUp(object sender, KeyEventArgs e)
