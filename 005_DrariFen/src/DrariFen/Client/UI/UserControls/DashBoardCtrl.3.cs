@@ -130,9 +130,8 @@ namespace DrariFen.Client.UI.UserControls
                 }
             }
 
-            // This compares against the control's Top, which is in parent coordinates, while p is
-            // in client coordinates.
-            if (p.Y < this.mFolderView.Top + this.mFolderView.Indent / 2){ 
+            // The top edge zone is half an indent high, measured in client coordinates like p.
+            if (p.Y < this.mFolderView.Indent / 2){ 
                 if(ts.TotalMilliseconds > 300) { // Scroll up after the user hovers for 300 milliseconds
                     mDragOverTicks = -1L;
                     SendMessage(this.mFolderView.Handle, 0x115, 0, 0);
@@ -295,6 +294,8 @@ namespace DrariFen.Client.UI.UserControls
                     }
                 }
 
+                parentNode = targetNode ?? parentNode;
+
                 // Shared folders with the read-only image key refuse every kind of drop. The image
                 // key is the only marker of this that is checked here.
                 if (parentNode.ImageKey == FOLDER_SHARED_IMGKEY_RD)
@@ -312,11 +313,13 @@ namespace DrariFen.Client.UI.UserControls
                 {
                     TreeNodeEx sourceNode = e.Data.GetData("MiviTec.TreeNodeEx") as TreeNodeEx;
 
-                    // Dropping a folder onto its current parent does nothing. This returns without
-                    // DragLeave, so the selection and the AfterSelect flag are not restored on
-                    // this path.
+                    // Dropping a folder onto its current parent does nothing beyond restoring the
+                    // selection and the AfterSelect flag.
                     if (sourceNode.ParentFolderID == parentNode.Name)
+                    {
+                        this.mFolderView_DragLeave(sender, e);
                         return;
+                    }
 
                     // Move a folder
                     if (sourceNode.Name != parentNode.Name)
