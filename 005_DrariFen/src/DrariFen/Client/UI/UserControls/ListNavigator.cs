@@ -245,12 +245,14 @@ namespace DrariFen.Client.UI.UserControls
                 totalItems = value;
                 // totalItems is assigned first so that IsAtLastPage and IsPageFull see the new
                 // count. With 10 per page, top item 21 and a new total of 25, page 3 is the last
-                // page and is not full, so the bottom index becomes 25. Only the label and
-                // StatusChanged follow here; the buttons are not refreshed and PageChanged is not
-                // raised.
+                // page and is not full, so the bottom index becomes 25. The label, StatusChanged
+                // and the buttons follow here; PageChanged is not raised.
                 if (IsAtLastPage && !IsPageFull(CurrentPage))  //Last page is not full
                     pageBottomItemIndex = totalItems;
+                else if (pageTopItemIndex != 0 && IsPageFull(CurrentPage))
+                    pageBottomItemIndex = pageTopItemIndex + itemsPerPage - 1;
                 FixUpStats();
+                FixUpNavButtons();
 
             }
         }
