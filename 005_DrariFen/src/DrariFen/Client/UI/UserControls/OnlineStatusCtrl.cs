@@ -54,7 +54,10 @@ namespace DrariFen.Client.UI.UserControls
                 default:
                     break;
             }
-            this.Refresh();
+            if (this.InvokeRequired)
+                this.BeginInvoke(new MethodInvoker(this.Refresh));
+            else
+                this.Refresh();
         }
 
         private void SetOfflineStatus()
