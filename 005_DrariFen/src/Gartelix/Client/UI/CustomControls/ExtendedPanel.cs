@@ -748,6 +748,8 @@ namespace Gartelix.Client.UI.CustomControls
                         // these handlers. A parent whose Items is null is added without them.
                         if (ctrlToAdd.Items != null)
                         {
+                            ctrlToAdd.Items.ItemAdded -= new EventHandler<ItemOperationEventArgs>(ItemAdded);
+                            ctrlToAdd.Items.ItemRemoved -= new EventHandler<ItemOperationEventArgs>(ItemRemoved);
                             ctrlToAdd.Items.ItemAdded += new EventHandler<ItemOperationEventArgs>(ItemAdded);
                             ctrlToAdd.Items.ItemRemoved += new EventHandler<ItemOperationEventArgs>(ItemRemoved);
                         }
@@ -914,6 +916,7 @@ namespace Gartelix.Client.UI.CustomControls
                 {
                     IParentUserControl parent = uc as IParentUserControl;
                     beforeHoverColor = uc.BackColor;
+                    hoveredControl = uc;
                     if (parent != null)
                     {
                         uc.BackColor = parentItemHoverColor;
@@ -939,6 +942,10 @@ namespace Gartelix.Client.UI.CustomControls
         /// The background an item had before hover painting. A single value is shared by all items.
         /// </summary>
         Color beforeHoverColor;
+        /// <summary>
+        /// The item currently painted with the panel's hover colour, or null.
+        /// </summary>
+        UserControl hoveredControl;
         private void MouseLeaveOnControl(object sender, EventArgs e)
         {
             try
@@ -954,7 +961,12 @@ namespace Gartelix.Client.UI.CustomControls
                 if (!userControlHovering)
                 {
                     IParentUserControl parent = uc as IParentUserControl;
-                    if (parent != null)
+                    hoveredControl = null;
+                    if (!userControlSelection && uc.Equals(selectedItem.Value as UserControl))
+                    {
+                        uc.BackColor = (parent != null) ? parentSelectedColor : childSelectedColor;
+                    }
+                    else if (parent != null)
                     {
                         uc.BackColor = beforeHoverColor;
                     }
@@ -1502,7 +1514,7 @@ namespace Gartelix.Client.UI.CustomControls
 
                     // The colour is captured before the item is painted as selected, so it can be
                     // restored when the selection moves on.
-                    mItemOldColor = uc.BackColor;
+                    mItemOldColor = (!userControlHovering && uc.Equals(hoveredControl)) ? beforeHoverColor : uc.BackColor;
                     IParentUserControl parent = uc as IParentUserControl;
                     ICustomUserControl ctrl = uc as ICustomUserControl;
                     if (parent != null)
