@@ -383,9 +383,12 @@ namespace DrariFen.EvriMex
             {
                 if (disposing)
                 {
-                    foreach (IDisposable obj in mMessageSinkControllers.Values)
+                    foreach (object obj in mMessageSinkControllers.Values)
                     {
-                        obj.Dispose();
+                        if (obj is IDisposable)
+                        {
+                            ((IDisposable)obj).Dispose();
+                        }
                     }
                 }
             }
