@@ -35,6 +35,8 @@ namespace DrariFen.EvriMex
             IDictionary myDict = new Hashtable();
             myDict["name"] = "Gartelix_Service";
             myDict["portName"] = "Gartelix_Service";
+            // Subscribers to Notify hand over delegates (Full), so only this user may connect.
+            myDict["authorizedGroup"] = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
             // try to open a server up to 5 times
             for (int out_attempts_server = 0; out_attempts_server < 5; out_attempts_server++)
             {
