@@ -1348,9 +1348,8 @@ namespace DrariFen.EvriMex
                 using (MemoryStream mStream = new MemoryStream())
                 {
                     rulesForProvider.WriteXml(mStream, XmlWriteMode.IgnoreSchema);
-                    // GetBuffer hands over the stream's internal array, whose length can exceed
-                    // the XML written.
-                    p.StoreMetaData("EvriMex.ProcessingRules", mStream.GetBuffer());
+                    // ToArray copies only the bytes of the XML written.
+                    p.StoreMetaData("EvriMex.ProcessingRules", mStream.ToArray());
                 }
             }
         }
@@ -1452,10 +1451,17 @@ namespace DrariFen.EvriMex
 
             // Keeps an empty file named after the plan's User Name next to its config. It is
             // created once and never written.
-            string filePath = Path.Combine(Path.GetDirectoryName(instanceFile), instanceName);
-            if (!File.Exists(filePath) && !String.IsNullOrEmpty(instanceName))
+            try
             {
-                File.Create(filePath).Close();
+                string filePath = Path.Combine(Path.GetDirectoryName(instanceFile), instanceName);
+                if (!File.Exists(filePath) && !String.IsNullOrEmpty(instanceName))
+                {
+                    File.Create(filePath).Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                DBG.ERROR("EngineController::LoadProviderInstance() - " + ex.ToString());
             }
 
             bool bFromNAS = Convert.ToBoolean(settings.GetSettingStr("Instance", "BackupFromNAS", Boolean.FalseString));
@@ -1826,7 +1832,7 @@ namespace DrariFen.EvriMex
                 catch (Exception ex)
                 {
                     DBG.ERROR("EngineController::DoWork() - Backup Controller interrupted: " + ex.ToString());
-                    break;
+                    continue;
                 }
             }
         }
@@ -2726,9 +2732,9 @@ namespace DrariFen.EvriMex
                     //Check to see if this file was imported;  if it was, then we will upload it to Google Docs, converting it in
                     //the process.
 
-                    if (this.mImportedFilesList.ContainsKey(filePath))
+                    if (this.mImportedFilesList.ContainsKey(filePath.ToLower()))
                     {
-                        string type = this.mImportedFilesList[filePath];
+                        string type = this.mImportedFilesList[filePath.ToLower()];
                         if (type == "doc")
                         {
                             msg.ManualDocType = Google.Documents.Document.DocumentType.Document;
