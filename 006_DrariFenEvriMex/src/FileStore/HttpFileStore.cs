@@ -117,11 +117,11 @@ namespace DrariFen.EvriMex.FileStore
                 try
                 {
 					// The export endpoint takes "format=", and other paths take "exportFormat=".
-					// Both are built from msg.DownloadType, not from exportFormat.
-					string url = msg.Path + "&exportFormat=" + msg.DownloadType.ToString();
+					// Both are built from exportFormat.
+					string url = msg.Path + "&exportFormat=" + exportFormat.ToString();
 					if (msg.Path.Contains("export/Export?id="))
 					{
-                        url = msg.Path + "&format=" + msg.DownloadType.ToString();
+                        url = msg.Path + "&format=" + exportFormat.ToString();
 					}
 					// msg.Path is used as is unless a manual document type was chosen. An
 					// unparsable path throws a UriFormatException here, which the general catch
