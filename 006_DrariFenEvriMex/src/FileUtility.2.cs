@@ -113,7 +113,7 @@ namespace DrariFen.EvriMex
                     fileInfo = new FileInfo(fileName);
 
                     // Only include valid supported files which are below a specified maximum file size
-                    if ((fileInfo.Length > 0) && (fileInfo.Length <= file.MaxFileSize * 1024))
+                    if ((fileInfo.Length > 0) && (fileInfo.Length <= file.MaxFileSize * 1024) && string.Equals(fileInfo.Extension.TrimStart('.'), file.FileExtension, StringComparison.OrdinalIgnoreCase))
                     {
                         totalFilesSize += fileInfo.Length;
                         totalFilesCount++;
