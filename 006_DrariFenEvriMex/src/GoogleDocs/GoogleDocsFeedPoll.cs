@@ -968,7 +968,7 @@ namespace DrariFen.EvriMex.GoogleDocs
                             prntDocId = GetDocIdFromEditUri(doc.ParentFolders[0]);
                             if (prntDocId == parentDir.DocumentId)
                             {
-                                string folderPath = currentPath;
+                                string folderPath = Path.Combine(currentPath, doc.DocumentId);
                                 string newUploadsPath = Path.Combine(currentUploadsPath, doc.Title);
                                 if (!allFolderLocalMap.ContainsKey(doc.DocumentId))
                                 {
