@@ -139,10 +139,11 @@ namespace DrariFen.EvriMex.GoogleDocs
                     {
                         foreach (XmlNode node in nodelist)
                         {
-                            // GetRuleFromNode returns null when an attribute is missing; reading
-                            // RuleType from that null throws, and the catch ends loading with the
-                            // remaining nodes unread.
+                            // GetRuleFromNode returns null when an attribute is missing; such a
+                            // node is skipped and the remaining nodes are still read.
                             GoogleDocsDownloadRule newRule = GetRuleFromNode(node);
+                            if (newRule == null)
+                                continue;
                             if (RulesCollection.ContainsKey(newRule.RuleType))
                             {
                                 ((Dictionary<string, GoogleDocsDownloadRule>)RulesCollection[newRule.RuleType])[newRule.GDocID] = newRule;
