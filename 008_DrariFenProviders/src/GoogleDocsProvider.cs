@@ -473,7 +473,7 @@ namespace DrariFen.Providers {
 								// new upload session instead of resuming stale content.
 								resumableUploadUri = mManifest.GetUploadUriPath(sourceFile, true, fi.LastWriteTime.Ticks);
 								if (string.IsNullOrEmpty(resumableUploadUri)) {
-									resumableUploadUri = GoogleDocsServiceManager.Instance.GetResumableUploadUri(msg.Name, string.Empty, fi.Length, true);
+									resumableUploadUri = GoogleDocsServiceManager.Instance.GetResumableUploadUri(msg.Name, string.Empty, fi.Length, convert);
 								}
 								// The URI is saved before the upload starts, so an interrupted
 								// transfer can resume on the next attempt.
@@ -482,7 +482,7 @@ namespace DrariFen.Providers {
 								docid = msg.GDocID;
 								resumableUploadUri = mManifest.GetUploadUriPath(sourceFile, false, fi.LastWriteTime.Ticks);
 								if (string.IsNullOrEmpty(resumableUploadUri)) {
-									resumableUploadUri = GoogleDocsServiceManager.Instance.GetResumableUpdateUri(msg.Name, string.Empty, docid, fi.Length, true);
+									resumableUploadUri = GoogleDocsServiceManager.Instance.GetResumableUpdateUri(msg.Name, string.Empty, docid, fi.Length, convert);
 								}
 								mManifest.AddOrUpdateUploadUriPath(sourceFile, false, fi.LastWriteTime.Ticks, resumableUploadUri);
 							}

@@ -1764,7 +1764,7 @@ namespace DrariFen.EvriMex.GoogleDocs
 
                 AtomEntry entry = new AtomEntry();
                 entry.Title = new AtomTextConstruct(AtomTextConstructElementType.Plain, fileInfo.Name);
-                strResult = mDocumentsService.GetResumableUploadUri(new Uri(requestPostStr + (convert ? "?convert=false" : "")), entry, contentType, contentLength);
+                strResult = mDocumentsService.GetResumableUploadUri(new Uri(requestPostStr + (convert ? "" : "?convert=false")), entry, contentType, contentLength);
             }
             catch (Exception e)
             {
@@ -1801,7 +1801,7 @@ namespace DrariFen.EvriMex.GoogleDocs
 
                 AtomEntry entry = new AtomEntry();
                 entry.Title = new AtomTextConstruct(AtomTextConstructElementType.Plain, fileInfo.Name);
-                strResult = mDocumentsService.GetResumableUploadUri(new Uri(requestPostStr + (convert ? "?convert=false" : "")), entry, contentType, contentLength);
+                strResult = mDocumentsService.GetResumableUploadUri(new Uri(requestPostStr + (convert ? "" : "?convert=false")), entry, contentType, contentLength);
             }
             catch (Exception e)
             {
