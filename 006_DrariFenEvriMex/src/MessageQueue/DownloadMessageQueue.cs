@@ -280,7 +280,7 @@ namespace DrariFen.EvriMex.MessageQueue {
 		/// <summary>
 		/// Replaces the whole content of one table with msgArray. The delete and the insert run
 		/// under separate locks and connections, so another thread can see the table empty in
-		/// between. Cached counts are not updated.
+		/// between. Cached counts and the total are reset and reloaded on the next read.
 		/// </summary>
 		public void BatchEnqueue(ArrayList msgArray, bool isFolder) {
 			GartelixProcess.LogMemStats("BE01", GartelixProcess.Stat.ALL);
@@ -316,6 +316,13 @@ namespace DrariFen.EvriMex.MessageQueue {
 						transaction.Commit();
 					}
 				}
+				if(isFolder) {
+					mFolderCount = -1;
+				}
+				else {
+					mFileCount = -1;
+					mTotalFileSize = -1;
+				}
 			}
 
 			GartelixProcess.LogMemStats("BE03", GartelixProcess.Stat.ALL);
@@ -331,6 +338,9 @@ namespace DrariFen.EvriMex.MessageQueue {
 				// Stays false on the update path, so only real inserts change the item counts.
 				bool fileAdded = false; ;	// Don't add to memory copy if problem querying the database.
 				long delta = 0;
+				if(mTotalFileSize == -1) {
+					mTotalFileSize = CalculateTotalFileSize();
+				}
 
 				using(SQLiteConnection conn = Connect(mConnectionString, false)) {
 					if(isFolder) {
@@ -480,13 +490,15 @@ namespace DrariFen.EvriMex.MessageQueue {
 		}
 
 		/// <summary>
-		/// Removes and returns the oldest row of message_queue. It reads that table even when
-		/// isFolder is true, and the isFolder flag only chooses which counter is decremented.
-		/// Returns null when the table is empty.
+		/// Removes and returns the oldest row of the chosen table, and isFolder also chooses which
+		/// counter is decremented. Returns null when the table is empty.
 		/// </summary>
 		public DownloadMessage Dequeue(bool isFolder) {
 			DownloadMessage msg = null;
 			lock(mSyncRoot) {
+				if(mTotalFileSize == -1) {
+					mTotalFileSize = CalculateTotalFileSize();
+				}
 				using(SQLiteConnection conn = Connect(mConnectionString, false)) {
 					if(isFolder) {
 						if(mFolderCount == -1) {
@@ -498,7 +510,16 @@ namespace DrariFen.EvriMex.MessageQueue {
 							mFileCount = (int) DoGetCount(conn, isFolder);
 						}
 					}
-					msg = DoDequeue(conn);
+					if(isFolder) {
+						msg = DoPeek(conn, true);
+						using(SQLiteCommand command = conn.CreateCommand()) {
+							command.CommandText = "DELETE FROM folder_queue WHERE id = (SELECT min(id) FROM folder_queue)";
+							command.ExecuteNonQuery();
+						}
+					}
+					else {
+						msg = DoDequeue(conn);
+					}
 				} 
 				if(msg != null) {
 					if(isFolder) {
