@@ -55,7 +55,7 @@ namespace DrariFen.EvriMex.MessageQueue
       this.mQ = (Queue)info.GetValue("mQ", typeof(Queue));
       this.mBytes = info.GetUInt64("mBytes");
       this.mSyncRoot = new Object();
-      this.mQueueContainsItemsSignal = new ManualResetEvent(false);
+      this.mQueueContainsItemsSignal = new ManualResetEvent(this.mQ != null && this.mQ.Count > 0);
     }
 
     #endregion PUBLIC
@@ -117,7 +117,13 @@ namespace DrariFen.EvriMex.MessageQueue
 
           // Set the static event indicator to false since there are no
           // more items in the queue
-          mQueueContainsItemsSignal.Reset();
+          lock (mSyncRoot)
+          {
+            if (mQ.Count == 0)
+            {
+              mQueueContainsItemsSignal.Reset();
+            }
+          }
         }
         else if ((Int64)this.mBytes < 0)
         {
