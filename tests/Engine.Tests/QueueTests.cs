@@ -29,12 +29,18 @@ namespace Engine.Tests
             SQLiteMessageQueue reopened = new SQLiteMessageQueue(db);
             Assert.Equal(3, reopened.GetCount());
             Assert.Equal(Path.Combine(folder, "b.txt"), reopened.Dequeue().Path);
+            // A reopened queue takes its byte total from the stored rows before a change, so
+            // the change counts once.
+            Assert.Equal(35UL, reopened.GetBytes());
             Message a = reopened.Dequeue();
             Assert.Equal(Path.Combine(folder, "a.txt"), a.Path);
             Assert.Equal(25UL, a.Size);
             Assert.Equal(Path.Combine(folder, "c.txt"), reopened.Dequeue().Path);
             Assert.Null(reopened.Dequeue());
-            Assert.Equal(0, new SQLiteMessageQueue(db).GetCount());
+            SQLiteMessageQueue emptied = new SQLiteMessageQueue(db);
+            Assert.Equal(0, emptied.GetCount());
+            emptied.Enqueue(NewMessage(Path.Combine(folder, "d.txt"), 5), "d.txt");
+            Assert.Equal(5UL, emptied.GetBytes());
         }
 
         private static Message NewMessage(string path, ulong size)

@@ -262,6 +262,11 @@ namespace DrariFen.EvriMex.MessageQueue
 						mCount = (int)DoGetCount(sqlite);
 					}
 
+					if (mTotalFileSize == -1)
+					{
+						mTotalFileSize = CalculateTotalFileSize();
+					}
+
 					int rowId = DoFind(sqlite, msg);
 					if (rowId != -1)
 					{
@@ -349,7 +354,7 @@ namespace DrariFen.EvriMex.MessageQueue
                         {
                             bool queueSizeChanged = false;
                             Int64 queueSizeDelta = 0;
-                            MessageHolder mh = (MessageHolder)q.Dequeue();
+                            MessageHolder mh = (MessageHolder)q.Peek();
                             DBG.INFO("mItemsForPreInQ_Upload:Dequeuing " + mh.Message.Type + " file: " + mh.Message.Path);
                             int rowId = this.DoFind(sqlite, mh.Message);
                             if (rowId != -1)
@@ -376,11 +381,11 @@ namespace DrariFen.EvriMex.MessageQueue
                                         Thread.Sleep(0);
                                         if (tryCount >= 5)
                                         {
-                                            // When an exception escapes here, the connection is
-                                            // disposed without COMMIT and the batch is not
-                                            // committed. The in-memory count and size have already
-                                            // been raised for the items processed so far, and
-                                            // those items have left q.
+                                            // When an exception escapes here, the items processed
+                                            // so far are committed first, matching the in-memory
+                                            // count and size; the failing item stays in q.
+                                            bc.CommandText = "COMMIT TRANSACTION";
+                                            bc.ExecuteNonQuery();
                                             throw exp;
                                         }
                                     }
@@ -396,6 +401,7 @@ namespace DrariFen.EvriMex.MessageQueue
                                 this.TotalFileSize += queueSizeDelta;
                             }
                             mQueueContainsItemsSignal.Set();
+                            q.Dequeue();
                         }
                         DBG.VERBOSE("COMMIT TRANSACTION");
                         bc.CommandText = "COMMIT TRANSACTION";
@@ -423,6 +429,11 @@ namespace DrariFen.EvriMex.MessageQueue
 					if (mCount == -1)
 					{
 						mCount = (int)DoGetCount(sqlite);
+					}
+
+					if (mTotalFileSize == -1)
+					{
+						mTotalFileSize = CalculateTotalFileSize();
 					}
 
 					msg = DoDequeue(sqlite);
