@@ -47,9 +47,9 @@ namespace DrariFen.EvriMex
 			// ProcessingRules reference now sees it empty.
 			mRules.Clear();//remove the current ones so they don't hang around
 			mRules = newRules;
-			// Unlike LoadRules, this does not set mDirty, so RulesForPath keeps using the
-			// previously compiled tree until the next load.
+			// Like LoadRules, this sets mDirty, so RulesForPath recompiles the tree.
 			mRules.AcceptChanges();
+			mDirty = true;	// cause the compiled rules to be recompiled
 		}
 
 		/// <summary>
@@ -81,6 +81,7 @@ namespace DrariFen.EvriMex
 			// Deleted rows are only removed for good by AcceptChanges, which must run before
 			// saving.
 			Rules.AcceptChanges();
+			mDirty = true;	// cause the compiled rules to be recompiled
 			SafeSave();
 		}
 
@@ -135,6 +136,8 @@ namespace DrariFen.EvriMex
 					// If another holder owns the mutex, wait for it. If it was created here, it is
 					// already owned.
 					if (!grabbed) m.WaitOne();
+					try
+					{
 					//write the data to a temp file
 					string tempPath = Path.GetTempFileName();
 					Stream outStream = File.OpenWrite(tempPath);
@@ -154,10 +157,12 @@ namespace DrariFen.EvriMex
 					}
 					// now move the file
 					File.Move(tempPath, path);
-					// The mutex is released only on success. If an exception is thrown, the handle
-					// is disposed without a release, which leaves the mutex abandoned for the next
-					// waiter.
-					m.ReleaseMutex();
+					}
+					finally
+					{
+						// The mutex is released whether or not the write and move succeed.
+						m.ReleaseMutex();
+					}
 				}
 			} 
 			catch ( Exception e ) { DBG.ERROR(e.ToString()); }
@@ -187,6 +192,7 @@ namespace DrariFen.EvriMex
 					mRules.Clear();
 
 					const int tryTimes = 5;
+					bool loaded = false;
 
 					// An IOException (for example, the file is locked by a writer) is retried up
 					// to 5 times, one second apart. Any other error aborts the load. If all 5
@@ -196,6 +202,7 @@ namespace DrariFen.EvriMex
 						try
 						{
 							mRules.ReadXml(PathToRules);
+							loaded = true;
 							break;
 						}
 						catch (IOException)
@@ -208,6 +215,12 @@ namespace DrariFen.EvriMex
 							DBG.ERROR("ProcessingRulesManager::LoadRules() - Failed to load new rules: " + ex.ToString());
 							throw;
 						}
+					}
+
+					if (!loaded)
+					{
+						mDirty = true;
+						throw new IOException("Failed to load rules after " + tryTimes + " attempts: " + PathToRules);
 					}
 
 					// Fixup rules, eliminate defect configurations.
@@ -260,7 +273,7 @@ namespace DrariFen.EvriMex
 					if ( path.IsPath_textNull() )
 					{
 						DBG.ERROR("ProcessingRulesManager::FixupRules() - Found invalid path in rule " + rule.ID + ".  Removing rule.");
-						rulesToRemove.Add(rule);
+						if ( !rulesToRemove.Contains(rule) ) rulesToRemove.Add(rule);
 						wasDuplicate = true;
 					}
 				}
