@@ -1130,6 +1130,8 @@ namespace DrariFen.EvriMex
                             if (lsMessages == null)
                             {
                                 DBG.INFO(string.Format("Not a subscribe plan: {0}. No RSS polling is required.", shareId));
+                                mRSSPollingThreadRunning = false;
+                                mHUD.CurrentStatus = StatusCode.Idle;
                                 return;
                             }
                           
@@ -1397,6 +1399,10 @@ namespace DrariFen.EvriMex
 				if (disposing)
 				{
 					//dispose of managed resources
+				if (mRebuildTimer != null)
+				{
+					mRebuildTimer.Dispose();
+				}
 				if ( mOutQ_Upload != null)
 				{
 					// Only the upload out-queue is written back here. It goes to the same
@@ -1631,9 +1637,15 @@ namespace DrariFen.EvriMex
                     // The delete and a one-second pause happen while the path is marked ignored.
                     // Only then is the mark cleared.
                     this.mProvider.DoNotifyPathIgnored(true, filePath);
-                    File.Delete(filePath);
-                    Thread.Sleep(1000);
-                    this.mProvider.DoNotifyPathIgnored(false, filePath);
+                    try
+                    {
+                        File.Delete(filePath);
+                        Thread.Sleep(1000);
+                    }
+                    finally
+                    {
+                        this.mProvider.DoNotifyPathIgnored(false, filePath);
+                    }
                     DBG.INFO("DoDeleteFile: File successfully removed from the Retry UploadQueue");
                 }               
             }
