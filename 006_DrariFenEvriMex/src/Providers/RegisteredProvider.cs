@@ -294,9 +294,11 @@ namespace DrariFen.EvriMex.Providers
                     return false;
                 }
 
-                // The loop runs over the host's token length. If the host is unsigned, its token
-                // is empty and any signed assembly passes. A shorter candidate token throws
-                // IndexOutOfRangeException, which is caught below and treated as untrusted.
+                // A token of another length is rejected, so a signed candidate does not pass
+                // beside an unsigned host.
+                if (assemblyPublicKeyToken.Length != myPublicKeyToken.Length)
+                    return false;
+
                 for (int i = 0; i < myPublicKeyToken.Length; i++)
                 {
                     if (myPublicKeyToken[i] != assemblyPublicKeyToken[i])
