@@ -480,8 +480,11 @@ namespace DrariFen.EvriMex
             {
                 this.mRemoteEngineController.PerformFilesImport(messageSinkId, files);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                DBG.VERBOSE(ex.ToString());
+                ChangeStatus(StatusCode.Stopped);
+                throw new ServiceNotRespondingException("Engine Controller is stopped", ex);
             }
         }
 
@@ -491,8 +494,11 @@ namespace DrariFen.EvriMex
             {
                 this.mRemoteEngineController.PerformFileImport(messageSinkId, filePath);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                DBG.VERBOSE(ex.ToString());
+                ChangeStatus(StatusCode.Stopped);
+                throw new ServiceNotRespondingException("Engine Controller is stopped", ex);
             }
         }
 
@@ -502,8 +508,11 @@ namespace DrariFen.EvriMex
             {
                 this.mRemoteEngineController.PerformFilesImport(messageSinkId, files);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                DBG.VERBOSE(ex.ToString());
+                ChangeStatus(StatusCode.Stopped);
+                throw new ServiceNotRespondingException("Engine Controller is stopped", ex);
             }            
         }
 
@@ -1108,9 +1117,9 @@ namespace DrariFen.EvriMex
 
 				foreach ( Guid deletedMessageSinkId in deletedIdList )
 				{
-					// This calls this class's override, which also tells the service the plan
-					// changed.
-					DeleteMessageSink(deletedMessageSinkId);
+					// This calls the base method, which removes only the local controller. The
+					// plan is already gone on the service.
+					base.DeleteMessageSink(deletedMessageSinkId);
 				}
 			}
 		}
