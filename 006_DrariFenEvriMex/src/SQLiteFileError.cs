@@ -247,7 +247,7 @@ namespace DrariFen.EvriMex
           cmd.CommandText = String.Format("DELETE from {0} where {1}=\"{2}\" ", mTableName, mIndexIDColumn, indexID );
           rowsDeleted = cmd.ExecuteNonQuery();
           // DecreaseErrorCount looks up the level before changing a count. If the error ID has no
-          // definition, it throws after the row has already been deleted.
+          // definition, no count changes.
           DecreaseErrorCount(checkItem);
        }
       }
@@ -399,7 +399,7 @@ namespace DrariFen.EvriMex
           error.ErrorID = reader.GetInt64(3);
           // GetString on a NULL message column is expected to fail, so a row stored with a null
           // message cannot be read back.
-          error.OriginalExceptionMessage = reader.GetString(4);
+          error.OriginalExceptionMessage = reader.IsDBNull(4) ? null : reader.GetString(4);
         }
       }
 
@@ -438,7 +438,7 @@ namespace DrariFen.EvriMex
           error.FileName = reader.GetString(1);
           error.FileTimeStamp = DateTime.FromFileTime(reader.GetInt64(2));
           error.ErrorID = reader.GetInt64(3);
-          error.OriginalExceptionMessage = reader.GetString(4);
+          error.OriginalExceptionMessage = reader.IsDBNull(4) ? null : reader.GetString(4);
         }
       }
 
@@ -519,7 +519,7 @@ namespace DrariFen.EvriMex
           anItem.FileName = reader.GetString(1);
           anItem.FileTimeStamp = DateTime.FromFileTime(reader.GetInt64(2));
           anItem.ErrorID = reader.GetInt64(3);
-          anItem.OriginalExceptionMessage = reader.GetString(4);
+          anItem.OriginalExceptionMessage = reader.IsDBNull(4) ? null : reader.GetString(4);
           errorList.Add(anItem);
         }
       }
@@ -635,6 +635,10 @@ namespace DrariFen.EvriMex
         DBG.ERROR("DecreaseErrorCount: " + ex.ToString());
       }
 
+      // Items without a definition were never counted by AddErrorCount.
+      if (def == null)
+        return;
+
       int level = (int)def[1];
       if (level == (int)ErrorDefinitions.ErrorLevel.ERROR)
       {
@@ -735,7 +739,7 @@ namespace DrariFen.EvriMex
           peekedItem.FileName = reader.GetString(1);
           peekedItem.FileTimeStamp = DateTime.FromFileTime(reader.GetInt64(2));
           peekedItem.ErrorID = reader.GetInt64(3);
-          peekedItem.OriginalExceptionMessage = reader.GetString(4);
+          peekedItem.OriginalExceptionMessage = reader.IsDBNull(4) ? null : reader.GetString(4);
         }
       }
 
