@@ -49,6 +49,7 @@ namespace DrariFen.EvriMex
 			}
 			catch (Exception)
 			{
+				if (File.Exists(mFileName) && new FileInfo(mFileName).Length > 0) throw;
 			}
 			finally
 			{
