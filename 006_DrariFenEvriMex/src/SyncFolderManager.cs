@@ -90,12 +90,9 @@ namespace DrariFen.EvriMex
 				{
 					xmlSerializer = new XmlSerializer(typeof(SyncFolderCollection));
 					// Create truncates the file before writing; if serialization fails midway the
-					// file is left partial and the error is hidden.
+					// file is left partial and the error is passed to the caller.
 					xmlStream = new FileStream(mFileName, FileMode.Create);
 					xmlSerializer.Serialize(xmlStream, SyncFolderList);
-				}
-				catch(Exception ex)
-				{
 				}
 				finally
 				{
@@ -127,9 +124,6 @@ namespace DrariFen.EvriMex
 					xmlSerializer = new XmlSerializer(typeof(SyncFolderCollection));
 					xmlStream = new FileStream(mFileName, FileMode.Create);
 					xmlSerializer.Serialize(xmlStream, SyncFolderList);
-				}
-				catch(Exception ex)
-				{
 				}
 				finally
 				{
@@ -163,9 +157,6 @@ namespace DrariFen.EvriMex
 					xmlSerializer = new XmlSerializer(typeof(SyncFolderCollection));
 					xmlStream = new FileStream(mFileName, FileMode.Create);
 					xmlSerializer.Serialize(xmlStream, SyncFolderList);
-				}
-				catch(Exception ex)
-				{
 				}
 				finally
 				{
