@@ -264,6 +264,17 @@ namespace DrariFen.EvriMex.Utility
                     isBlacklisted = true;
                 }
             }
+            if (!isBlacklisted)
+            {
+                foreach (Regex rx in mPatterns)
+                {
+                    if (rx.IsMatch(path))
+                    {
+                        isBlacklisted = true;
+                        break;
+                    }
+                }
+            }
             return isBlacklisted;
         }
 
