@@ -313,9 +313,9 @@ namespace DrariFen.EvriMex.DataAccess
                     else
                     {
                         // Same extension: it is swapped out, so "C:\x\Report.doc" gives
-                        // "C:\x\Report (new).doc". The folder comes from the name before the path
+                        // "C:\x\Report (new).doc". The folder comes from the name after the path
                         // change.
-                        fName = fi.DirectoryName + @"\" + Path.GetFileNameWithoutExtension(fi.FullName) + " (new)" + realExtension;
+                        fName = Path.GetDirectoryName(fullName) + @"\" + Path.GetFileNameWithoutExtension(fullName) + " (new)" + realExtension;
                     }
 
                     // A numbered variant is used only when the "(new)" name is already taken on
