@@ -159,8 +159,14 @@ namespace DrariFen.EvriMex.DataAccess {
 
 			// Reading stops at end of stream. Elements with unknown names are skipped, and missing
 			// ones keep their defaults, with mType staying "file".
-			while (r.Read()) {
+			r.Read();
+			while (!r.EOF) {
+				int line = r.LineNumber;
+				int pos = r.LinePosition;
 				HandleXmlNode(r);
+				if (r.LineNumber == line && r.LinePosition == pos) {
+					r.Read();
+				}
 			}
 		}
 
