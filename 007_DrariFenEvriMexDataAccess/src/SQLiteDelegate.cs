@@ -147,6 +147,18 @@ namespace DrariFen.EvriMex.DataAccess
 
                 cmd.CommandText = "DROP TABLE [upload_file_link] ";
                 cmd.ExecuteNonQuery();
+
+                if (DoesTableExist(conn, "selected_files"))
+                {
+                    cmd.CommandText = "DROP TABLE [selected_files] ";
+                    cmd.ExecuteNonQuery();
+                }
+
+                if (DoesTableExist(conn, "metadata"))
+                {
+                    cmd.CommandText = "DROP TABLE [metadata] ";
+                    cmd.ExecuteNonQuery();
+                }
             }
         }
 
