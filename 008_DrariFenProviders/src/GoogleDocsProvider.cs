@@ -1082,6 +1082,8 @@ namespace DrariFen.Providers {
 									MoveLocalFile(tempFileName, downloadFilePath);
 								} catch (IOException ex) {
 									DBG.ERROR(ex.ToString());
+									ret = ResultCode.RetryMe;
+									throw;
 								}
 
 									if (File.Exists(downloadFilePath)) {
@@ -1774,6 +1776,8 @@ namespace DrariFen.Providers {
 			if (docEntry != null) {
 				// The local request file is removed only after the folder exists on the server.
 				DeleteLocalFile(msg.Path);
+			} else {
+				return;
 			}
 
 			#region 2. persist the folder locally if it was created on the server
