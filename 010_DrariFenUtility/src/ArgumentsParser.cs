@@ -66,7 +66,11 @@ namespace DrariFen.Utility
             {
                 // Look for new parameters (-,/ or --) and a
                 // possible enclosed value (=,:)
-                Parts = Spliter.Split(value, 3);
+                // A pending name takes the next argument whole unless it starts a new switch.
+                if (Parameter != null && !value.StartsWith("-") && !value.StartsWith("/"))
+                    Parts = new string[] { value };
+                else
+                    Parts = Spliter.Split(value, 3);
                 // One part is a bare value, two parts are "-name" with no inline value, and three
                 // parts are "-name=value" or "-name:value".
                 switch (Parts.Length)
