@@ -66,9 +66,8 @@ namespace DrariFen.Utility
         public string Password
         {
             // Lazy read cached in _mPassword. Only an empty cache triggers a registry read, so a
-            // stored empty or missing value is looked up again on every get. The cache is not
-            // cleared when PrimaryEmail changes, so a switched user keeps the old password until
-            // it is set again.
+            // stored empty or missing value is looked up again on every get. The cache is
+            // cleared when PrimaryEmail is set, so a switched user's password is read again.
             get
             {
                 if (_mPassword == string.Empty)
@@ -1061,7 +1060,11 @@ namespace DrariFen.Utility
                         {
                             // Stored as given, not lower-cased, so the registry may hold mixed
                             // case while readers see lower case. The cached password, tokens and
-                            // remember flag are not cleared here.
+                            // remember flag are cleared so they are read again for this user.
+                            _mPassword = string.Empty;
+                            _mAccessToken = string.Empty;
+                            _mAccessTokenSecret = string.Empty;
+                            _mRemember = string.Empty;
                             _mPrimaryEmail = email;
                             key.SetValue("PrimaryEmail", email);
                             key.Close();

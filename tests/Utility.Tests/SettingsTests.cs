@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using DrariFen.Utility;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Utility.Tests
@@ -43,6 +44,20 @@ namespace Utility.Tests
             Settings userPrefs = new Settings(string.Empty, ConfigManager.Instance.PathToUserData("UserPrefs.xml"));
             Assert.Equal("False", userPrefs.GetSettingStr("Update", "EnableCheckUpdates", "True"));
             Assert.Equal("True", ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Update", "EnableCheckUpdates", "True"));
+        }
+
+        [Fact]
+        public void AnotherUserDoesNotGetThePasswordOfTheUserBefore()
+        {
+            foreach (string user in new string[] { "first@mail.example", "second@mail.example" })
+                Registry.CurrentUser.CreateSubKey(UtilityFixture.RegistryBase + "\\" + user).Close();
+            ConfigManager.Instance.PrimaryEmail = "first@mail.example";
+            ConfigManager.Instance.Password = "first secret";
+
+            ConfigManager.Instance.PrimaryEmail = "second@mail.example";
+            Assert.Equal(string.Empty, ConfigManager.Instance.Password);
+            ConfigManager.Instance.PrimaryEmail = "first@mail.example";
+            Assert.Equal("first secret", ConfigManager.Instance.Password);
         }
     }
 }

@@ -316,9 +316,9 @@ namespace DrariFen.Client.UI.UserControls
                                         // the same request token pair made above.
                                         if (GoogleDocsServiceManager.Instance.GenerateOAuthAccessToken(userEmail, requestToken, requestTokenSecret, tokenVerifier, out accessToken, out accessTokenSecret))
                                         {
+                                            ConfigManager.Instance.PrimaryEmail = txtEmailAddress.Text;
                                             // The choice is stored as the string "1" or "0".
                                             ConfigManager.Instance.Remember = chkRemember.Checked ? "1" : "0";
-                                            ConfigManager.Instance.PrimaryEmail = txtEmailAddress.Text;
                                             ConfigManager.Instance.AccessToken = accessToken;
                                             ConfigManager.Instance.AccessTokenSecret = accessTokenSecret;
                                             // Tokens and settings are stored before the host is
