@@ -568,8 +568,10 @@ namespace DrariFen.Utility
 			bool ok = true;
 			// Matches oldPath as a prefix, ignoring case, then replaces it with newPath. Example:
 			// "C:\Old\x.txt" with oldPath "C:\Old" and newPath "D:\New" gives "D:\New\x.txt".
-			// There is no separator check, so "C:\Older" also matches.
-			if (string.Compare(curPath, 0, oldPath, 0, oldPath.Length, true) == 0)
+			// The match must end at a separator, so "C:\Older" does not match.
+			if (string.Compare(curPath, 0, oldPath, 0, oldPath.Length, true) == 0 &&
+				(curPath.Length == oldPath.Length || oldPath.EndsWith("\\") || oldPath.EndsWith("/") ||
+				 curPath[oldPath.Length] == '\\' || curPath[oldPath.Length] == '/'))
 				curPath = newPath + curPath.Remove(0, oldPath.Length);
 			else
 				ok = false;
