@@ -213,7 +213,7 @@ namespace DrariFen.Utility
             driveString.AppendFormat("{0} {1} {2}", 
                                         Name, 
                                         (String.Compare(Label, resourcesFormStrings.GetString("Unknown.Text"), true, CultureInfo.InvariantCulture) == 0 || String.Compare(Label, "", true) == 0) ? 
-                                        sTypeNames[(int) DriveType] : Label,
+                                        (((int) DriveType >= 0 && (int) DriveType < sTypeNames.Length) ? sTypeNames[(int) DriveType] : sTypeNames[0]) : Label,
                                         (FreeSpace == 0) ? "" : "(" + Formatter.Instance.BytesToKBMBGB(FreeSpace) + " " + resourcesFormStrings.GetString("Free.Text") + ")");
             return driveString.ToString();
         }
