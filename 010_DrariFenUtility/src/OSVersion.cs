@@ -15,8 +15,8 @@ namespace DrariFen.Utility
             {
                 Version curVersion = Environment.OSVersion.Version;
 
-                // Minor is tested on its own, so a release such as 10.0 does not pass this check.
-                if (curVersion.Major >= 6 && curVersion.Minor >= 1) retVal = true;
+                // Windows 7 (6.1) and any later release such as 10.0 pass this check.
+                if (curVersion.Major > 6 || (curVersion.Major == 6 && curVersion.Minor >= 1)) retVal = true;
 
                 // Vista
                 if (curVersion.Major == 6 && curVersion.Minor == 0)
