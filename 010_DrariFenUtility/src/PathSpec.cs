@@ -30,7 +30,7 @@ namespace DrariFen.Utility
 			get
 			{
 				// A backslash is appended when read, so "*" comes back as "*\". GetCommonRoots
-				// compares this value with "*" and "[Any]".
+				// compares the stored path with "*" and "[Any]".
 				if (!mPath.EndsWith(@"\"))
 				{
 					return mPath + @"\";
@@ -270,7 +270,7 @@ namespace DrariFen.Utility
 				else
 				{
 					//: only match the root directory
-					pathMatch = (string.Compare(mPath, filePath, true) == 0);
+					pathMatch = (string.Compare(this.Path, filePath, true) == 0);
 				}
 			}
 
@@ -410,7 +410,7 @@ namespace DrariFen.Utility
             {
                 // A wildcard spec means every drive, so the roots gathered so far are dropped and
                 // the drive names returned at once. Specs that come after it are never looked at.
-                if (spec.Path == "*" || spec.Path == "[Any]")
+                if (spec.mPath == "*" || spec.mPath == "[Any]")
                 {
                     roots.Clear();
                     foreach (MDriveInfo drive in MDriveInfo.GetAllDrives())
@@ -477,12 +477,12 @@ namespace DrariFen.Utility
 		{
 			if (file == null || file.Length == 0) return false;
 
-            // The filter turns into an anchored, case-insensitive regex. Only '.' is escaped, so
-            // other regex characters in a filter keep their regex meaning. '?' matches zero or one
+            // The filter turns into an anchored, case-insensitive regex. Regex characters are
+            // escaped, then '*' and '?' become wildcards. '?' matches zero or one
             // character, so "a?.txt" matches both "a.txt" and "ab.txt".
-            string regex = String.Format("^{0}$", expression.Replace(".", "\\."));
-            regex = regex.Replace("*", ".*");
-            regex = regex.Replace("?", ".?");
+            string regex = String.Format("^{0}$", System.Text.RegularExpressions.Regex.Escape(expression));
+            regex = regex.Replace("\\*", ".*");
+            regex = regex.Replace("\\?", ".?");
 
 			System.Text.RegularExpressions.Regex e =
                 new System.Text.RegularExpressions.Regex(regex , System.Text.RegularExpressions.RegexOptions.IgnoreCase);
