@@ -403,7 +403,7 @@ namespace DrariFen.Utility
             // ConfigUserMachine ("usermachine").
             string[] blackList = {ConfigPassword, "ProxyFileCopy", "UserLocalApplicationData", 
                                   ConfigEnvUserName, ConfigDefault, ConfigNeedsVerification, 
-                                  ConfigInstanceID, "UserMachine"};
+                                  ConfigInstanceID, "UserMachine", ConfigSecurePassword, ConfigUserToken};
             bool isMatched = false;
             foreach(string item in blackList)
             {
