@@ -196,7 +196,7 @@ namespace DrariFen.Utility
             try
             {
                 Int64 lTicks = 0;
-                using (RegistryKey rkey = Registry.LocalMachine.OpenSubKey(ConfigurationManager.AppSettings["Gartelix.RegistryBase"], true))
+                using (RegistryKey rkey = Registry.LocalMachine.OpenSubKey(ConfigurationManager.AppSettings["Gartelix.RegistryBase"], false))
                 {
                     if (rkey != null)
                     {
