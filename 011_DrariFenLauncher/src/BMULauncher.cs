@@ -292,10 +292,10 @@ namespace DrariFen.Launcher
                 DBG.INFO("Monitor Shell Window: " + monitorShell);
                 // Determine if monitor shell is running
                 int monitorShellWindow = User32.FindWindow(null, monitorShell);
-                // The open message is sent only when the monitor window exists and a matching
-                // process is running. With the Sync or backup editions proc is null, so this
-                // dereference throws whenever the window is found.
-                if (monitorShellWindow > 0 && proc.Length > 0)
+                // The open message is sent only when the monitor window exists and, for editions
+                // that look up processes, a matching process is running. With the Sync or backup
+                // editions proc is null, so the window alone decides.
+                if (monitorShellWindow > 0 && (proc == null || proc.Length > 0))
                 {
                     DBG.INFO("Send OpenGartelixMessage to " + bmuCmd);
                     User32.SendMessage(monitorShellWindow, sOpenGartelixMessage, 0, 0);
