@@ -26,6 +26,7 @@ namespace RestartExplorer
                     if (!process.HasExited)
                     {
                         process.Kill();
+                        process.WaitForExit();
                         process.Dispose();
                     }
                 }
