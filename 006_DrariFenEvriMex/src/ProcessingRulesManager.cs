@@ -224,7 +224,7 @@ namespace DrariFen.EvriMex
 					}
 
 					// Fixup rules, eliminate defect configurations.
-					// 1) Duplicate rules (TT5829)
+					// 1) Duplicate rules
 					// 2) Path == NULL & ParentPath == NULL
 					DBG.VERBOSE("ProcessingRulesManager::LoadRules() - Fixing rules");
 					// FixupRules returns true for null paths as well as for duplicates, so either

@@ -16,9 +16,9 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 7 (first sync), 8 (dashboard), 10 (remote changes), 12 (download or export), on the
-    /// store's folders and documents of several kinds seeded before the client starts, and 21 and 22
-    /// (a plan's rules and its verify, through the client's facade).
+    /// The first sync, the dashboard, remote changes and download or export, on the store's folders and
+    /// documents of several kinds seeded before the client starts, and a plan's rules and its verify,
+    /// through the client's facade.
     /// </summary>
     public partial class ClientTests
     {
@@ -193,8 +193,8 @@ namespace Client.Tests
             // a text document as a Word file at its own path, opened.
             DashBoardCtrl dashboard = Dashboard();
             Until(() => GridNames().Contains("Agenda") && GridNames().Contains("Budget"), "the documents on the dashboard");
-            string shellLog = Path.Combine(Path.GetTempPath(), "job12-open.log");
-            string opener = Path.Combine(Path.GetTempPath(), "job12-open.sh");
+            string shellLog = Path.Combine(Path.GetTempPath(), "export-open.log");
+            string opener = Path.Combine(Path.GetTempPath(), "export-open.sh");
             File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> " + shellLog + "\n");
             System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
             Environment.SetEnvironmentVariable("WINDOWS_SHELL_OPEN", opener);

@@ -15,8 +15,7 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 17 (preferences), 18 (account details, registration) and 20 (help, log off), from
-    /// the dashboard's menus.
+    /// Preferences, account details, registration, help and log off, from the dashboard's menus.
     /// </summary>
     public partial class ClientTests
     {
@@ -201,12 +200,12 @@ namespace Client.Tests
 
                     // Send Feedback posts the report to the feedback server (the same stand-in).
                     ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.BackMeUpXML, "Feedback", "ServerUrl", "http://127.0.0.1:" + port + "/feedback");
-                    SendFeedback("Job20 feedback sent");
+                    SendFeedback("feedback sent");
                     Form thanks = null;
                     Until(() => (thanks = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Thank You")) != null, "the thanks");
                     Post(thanks, thanks.Close);
                     Until(() => Field<object>(Shell, "mFeedbackForm") == null, "the feedback to end");
-                    Assert.Contains("Job20 feedback sent", File.ReadAllText(Directory.GetFiles(reports).Single()));
+                    Assert.Contains("feedback sent", File.ReadAllText(Directory.GetFiles(reports).Single()));
                 }
                 finally
                 {
@@ -215,7 +214,7 @@ namespace Client.Tests
             }
 
             // With the feedback server gone, a sent report is kept, compressed, beside the account's data, and the user is told.
-            SendFeedback("Job20 feedback");
+            SendFeedback("feedback kept");
             Form notice = null;
             Until(() => (notice = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Feedback Not Sent")) != null, "the feedback notice");
             Post(notice, notice.Close);
@@ -247,7 +246,7 @@ namespace Client.Tests
         [Fact]
         public void Job20a_LogOffStopsTheSyncAndSigningInAgainResumesIt()
         {
-            string document = "Job20a log off.txt";
+            string document = "log off.txt";
             ClickMenu("logoutToolStripMenuItem_Click");
             Until(() => SignInScreen() != null, "the sign-in screen");
             Assert.Null(Field<object>(Shell, "mBMUService"));

@@ -15,7 +15,7 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 13 to 16 (share, conflicts, upload queue, local revisions) against the client of ClientFixture.
+    /// Sharing, conflicts, the upload queue and local revisions against the client of ClientFixture.
     /// </summary>
     public partial class ClientTests
     {

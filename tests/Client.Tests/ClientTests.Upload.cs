@@ -15,9 +15,9 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 9 (upload from the menu's dialogs, by drag and drop, through the local folder, import
-    /// with conversion) and 11 (file operations) from the dashboard, checked in the store, the local
-    /// folder and the dashboard's grid.
+    /// Uploads (from the menu's dialogs, by drag and drop, through the local folder, import with
+    /// conversion) and file operations from the dashboard, checked in the store, the local folder and
+    /// the dashboard's grid.
     /// </summary>
     public partial class ClientTests
     {

@@ -15,9 +15,9 @@ using static Client.Tests.ClientFixture;
 namespace Client.Tests
 {
     /// <summary>
-    /// PLAN.md jobs 4, 5, 6 (the password; the OAuth steps after a log off come after the other jobs'
-    /// tests, which the other files of this class hold) and 19 against the client of ClientFixture, in
-    /// the order of the names: the last one quits it.
+    /// The launcher, the start, the sign-in (the password; the OAuth steps after a log off come after
+    /// the other tests, which the other files of this class hold) and the tray against the client of
+    /// ClientFixture, in the order of the names: the last one quits it.
     /// </summary>
     [Collection("Client")]
     public partial class ClientTests

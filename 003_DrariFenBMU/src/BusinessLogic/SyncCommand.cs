@@ -58,7 +58,7 @@ namespace DrariFen.BMU.BusinessLogic
             Priority = ThreadPriority.Normal;
         }
 
-        //M10036 Using resouce to report progressbar with user language
+        // Using resouce to report progressbar with user language
         ResourceManager resourcesReportProgress = new ResourceManager("DrariFen.BMU.FormStrings", Assembly.GetExecutingAssembly());
                     
 

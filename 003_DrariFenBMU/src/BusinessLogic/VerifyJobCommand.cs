@@ -18,7 +18,7 @@ namespace DrariFen.BMU.BusinessLogic
         {
             get { return mJobId; }
         }
-        //M10036 Using resouce to report progressbar with user language
+        // Using resouce to report progressbar with user language
          ResourceManager resourcesReportProgress = new ResourceManager("DrariFen.BMU.ReportProgress", Assembly.GetExecutingAssembly());
 
         public VerifyJobCommand(Guid jobId)
@@ -31,7 +31,7 @@ namespace DrariFen.BMU.BusinessLogic
         {
             VerifyLogic.Verify(this, mJobId);
             mDone = true;
-            ReportProgress(resourcesReportProgress.GetString("Done.Text"), 100, (int)SyncCommand.MessageTypes.Skipped); //M10036
+            ReportProgress(resourcesReportProgress.GetString("Done.Text"), 100, (int)SyncCommand.MessageTypes.Skipped);
         }
     }
 }

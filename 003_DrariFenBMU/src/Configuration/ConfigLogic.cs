@@ -52,7 +52,7 @@ namespace DrariFen.BMU.Configuration
 
             Providers.RuleTask task = (Providers.RuleTask)ruleConfig["task"];
 
-            //M30642 Account settings cannot be edited after successful verification if both offsite and onsite settings are present
+            // Account settings cannot be edited after successful verification if both offsite and onsite settings are present
             if (task == Providers.RuleTask.EditOnsite || task == Providers.RuleTask.EditOffsite)
             {
                 string enabled = newInstance.GetSettingStr("Instance", "BackupFromNAS", Boolean.FalseString);

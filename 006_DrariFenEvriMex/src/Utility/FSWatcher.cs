@@ -179,11 +179,11 @@ namespace DrariFen.EvriMex.Utility {
                     // below then drops the event.
                     FileInfo fi = new FileInfo(e.FullPath);
 
-                    // Throw out invalid attributes - Code to try to fix Bug 8470
+                    // Throw out invalid attributes
                     if((fi.Attributes & (FileAttributes.System | FileAttributes.Hidden | FileAttributes.Temporary )) != 0 /* not a valid value */ )
                         return;
 
-                    // Bug 8023 - Omit directories (They still come through), and duplicate revisions
+                    // Omit directories (They still come through), and duplicate revisions
                     // from being acted upon. Don't do much in Windows to special case this in code, as the MacOS FW Stream does not need it. 
                     if((int)(fi.Attributes & FileAttributes.Directory) > 0)
                         return; 

@@ -144,7 +144,6 @@ namespace DrariFen.Client.UI.Classes
                     ActivityItemHelpers.OpenFileInBrowser(item, false);
                 }
                 // otherwise open as PDF
-                // bug 163
                 else
                 {
                     // Offline fallback for non-Office types: open the local PDF copy instead of

@@ -21,7 +21,6 @@ namespace DrariFen.Client.UI.Classes
             if (grid.SelectedDataRows.Length == 1)
             {
                 // don't allow cancel actions, failed actions or still copying actions to be dragged onto explorer
-                // bug 88
                 ActivityItem item = (ActivityItem)grid.SelectedDataRows[0];
                 if (item.IsActionItem || item.IsOutBoxItem)
                 {

@@ -58,7 +58,6 @@ namespace DrariFen.Client.UI.Classes
             }
             
             // Don't deselect any selected items on right mouse click
-            // Bug 150
             if (e.Button == MouseButtons.Right)
                 return;
             
