@@ -150,7 +150,7 @@ namespace DrariFen.Utility
                                 }
                                 else
                                 {
-                                    name1.SetValue("Password", (object)pwd);
+                                    name1.SetValue("Password", pwd);
                                     name1.Close();
                                 }
                             }
@@ -241,7 +241,7 @@ namespace DrariFen.Utility
                                 }
                                 else
                                 {
-                                    name1.SetValue("actok", (object)tok);
+                                    name1.SetValue("actok", tok);
                                     name1.Close();
                                 }
                             }
@@ -333,7 +333,7 @@ namespace DrariFen.Utility
                                 }
                                 else
                                 {
-                                    name1.SetValue("actoksec", (object)toksec);
+                                    name1.SetValue("actoksec", toksec);
                                     name1.Close();
                                 }
                             }
@@ -414,7 +414,7 @@ namespace DrariFen.Utility
                                 }
                                 else
                                 {
-                                    name1.SetValue("remember", (object)_mRemember);
+                                    name1.SetValue("remember", _mRemember);
                                     name1.Close();
                                 }
                             }
@@ -651,7 +651,7 @@ namespace DrariFen.Utility
                         {
                             // Writes the string "0" or "1" as a DWord; the registry API converts
                             // it, so only numeric strings are valid here.
-                            key.SetValue("offline", (object)serverStatus, RegistryValueKind.DWord);
+                            key.SetValue("offline", serverStatus, RegistryValueKind.DWord);
                             key.Close();
                         }
                     }
