@@ -1635,7 +1635,7 @@ namespace DrariFen.EvriMex
                 if (File.Exists(filePath))
                 {
                     // The delete and a one-second pause happen while the path is marked ignored.
-                    // Only then is the mark cleared.
+                    // The mark is cleared afterwards, also when the delete fails.
                     this.mProvider.DoNotifyPathIgnored(true, filePath);
                     try
                     {

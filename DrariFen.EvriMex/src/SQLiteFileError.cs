@@ -397,8 +397,6 @@ namespace DrariFen.EvriMex
           // back as local time.
           error.FileTimeStamp = DateTime.FromFileTime(reader.GetInt64(2));
           error.ErrorID = reader.GetInt64(3);
-          // GetString on a NULL message column is expected to fail, so a row stored with a null
-          // message cannot be read back.
           error.OriginalExceptionMessage = reader.IsDBNull(4) ? null : reader.GetString(4);
         }
       }
