@@ -1321,12 +1321,13 @@ namespace DrariFen.EvriMex
         {
             if (file == null || file.Length == 0) return false;
 
-            // Regex characters are escaped before the escaped "*" becomes ".*". "?" becomes ".?",
-            // meaning zero or one character, so "a?.txt" also matches "a.txt". Example: "*.doc"
-            // gives ^.*\.doc$, matched ignoring case.
-            string regexp = string.Format("^{0}$", Regex.Escape(expression));
-            regexp = regexp.Replace("\\*", ".*");
-            regexp = regexp.Replace("\\?", ".?");
+            // Dots are escaped before "*" becomes ".*"; in the other order the dots just inserted
+            // would be escaped too. "?" becomes ".?", meaning zero or one character, so "a?.txt"
+            // also matches "a.txt". Other regex characters such as "+" or "(" pass through as
+            // regex syntax. Example: "*.doc" gives ^.*\.doc$, matched ignoring case.
+            string regexp = string.Format("^{0}$", expression.Replace(".", "\\."));
+            regexp = regexp.Replace("*", ".*");
+            regexp = regexp.Replace("?", ".?");
 
             Regex regex = new Regex(regexp, RegexOptions.IgnoreCase);
 
