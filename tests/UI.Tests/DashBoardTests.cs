@@ -135,6 +135,33 @@ namespace UI.Tests
                 return true;
             }, f => UIFixture.Find<Button>(f, "Button2").PerformClick());
             Assert.Equal(ActionTypes.DeleteFile, mRaised[mRaised.Count - 1].Key);
+
+            // The upload queue's menu cancels an upload in progress, as its label says.
+            ActivityItem upload = Item("u1", "Big.pdf", SyncConflictType.UploadInProgress);
+            upload.IsOutBoxItem = true;
+            mDashBoard.AddOutBoxActivityItem(upload);
+            TreeView tree = UIFixture.Find<TreeView>(mDashBoard, "mFolderView");
+            tree.SelectedNode = tree.Nodes.Find("<ItemNode>UploadQueue", true)[0];
+            Assert.Equal(new[] { "Big.pdf" }, Shown());
+            Grid.SelectedDataRows = new object[] { upload };
+            Open("outboxContextMenu_Opening");
+            Assert.Equal("Cancel Upload", Field<ToolStripMenuItem>("mToolStripRemoveFromQueue").Text);
+            Field<ToolStripMenuItem>("mToolStripRemoveFromQueue").PerformClick();
+            Assert.Equal(ActionTypes.CancelFileUpload, mRaised[mRaised.Count - 1].Key);
+        }
+
+        private static ActivityItem Item(string id, string name, SyncConflictType type)
+        {
+            ActivityItem item = new ActivityItem();
+            item.GDocId = id;
+            item.FileName = name;
+            item.ConflictType = type;
+            return item;
+        }
+
+        private void Open(string openingHandler)
+        {
+            typeof(DashBoardCtrl).GetMethod(openingHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mDashBoard, new object[] { null, new CancelEventArgs() });
         }
 
         [Fact]
@@ -163,6 +190,16 @@ namespace UI.Tests
             Assert.Empty(Shown());
             Assert.Equal("Action Items", tree.Nodes.Find("<ItemNode>ActionItems", true)[0].Text);
             Assert.DoesNotContain(mRaised, a => a.Key == ActionTypes.ClearThisItem);
+
+            // A file the store holds twice is renamed as a file.
+            ActivityItem duplicate = Item("c2", "Twice.txt", SyncConflictType.ServerDuplicatedFile);
+            duplicate.IsActionItem = true;
+            mDashBoard.AddConflictedActivityItem(duplicate);
+            Grid.SelectedDataRows = new object[] { duplicate };
+            Open("conflictContextMenu_Opening");
+            Assert.Equal("Rename File", menu.Items[0].Text);
+            menu.Items[0].PerformClick();
+            Assert.Equal(ActionTypes.RenameFile, mRaised[mRaised.Count - 1].Key);
         }
     }
 }

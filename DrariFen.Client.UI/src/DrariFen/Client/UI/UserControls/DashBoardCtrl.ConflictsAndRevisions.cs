@@ -76,11 +76,11 @@ namespace DrariFen.Client.UI.UserControls
                         // Each branch renames only when the first item does not already carry the
                         // target name, so reopening the menu on the same conflict type leaves it
                         // untouched.
-                        if (!conflictContextMenu.Items.ContainsKey("Duplicate_Folder"))
+                        if (!conflictContextMenu.Items.ContainsKey("Duplicate_File"))
                         {
                             conflictContextMenu.Items[0].Image = Resource.icon_renamev2;
-                            conflictContextMenu.Items[0].Name = "Duplicate_Folder";
-                            conflictContextMenu.Items[0].Text = "Rename Folder";
+                            conflictContextMenu.Items[0].Name = "Duplicate_File";
+                            conflictContextMenu.Items[0].Text = "Rename File";
                         }
                         break;
                     case SyncConflictType.ServerDuplicatedDocument:
@@ -302,10 +302,11 @@ namespace DrariFen.Client.UI.UserControls
                         ActivityItemHelpers.Instance.RaiseAction(itemsGrid, ActionTypes.RetryFromUploadQueue, activityItem);
                         return;
                     }
-                    // A cancelled or failed upload is cancelled, not dequeued. The opening handler
-                    // labels this same item "Cancel Upload" for that state and for
-                    // UploadInProgress (the state the host gives an upload it has begun).
-                    if (activityItem.ConflictType == SyncConflictType.UploadFailedCancelled)
+                    // A cancelled or failed upload, and one in progress (the state the host gives
+                    // an upload it has begun), is cancelled, not dequeued: the opening handler
+                    // labels this same item "Cancel Upload" for both states.
+                    if (activityItem.ConflictType == SyncConflictType.UploadFailedCancelled ||
+                        activityItem.ConflictType == SyncConflictType.UploadInProgress)
                     {
                         ActivityItemHelpers.Instance.RaiseAction(itemsGrid, ActionTypes.CancelFileUpload, activityItem);
                         return;
