@@ -1239,7 +1239,8 @@ namespace DrariFen.Client
 				mFileWatcherQueue.Clear();
 				mFileWatcherQueue = null;
 			}
-			mFileWatcherQueue = new Queue();
+			// The watchers' callbacks enqueue on pool threads while the worker dequeues.
+			mFileWatcherQueue = Queue.Synchronized(new Queue());
 
 			if (mBackgroundWorker_ProcessWatchedFiles != null)
 			{
@@ -1415,13 +1416,16 @@ namespace DrariFen.Client
 			}
 
 			// A value is replaced only by the parse callback, when the parsed DocID matches the
-			// file-name key. A record that failed to parse leaves its placeholder null here.
+			// file-name key. A record that failed to parse leaves its placeholder null here, and
+			// is left out.
 			if (mDashboardFolderIDList.Count > 0)
 			{
 				//do the dictionary sort here
 				List<DocumentEntry> l = new List<DocumentEntry>();
 				foreach (KeyValuePair<string, DocumentEntry> pair in mDashboardFolderIDList)
 				{
+					if (pair.Value == null)
+						continue;
 					l.Add(pair.Value);
 					provider.AddExistingFolder(pair.Value);
 				}
@@ -1503,7 +1507,8 @@ namespace DrariFen.Client
 			{
 				foreach (KeyValuePair<string, DocumentEntry> pair in mDashboardFileIDList)
 				{
-					provider.AddExistingFile(pair.Value);
+					if (pair.Value != null)
+						provider.AddExistingFile(pair.Value);
 				}
 			}
 
@@ -2348,13 +2353,12 @@ namespace DrariFen.Client
 		{
 			if (param is object[])
 			{
+				object[] p = (object[])param;
+				int resetEvent = (int) p[1];
+				bool isFolder = (bool) p[2];
 				try
 				{
-					object[] p = (object[])param;
-
 					string filePath = (String)p[0];
-					int resetEvent = (int) p[1];
-					bool isFolder = (bool) p[2];
 					string threadName = (string) p[3];
 
 					// PushToDashBoard reads this name later on the same thread, so it must match
@@ -2386,9 +2390,15 @@ namespace DrariFen.Client
 					mAtomFeedParser.ParseEntry(xReader);
 
 					xReader.Close();
-
+				}
+				catch (Exception e)
+				{
+					DBG.ERROR("ParseExistingEntry: " + e.ToString());
+				}
+				finally
+				{
 					// Set after parsing, so WaitAll in DeployDataFolderWatchers returns only once
-					// this record's entry has been pushed.
+					// this record's entry has been pushed, or the record could not be read.
 					if (isFolder)
 					{
 						mFolderResetEvents[resetEvent].Set();
@@ -2398,11 +2408,6 @@ namespace DrariFen.Client
 					{
 						mFileResetEvents[resetEvent].Set();
 					}
-
-				}
-				catch (Exception e)
-				{
-					DBG.ERROR("ParseExistingEntry: " + e.ToString());
 				}
 			}
 		}

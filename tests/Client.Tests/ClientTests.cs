@@ -252,6 +252,9 @@ namespace Client.Tests
             string id = Store.Find("Upload-Local.txt").Id;
             File.WriteAllText(Path.Combine(files, id, "Upload-Local.txt"), "changed while closed");
             File.WriteAllText(Path.Combine(files, "Job22 added while closed.txt"), "added while closed");
+            // A folder record that cannot be read is passed over: the start goes on and polls the store.
+            File.WriteAllText(Path.Combine(string.Format(SpecialPaths.GetSpecialPath("[DrariFen_DataFolders]"), "alex.doe@mail.example"), "unreadable.gartelix"), "not a record");
+            string online = Store.Put("Job22 added online.txt", "added online");
             string log = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "temp", "logs", string.Format("MiviTec.exe.log-{0:yyyy}-{0:%M}-{0:%d}.log", DateTime.Today));
             long logged = File.Exists(log) ? new FileInfo(log).Length : 0;
 
@@ -261,6 +264,7 @@ namespace Client.Tests
                 {
                     Until(() => Store.Find("Job22 added while closed.txt") != null, "the added file in the store", 120);
                     Until(() => Store.Content(id) == "changed while closed", "the change in the store", 120);
+                    Until(() => File.Exists(Path.Combine(files, online, "Job22 added online.txt")), "the file added online in the local folder", 120);
                     using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
                     using (StreamReader reader = new StreamReader(stream))
                     {
