@@ -50,19 +50,13 @@ namespace DrariFen.Shared
 
             IDictionary properties = new Hashtable();
 
-            String channelAndPortName = ConfigurationManager.AppSettings.Get("Gartelix.Server.RemotingChannel");
-            if (channelAndPortName == null)
-            {
-                channelAndPortName = "Gartelix_Service";
-            }
+            String channelAndPortName = channelName;
             
             properties["name"] = channelAndPortName;
             properties["portName"] = channelAndPortName;
 
-            // All local and domain users
-            SecurityIdentifier ipcAccountSID = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-            // Translate SID to Acount User.
-            string ipcUserName = ipcAccountSID.Translate(typeof(NTAccount)).ToString();
+            // Only the current user may connect.
+            string ipcUserName = WindowsIdentity.GetCurrent().Name;
             properties["authorizedGroup"] = ipcUserName;
 
             // false - allow more than a single process to access the IPC channel

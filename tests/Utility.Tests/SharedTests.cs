@@ -24,7 +24,7 @@ namespace Utility.Tests
             {
                 ObjRef objRef = PipeChannelRemotingRegistrar.Instance.RegisterObject(new Greeter(), "Greeter");
 
-                Greeter remote = (Greeter)Activator.GetObject(typeof(Greeter), "ipc://Gartelix_Service/Greeter");
+                Greeter remote = (Greeter)Activator.GetObject(typeof(Greeter), "ipc://Tests/Greeter");
                 Assert.Equal("Hello, world", remote.Hello("world"));
 
                 PipeChannelRemotingRegistrar.Instance.UnregisterObject(objRef);
