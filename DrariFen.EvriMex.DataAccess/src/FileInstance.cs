@@ -62,10 +62,6 @@ namespace DrariFen.EvriMex.DataAccess {
 		/// </summary>
 		protected long mInstanceID;
 
-		/// <summary>
-		/// Deleted is written by ToXml but has no case in HandleXmlNode, so instances read from XML
-		/// always have Deleted false.
-		/// </summary>
 		protected bool mDeleted;
 
 
@@ -240,6 +236,9 @@ namespace DrariFen.EvriMex.DataAccess {
 					case "modified":
 						string modtimeStr = r.ReadElementString("modified");
 						mLastWriteTimeUtc = DateTime.Parse(modtimeStr).ToUniversalTime();
+						break;
+					case "deleted":
+						mDeleted = Convert.ToBoolean(r.ReadElementString("deleted"));
 						break;
 				}
 			}

@@ -173,5 +173,24 @@ namespace DataAccess.Tests
                 Assert.Null(((IManifest)owner).GetProperty("a"));
             }
         }
+
+        [Fact]
+        public void ADeletedInstanceIsStillDeletedWhenReadBackFromItsXml()
+        {
+            FileInstance deleted = Instance(P("Docs", "Gone.txt"), 4, 40);
+            deleted.Deleted = true;
+            MemoryStream xml = new MemoryStream();
+            using (System.Xml.XmlWriter w = System.Xml.XmlWriter.Create(xml))
+            {
+                w.WriteStartElement("file");
+                deleted.ToXml(w);
+                w.WriteEndElement();
+            }
+            xml.Position = 0;
+
+            FileInstance read = new FileInstance(xml);
+            Assert.Equal(P("Docs", "Gone.txt"), read.Name);
+            Assert.True(read.Deleted);
+        }
     }
 }
