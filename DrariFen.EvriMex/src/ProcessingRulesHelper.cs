@@ -233,10 +233,10 @@ namespace DrariFen.EvriMex
             {
                 foreach (PathSpec path2 in paths1)
                 {
-                    // This is a plain, case-sensitive prefix test on the strings. "C:\Data\"
-                    // covers "C:\Data\Docs\", and "C:\Data" also covers "C:\Database". Covered
-                    // paths are gathered first and removed after the loops, because paths1 cannot
-                    // change while it is being enumerated.
+                    // This is a plain, case-sensitive prefix test on the strings. PathSpec.Path
+                    // ends with a backslash, so "C:\Data\" covers "C:\Data\Docs\" but not
+                    // "C:\Database\". Covered paths are gathered first and removed after the loops,
+                    // because paths1 cannot change while it is being enumerated.
                     if (path1 != path2 && path2.Path.StartsWith(path1.Path) && !hitTest.Contains(path2))
                     {
                         DBG.INFO("Path " + path2.Path + " is redundant. Removing " +

@@ -27,7 +27,7 @@ namespace DrariFen.EvriMex
         public SyncFolderManager()
 		{
 			// Any failure here is swallowed and mFileName stays empty, making later file opens
-			// throw and be swallowed too.
+			// throw.
 			try
 			{
 				string path = string.Format("{0}/Gartelix/DrariFen", SpecialPaths.GetAppDataFolder());
@@ -61,6 +61,9 @@ namespace DrariFen.EvriMex
 			}
 			catch(Exception ex)
 			{
+				// A list that cannot be opened or read is reported, so that no save overwrites it.
+				if (xmlStream == null || xmlStream.Length > 0)
+					throw;
 			}
 			finally
 			{

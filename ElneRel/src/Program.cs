@@ -77,8 +77,8 @@ namespace ElneRel
                                 urlFileNameIndex = um.UpdateVersion.URL.LastIndexOf( "/" );
                                 urlFileName = um.UpdateVersion.URL.Substring( urlFileNameIndex + 1, um.UpdateVersion.URL.Length - urlFileNameIndex - 1 );
 
-                                // make the path string
-                                localSavePath = Path.Combine( localSaveFolder, urlFileName );
+                                // make the path string, kept inside the temp folder
+                                localSavePath = Path.Combine( localSaveFolder, Path.GetFileName( urlFileName ) );
 
                                 // If file is already downloaded, do not download agian.
                                 if (File.Exists(localSavePath) == true)
