@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Configuration;
 using System.Diagnostics;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
@@ -50,10 +49,8 @@ namespace DrariFen.Shared
 
             IDictionary properties = new Hashtable();
 
-            String channelAndPortName = channelName;
-            
-            properties["name"] = channelAndPortName;
-            properties["portName"] = channelAndPortName;
+            properties["name"] = channelName;
+            properties["portName"] = channelName;
 
             // Only the current user may connect.
             string ipcUserName = WindowsIdentity.GetCurrent().Name;
